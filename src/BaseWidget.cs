@@ -1,0 +1,115 @@
+using UnityEngine;
+using LuaInterface;
+public class BaseWidget : MonoBehaviour
+{
+    private Self self;
+
+	/// <summary>
+	/// Every Lua call here passes self.self first, so widget script functions receive their
+	/// instance as the first argument, unlike panels.
+	/// </summary>
+	public void Awake ()
+    {
+        self = GetComponent<Self>();
+        // InitComponent runs before Awake so the script has its components when its Awake runs.
+        LuaManager.CallFunc_Void(self.widgetName + ".InitComponent", new object[] { self.self, gameObject });
+        LuaManager.CallFunc_Void(self.widgetName + ".Awake", new object[] { self.self });
+    }
+
+    public void Start()
+    {
+        LuaManager.CallFunc_Void(self.widgetName + ".Start", new object[] { self.self });
+    }
+
+    public void OnEnable()
+    {
+        // Unlike BasePanel, there is no init guard, so OnEnable reaches script on the very first
+        // activation too.
+        LuaManager.CallFunc_Void(self.widgetName + ".OnEnable", new object[] { self.self });
+    }
+
+    public void OnDisable()
+    {
+        // Skipped when the Lua client no longer exists, as during application shutdown.
+        if (LuaClient.Instance != null)
+        {
+            LuaManager.CallFunc_Void(self.widgetName + ".OnDisable", new object[] { self.self });
+        }
+    }
+
+
+    public void AddClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        // Replaces any existing click handler; the callback gets the widget instance and the
+        // clicked object.
+        UIEventListener.Get(go).onClick = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+    }
+
+    public void RemoveClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        // Only the Lua reference is released; the delegate stays registered on the listener.
+        luafunc.Dispose();
+        luafunc = null;
+    }
+
+    public void AddDragOver(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        UIEventListener.Get(go).onDragOver = delegate (GameObject o) {
+            luafunc.Call(new object[] { self.self, go }); };
+    }
+
+    public void RemoveDragOver(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        luafunc.Dispose();
+        luafunc = null;
+    }
+
+    public void AddPress(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        UIEventListener.Get(go).onPress = delegate (GameObject o, bool b)
+        {
+            luafunc.Call(new object[] { self.self, go, b });
+            
+        };
+    }
+
+    public void RemovePress(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        luafunc.Dispose();
+        luafunc = null;
+    }
+
+    public void AddNoSoundClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        NOSoundListener.Get(go).onClick = delegate(GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+    }
+
+    public void RemoveNoSoundClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        luafunc.Dispose();
+        luafunc = null;
+    }
+
+    public void AddDoubleClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        // Double clicks go through NOSoundListener, so setting this does not touch a handler set
+        // on UIEventListener.
+        NOSoundListener.Get(go).onDoubleClick = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+    }
+
+    public void RemoveDoubleClick(GameObject go, LuaFunction luafunc)
+    {
+        if (go == null || luafunc == null) return;
+        luafunc.Dispose();
+        luafunc = null;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using LitJson;
+
+public class ClipboardManager
+{
+    public static void CopyToClipboard(string input)
+    {
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        jo.Call("copyTextToClipboard", input);
+        string str = jo.Call<string>("getTextFromClipboard");
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LanguageConst{
+
+    public const int SIMPLIFIEDCHINESE = 1;//简体中文
+    
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UIDragDropItemSelf : UIDragDropItem
+{
+    protected override void OnDragEnd()
+    {
+
+        base.OnDragEnd();
+
+    }
+  
+}
