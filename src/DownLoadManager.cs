@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using UI.Common;
 
 public class DownLoadManager : MonoBehaviour {
     public delegate void HandleFinishDownload(WWW www);

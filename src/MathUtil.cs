@@ -7,7 +7,7 @@ public class MathUtil
         Vector2[] pointArray = new Vector2[pointNum];
         for (int n = 1; n <= pointNum; n++)
         {
-            Vector2 p = new Vector2((n * (end.x - start.x) / 5f + start.x), (n * (end.y - start.y) / 5f + start.y));
+            Vector2 p = new Vector2((n * (end.x - start.x) / pointNum + start.x), (n * (end.y - start.y) / pointNum + start.y));
             pointArray[n - 1] = p;
         }
         return pointArray;

@@ -59,7 +59,7 @@ public class PayManagerWrap
 			string arg0 = LuaInterface.ToLua.CheckString(L, 2);
 			string arg1 = LuaInterface.ToLua.CheckString(L, 3);
 			string arg2 = LuaInterface.ToLua.CheckString(L, 4);
-			obj.GuoAnPayRequest(arg0, arg1, arg2);
+			obj.RenvaLioPayRequest(arg0, arg1, arg2);
 			return 0;
 		}
 		catch (Exception e)
@@ -79,7 +79,7 @@ public class PayManagerWrap
 			string arg0 = LuaInterface.ToLua.CheckString(L, 2);
 			string arg1 = LuaInterface.ToLua.CheckString(L, 3);
 			string arg2 = LuaInterface.ToLua.CheckString(L, 4);
-			obj.GuoAnPayRequestCallBack(arg0, arg1, arg2);
+			obj.RenvaLioPayRequestCallBack(arg0, arg1, arg2);
 			return 0;
 		}
 		catch (Exception e)

@@ -64,8 +64,8 @@ public class SocketCenter : MonoBehaviour
 			{
 				byte[] num = new byte[2];
 				Array.Copy(msg.data, 0, num, 0, 2);
-				// BitConverter reads the two bytes in the platform's byte order.
-				Int16 len = BitConverter.ToInt16(num, 0);
+				// The length is big-endian, like every other field of the protocol.
+				Int16 len = (Int16)((num[0] << 8) | num[1]);
 
 				// With 10 bytes of data the length may be at most 8; a negative or larger value
 				// drops the message.
