@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 public class LocalSaveUtil
 {

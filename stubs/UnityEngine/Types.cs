@@ -243,6 +243,26 @@ namespace UnityEngine
         Menu = 319, Mouse0 = 323, Mouse1, Mouse2
     }
 
+    // The project's layer table is not here: Unity's built-in layers, and each other name gets the
+    // next user layer (8..31) the first time it is asked for, as if the project defined it.
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+        public static int NameToLayer(string name)
+        {
+            lock (names)
+            {
+                if (!names.Contains(name) && names.Count < 32) names.Add(name);
+                return names.IndexOf(name);
+            }
+        }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] ?? "" : ""; }
+        public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) m |= 1 << NameToLayer(n); return m; }
+    }
+
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public class UnityException : Exception
@@ -289,7 +309,7 @@ namespace UnityEngine
         {
             if (!logEnabled || type > filterLogType && type != LogType.Exception) return;
             string text = message == null ? "Null" : message.ToString();
-            Console.WriteLine("[" + type + "] " + text);
+            if (Host.Echo) Console.WriteLine("[" + type + "] " + text);
             lock (Host.Logs) Host.Logs.Add(type + ": " + text);
             Application.logMessageReceived?.Invoke(text, "", type);
         }

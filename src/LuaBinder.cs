@@ -1,0 +1,36 @@
+using LuaInterface;
+
+// Registers every binding in src/*Wrap.cs with the Lua state (LuaClient.Init calls it).
+// A new wrap is one more Register line here.
+public static class LuaBinder
+{
+	public static void Bind(LuaState L)
+	{
+		L.BeginModule(null);
+		BaseWidgetWrap.Register(L);
+		BuglyObjectWrap.Register(L);
+		ChatVoiceManagerWrap.Register(L);
+		ChupaiGridWrap.Register(L);
+		CustomSDKManagerWrap.Register(L);
+		HttpManagerWrap.Register(L);
+		IOSIAPWrap.Register(L);
+		IndexGridTwoWrap.Register(L);
+		IndexGridWrap.Register(L);
+		LocalSaveUtilWrap.Register(L);
+		MJGridWrap.Register(L);
+		MJUIDragDropItemWrap.Register(L);
+		MessageCenterWrap.Register(L);
+		ModuleDownloadManagerWrap.Register(L);
+		NGUISequenceFrameWrap.Register(L);
+		PayManagerWrap.Register(L);
+		PhoneUtilWrap.Register(L);
+		ResouceHelperWrap.Register(L);
+		UIDragDropItemSelfWrap.Register(L);
+		UIInputSelfWrap.Register(L);
+		UIManagerWrap.Register(L);
+		L.BeginModule("Spine");
+		Spine_AnimationStateDataWrap.Register(L);
+		L.EndModule();
+		L.EndModule();
+	}
+}
