@@ -185,10 +185,11 @@ return H";
 
         internal int TracebackRef { get { return tracebackRef; } }
 
-        internal void PushRef(int r)
+        internal void PushRef(int r, KLua l = null)
         {
-            if (r > 0) L.RawGetInteger(LuaRegistry.Index, r);
-            else L.PushNil();
+            l = l ?? L;
+            if (r > 0) l.RawGetInteger(LuaRegistry.Index, r);
+            else l.PushNil();
         }
 
         // Calls the function below nargs arguments with debug.traceback as message handler; a Lua
@@ -431,7 +432,7 @@ return H";
                 return;
             }
             int id;
-            PushRef(uboxRef);
+            PushRef(uboxRef, l);
             if (ids.TryGetValue(o, out id))
             {
                 if (l.RawGetInteger(-1, id) == LuaType.UserData)
@@ -443,7 +444,7 @@ return H";
             }
             id = nextId++;
             Marshal.WriteInt32(l.NewUserData(4), id);
-            PushRef(ClassOf(o.GetType()));
+            PushRef(ClassOf(o.GetType()), l);
             l.SetMetaTable(-2);
             l.PushCopy(-1);
             l.RawSetInteger(-3, id);
@@ -474,7 +475,7 @@ return H";
             LuaBaseRef r = o as LuaBaseRef;
             LuaByteBuffer bb = o as LuaByteBuffer;
             Array a = o as Array;
-            if (r != null) PushRef(r.reference);
+            if (r != null) PushRef(r.reference, l);
             else if (bb != null) l.PushBuffer(bb.buffer);
             else if (o is byte[]) l.PushBuffer((byte[])o);
             else if (a != null)
