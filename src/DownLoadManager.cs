@@ -88,7 +88,7 @@ public class DownLoadManager : MonoBehaviour {
 
     WWW www = null;
 
-    private string downloadPath = "http://203.0.113.22:30019/download/GameRes/";
+    public string downloadPath = "http://203.0.113.22:30019/download/GameRes/";
 
     public GameObject confrim;
 

@@ -7,6 +7,7 @@ public static class LuaBinder
 	public static void Bind(LuaState L)
 	{
 		L.BeginModule(null);
+		BasePanelWrap.Register(L);
 		BaseWidgetWrap.Register(L);
 		BuglyObjectWrap.Register(L);
 		ChatVoiceManagerWrap.Register(L);
@@ -17,6 +18,7 @@ public static class LuaBinder
 		IndexGridTwoWrap.Register(L);
 		IndexGridWrap.Register(L);
 		LocalSaveUtilWrap.Register(L);
+		LoginManagerWrap.Register(L);
 		MJGridWrap.Register(L);
 		MJUIDragDropItemWrap.Register(L);
 		MessageCenterWrap.Register(L);
@@ -25,9 +27,17 @@ public static class LuaBinder
 		PayManagerWrap.Register(L);
 		PhoneUtilWrap.Register(L);
 		ResouceHelperWrap.Register(L);
+		ShareManagerWrap.Register(L);
+		SocketManagerWrap.Register(L);
+		SocketMessageWrap.Register(L);
 		UIDragDropItemSelfWrap.Register(L);
 		UIInputSelfWrap.Register(L);
 		UIManagerWrap.Register(L);
+		L.BeginModule("UnityEngine");
+		UnityEngine_ComponentWrap.Register(L);
+		UnityEngine_GameObjectWrap.Register(L);
+		UnityEngine_TransformWrap.Register(L);
+		L.EndModule();
 		L.BeginModule("Spine");
 		Spine_AnimationStateDataWrap.Register(L);
 		L.EndModule();

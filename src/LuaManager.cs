@@ -8,6 +8,7 @@ public class LuaManager : LuaClient
 	void Awake(){
 		LuaManager.instance = this;
         DontDestroyOnLoad(this.gameObject);
+        LuaFileUtils.Instance = new LuaLoader();
         base.Awake();
 	}
 

@@ -21,7 +21,7 @@ public class ResUpdateManager : MonoBehaviour {
 	private string savePath;
 	private List<ResUpdateManager.FileInfo> infos;
 	private string serviceFilePath = string.Empty;
-	private string downloadPath = "http://203.0.113.10:2002/download/mjLocal2/";
+	public string downloadPath = "http://203.0.113.10:2002/download/mjLocal2/";
 	List<ResUpdateManager.FileInfo> needDownLoadFile =new List<ResUpdateManager.FileInfo>();
 
 	private byte[] Md5FileBytes;

@@ -104,9 +104,10 @@ namespace LuaInterface
         {
             object v;
             int i = next++;
-            if (i > L.GetTop() || !state.TryGet(L, i, t, true, out v))
-                throw new LuaException(string.Format("result {0}: {1} expected, got {2}", i - tops.Peek() - 1, expected, state.TypeName(L, i)));
-            return v;
+            if (i <= L.GetTop() && state.TryGet(L, i, t, true, out v)) return v;
+            string msg = string.Format("result {0}: {1} expected, got {2}", i - tops.Peek() - 1, expected, state.TypeName(L, i));
+            EndPCall();
+            throw new LuaException(msg);
         }
 
         public bool CheckBoolean() { return (bool)Next(typeof(bool), "boolean"); }

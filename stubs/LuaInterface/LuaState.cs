@@ -1,7 +1,7 @@
 // Stand-in for ToLua's LuaState, written over KeraLua (Lua 5.4). C# objects reach Lua as userdata
 // (one per object, cached) whose metatable is the class table of the nearest registered type;
 // registered C# functions are wrapped in a small Lua function that raises their errors on the Lua
-// side, so no Lua error ever longjmps across managed frames.
+// side, so no Lua error ever longjmps across managed frames. Lua's print goes to Debug.Log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,14 +21,14 @@ namespace LuaInterface
         public LuaException(string msg) : base(msg) { }
     }
 
-    // Where require and DoFile read scripts: the search folders, or a subclass installed as
-    // Instance (the game's loader reads the lua bundles first). fileName is "a/b.lua".
+    // Where require and DoFile read scripts ("a/b.lua"): the search folders, unless a subclass
+    // installed as Instance finds the file first (the game's loader reads the lua bundles).
     public class LuaFileUtils
     {
         public static LuaFileUtils Instance = new LuaFileUtils();
-        public readonly List<string> searchPaths = new List<string>();
+        public static readonly List<string> searchPaths = new List<string>();
 
-        public void AddSearchPath(string path)
+        public static void AddSearchPath(string path)
         {
             if (!searchPaths.Contains(path)) searchPaths.Add(path);
         }
@@ -47,7 +47,7 @@ namespace LuaInterface
     public class LuaState : IDisposable
     {
         const string Prelude = @"
-local marker, gc, searcher = ...
+local marker, gc, searcher, log = ...
 local rawget, rawset, rawequal, getmetatable, setmetatable, type, error, tostring, getinfo =
   rawget, rawset, rawequal, getmetatable, setmetatable, type, error, tostring, debug.getinfo
 local H = {ubox = setmetatable({}, {__mode = 'v'}), traceback = debug.traceback, require = require}
@@ -119,6 +119,12 @@ function H.getpath(name)
   return v
 end
 table.insert(package.searchers, 2, H.wrap(searcher))
+log = H.wrap(log)
+function print(...)
+  local t = table.pack(...)
+  for i = 1, t.n do t[i] = tostring(t[i]) end
+  log(table.concat(t, '\t'))
+end
 return H";
 
         static readonly Dictionary<IntPtr, LuaState> states = new Dictionary<IntPtr, LuaState>();
@@ -151,7 +157,8 @@ return H";
             L.PushLightUserData(Marker);
             L.PushCFunction(Keep(new KFunc(Gc)));
             L.PushCFunction(Keep(new KFunc(p => Invoke(Searcher, p))));
-            Call(3, 1);
+            L.PushCFunction(Keep(new KFunc(p => Invoke(Log, p))));
+            Call(4, 1);
             wrapRef = Field("wrap"); newclassRef = Field("newclass"); setbaseRef = Field("setbase");
             getpathRef = Field("getpath"); tracebackRef = Field("traceback"); uboxRef = Field("ubox");
             requireRef = Field("require");
@@ -234,6 +241,12 @@ return H";
             Call(1, 1);
         }
 
+        static int Log(IntPtr p)
+        {
+            UnityEngine.Debug.Log(KLua.FromIntPtr(p).ToString(1, false));
+            return 0;
+        }
+
         int Gc(IntPtr p)
         {
             try
@@ -253,8 +266,12 @@ return H";
 
         static LuaStatus Load(KLua l, byte[] b, string name)
         {
-            int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-            if (skip > 0) Array.Copy(b, 3, b = new byte[b.Length - 3], 0, b.Length);
+            if (b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF)
+            {
+                byte[] rest = new byte[b.Length - 3];
+                Array.Copy(b, 3, rest, 0, rest.Length);
+                b = rest;
+            }
             return l.LoadBuffer(b, "@" + name);
         }
 
@@ -305,7 +322,7 @@ return H";
 
         public void AddSearchPath(string path)
         {
-            LuaFileUtils.Instance.AddSearchPath(path);
+            LuaFileUtils.AddSearchPath(path);
         }
 
         // name may be dotted ("ChatMgr.ShowVoiceTips"); null when it does not name a function.

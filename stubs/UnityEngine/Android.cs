@@ -8,52 +8,39 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaException : Exception
-    {
-        public AndroidJavaException(string message) : base(message) { }
-    }
-
     public class AndroidJavaObject : IDisposable
     {
         public static readonly List<KeyValuePair<string, object[]>> Calls = new List<KeyValuePair<string, object[]>>();
         public static readonly Dictionary<string, Func<object[], object>> Handlers = new Dictionary<string, Func<object[], object>>();
-        public readonly string className;
-
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
         static object Invoke(string method, object[] args)
         {
             Func<object[], object> h;
+            args = args ?? new object[0];
             lock (Calls)
             {
-                Calls.Add(new KeyValuePair<string, object[]>(method, args ?? new object[0]));
+                Calls.Add(new KeyValuePair<string, object[]>(method, args));
                 Handlers.TryGetValue(method, out h);
             }
-            return h == null ? null : h(args ?? new object[0]);
-        }
-        static T Convert<T>(object r)
-        {
-            if (r == null) return default(T);
-            return r is T ? (T)r : (T)System.Convert.ChangeType(r, typeof(T));
+            return h == null ? null : h(args);
         }
 
         public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Convert<T>(Invoke(methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Invoke(methodName, args)); }
-        public T Get<T>(string fieldName) { return GetStatic<T>(fieldName); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            object r = Invoke(methodName, args);
+            return r == null ? default(T) : r is T ? (T)r : (T)Convert.ChangeType(r, typeof(T));
+        }
         public T GetStatic<T>(string fieldName)
         {
-            if (typeof(T) == typeof(AndroidJavaObject) && !Handlers.ContainsKey(fieldName)) return (T)(object)new AndroidJavaObject(fieldName);
-            return Convert<T>(Invoke(fieldName, new object[0]));
+            if (typeof(T) == typeof(AndroidJavaObject) && !Handlers.ContainsKey(fieldName)) return (T)(object)new AndroidJavaObject();
+            return Call<T>(fieldName);
         }
-        public void Set<T>(string fieldName, T value) { Invoke(fieldName, new object[] { value }); }
-        public void SetStatic<T>(string fieldName, T value) { Invoke(fieldName, new object[] { value }); }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
     }
 }

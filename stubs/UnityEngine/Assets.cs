@@ -1,7 +1,8 @@
 // Stand-in for Unity's assets: AssetBundle (a zip archive, one entry per asset, DESIGN "Asset bundle
 // format"), AssetBundleManifest, Resources (prefab text files under Resources.root), TextAsset,
 // Texture2D (blank pixels; EncodeToJPG really encodes), AudioClip/AudioSource (silent), Renderer,
-// Material, Camera. Prefab text: one line per object "<path> <Component>...", "." is the root.
+// Material. Prefab text: one line per object "<path> <Component>...", "." is the root; components
+// are classes found by name in every loaded assembly. A loaded prefab is a template outside the scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,13 +28,11 @@ namespace UnityEngine
             }
             return Open(File.ReadAllBytes(path), Path.GetFileName(path), path);
         }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return Open(binary, null, "memory"); }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { bundle = LoadFromFile(path) }; }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest { bundle = LoadFromMemory(binary) }; }
 
         static AssetBundle Open(byte[] data, string name, string path)
         {
-            var b = new AssetBundle { name = name ?? "", key = (name ?? Guid.NewGuid().ToString()).ToLowerInvariant() };
+            var b = new AssetBundle { name = name, key = name.ToLowerInvariant() };
             if (loaded.ContainsKey(b.key))
             {
                 Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded.");
@@ -61,7 +60,6 @@ namespace UnityEngine
         }
 
         public string[] GetAllAssetNames() { return entries.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
-        public bool Contains(string name) { return Match(name, null).Any(); }
 
         IEnumerable<Object> Match(string name, Type type)
         {
@@ -71,7 +69,7 @@ namespace UnityEngine
                 string l = e.ToLowerInvariant(), file = Path.GetFileName(l);
                 if (l != n && file != n && Path.GetFileNameWithoutExtension(file) != n) continue;
                 Object o = Asset(e);
-                if (o != null && (type == null || type.IsInstanceOfType(o))) yield return o;
+                if (o != null && type.IsInstanceOfType(o)) yield return o;
             }
         }
         Object Asset(string entry)
@@ -88,15 +86,9 @@ namespace UnityEngine
             if (destroyed) { Debug.LogError("AssetBundle was unloaded: " + name); return null; }
             return Match(name, type).FirstOrDefault();
         }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(new[] { LoadAsset(name, type) }.Where(o => o != null).ToArray()); }
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-        public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-        public Object[] LoadAllAssets(Type type) { return entries.Keys.ToList().Select(Asset).Where(o => o != null && type.IsInstanceOfType(o)).ToArray(); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() { return LoadAllAssetsAsync(typeof(T)); }
-        public AssetBundleRequest LoadAllAssetsAsync(Type type) { return new AssetBundleRequest(LoadAllAssets(type)); }
+        public Object[] LoadAllAssets() { return entries.Keys.ToList().Select(Asset).Where(o => o != null).ToArray(); }
+        public AssetBundleRequest LoadAllAssetsAsync<T>() { return new AssetBundleRequest(LoadAllAssets().Where(o => o is T).ToArray()); }
 
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -104,7 +96,7 @@ namespace UnityEngine
             loaded.Remove(key);
             destroyed = true;
         }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded.Values.ToArray()) b.Unload(unloadAllObjects); }
+        internal static void UnloadAll() { foreach (AssetBundle b in loaded.Values.ToArray()) b.Unload(true); }
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return loaded.Values.ToArray(); }
     }
 
@@ -112,17 +104,17 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, string[]> deps = new Dictionary<string, string[]>();
         public string[] GetAllAssetBundles() { return deps.Keys.ToArray(); }
-        public string[] GetDirectDependencies(string bundle) { string[] d; return deps.TryGetValue(bundle, out d) ? d.ToArray() : new string[0]; }
+        string[] Direct(string bundle) { string[] d; return deps.TryGetValue(bundle, out d) ? d.ToArray() : new string[0]; }
         public string[] GetAllDependencies(string bundle)
         {
             var all = new List<string>();
-            var todo = new Queue<string>(GetDirectDependencies(bundle));
+            var todo = new Queue<string>(Direct(bundle));
             while (todo.Count > 0)
             {
                 string d = todo.Dequeue();
                 if (d == bundle || all.Contains(d)) continue;
                 all.Add(d);
-                foreach (string x in GetDirectDependencies(d)) todo.Enqueue(x);
+                foreach (string x in Direct(d)) todo.Enqueue(x);
             }
             return all.ToArray();
         }
@@ -139,11 +131,6 @@ namespace UnityEngine
         internal AssetBundleRequest(Object[] all) { this.all = all; }
         public Object asset { get { return all.FirstOrDefault(); } }
         public Object[] allAssets { get { return all; } }
-    }
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object loadedAsset;
-        public Object asset { get { return loadedAsset; } }
     }
 
     public static class Resources
@@ -166,9 +153,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { loadedAsset = Load(path) }; }
         public static AsyncOperation UnloadUnusedAssets() { cache.Clear(); return new AsyncOperation(); }
-        public static void UnloadAsset(Object asset) { }
     }
 
     static class Assets
@@ -194,7 +179,7 @@ namespace UnityEngine
             return o;
         }
 
-        static string Text(byte[] data) { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); }
+        internal static string Text(byte[] data) { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); }
 
         static AssetBundleManifest Manifest(string text)
         {
@@ -251,6 +236,7 @@ namespace UnityEngine
             {
                 string id = Encoding.ASCII.GetString(d, p, 4);
                 int size = BitConverter.ToInt32(d, p + 4);
+                if (size < 0) break;
                 if (id == "fmt " && p + 20 <= d.Length) byteRate = BitConverter.ToInt32(d, p + 16);
                 if (id == "data") return byteRate > 0 ? (float)size / byteRate : 0;
                 p += 8 + size + (size & 1);
@@ -273,66 +259,52 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public byte[] bytes { get { return data; } }
-        public string text { get { return new UTF8Encoding(false).GetString(data); } }
+        public string text { get { return Assets.Text(data); } }
         public override string ToString() { return text; }
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
+        public int width { get; internal set; }
+        public int height { get; internal set; }
     }
 
     public class Texture2D : Texture
     {
-        Color32[] pixels;
-        public TextureFormat format { get; private set; }
+        internal int[] argb;
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.width = width; this.height = height; this.format = format;
-            pixels = new Color32[width * height];
+            this.width = width; this.height = height;
+            argb = new int[width * height];
         }
-        // No renderer: the screen is blank (black), so the pixels read are black.
+        // No renderer: the screen is blank (opaque black), and that is what is read.
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
-            for (int y = 0; y < (int)source.height; y++)
-                for (int x = 0; x < (int)source.width; x++)
-                    if (destX + x < width && destY + y < height) pixels[(destY + y) * width + destX + x] = new Color32(0, 0, 0, 255);
+            for (int y = destY; y < Math.Min(height, destY + (int)source.height); y++)
+                for (int x = destX; x < Math.Min(width, destX + (int)source.width); x++) argb[y * width + x] = unchecked((int)0xFF000000);
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
-        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-        public byte[] EncodeToJPG(int quality) { return Imaging.Encode(this, pixels, quality); }
-        public byte[] EncodeToPNG() { return Imaging.Encode(this, pixels, -1); }
+        public byte[] EncodeToJPG(int quality = 75) { return Imaging.Jpeg(this, quality); }
     }
 
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int channels { get { return 2; } }
-        public int frequency { get { return 44100; } }
-        public int samples { get { return (int)(length * frequency); } }
     }
 
+    // Silent: plays by the clock; a clip of unknown length (0) plays until stopped.
     public class AudioSource : Behaviour
     {
         float start, pausedAt = -1;
         bool playing;
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake = true, ignoreListenerPause;
-        public float time { get { return !playing ? 0 : pausedAt >= 0 ? pausedAt : Time.unscaledTime - start; } set { start = Time.unscaledTime - value; } }
+        public bool loop, mute;
+        public float time { get { return !playing ? 0 : pausedAt >= 0 ? pausedAt : Time.unscaledTime - start; } }
         public bool isPlaying
         {
             get
@@ -344,73 +316,19 @@ namespace UnityEngine
         public void Play() { start = Time.unscaledTime; pausedAt = -1; playing = clip != null; }
         public void Stop() { playing = false; pausedAt = -1; }
         public void Pause() { if (playing && pausedAt < 0) pausedAt = time; }
-        public void UnPause() { if (pausedAt >= 0) { start = Time.unscaledTime - pausedAt; pausedAt = -1; } }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { Debug.Log("PlayOneShot " + (c == null ? "null" : c.name)); }
-        void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
+        public void PlayOneShot(AudioClip c) { Debug.Log("PlayOneShot " + (c == null ? "null" : c.name)); }
         void OnDisable() { Stop(); }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1;
-        public static bool pause;
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
-        public Shader shader;
         public int renderQueue = 2000;
-        public Color color = Color.white;
-        public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { CopyFields(source, this, null); name = source.name; }
     }
 
     public class Renderer : Behaviour
     {
-        Material[] mats = new Material[0];
-        bool own;
-        public int sortingOrder, sortingLayerID;
-        public string sortingLayerName = "Default";
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = value ?? new Material[0]; own = false; } }
-        public Material sharedMaterial { get { return mats.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
-        // As Unity: the first access makes this renderer's own copies of its shared materials.
-        public Material[] materials
-        {
-            get
-            {
-                if (!own) mats = mats.Select(m => m == null ? null : new Material(m)).ToArray();
-                own = true;
-                return (Material[])mats.Clone();
-            }
-            set { sharedMaterials = value; }
-        }
-        public Material material
-        {
-            get { if (mats.Length == 0) { mats = new[] { new Material((Shader)null) }; own = true; } return materials[0]; }
-            set { sharedMaterial = value; }
-        }
+        public int sortingOrder;
+        public Material[] sharedMaterials = new Material[0];
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class MeshFilter : Component { }
-
-    public class Camera : Behaviour
-    {
-        public float orthographicSize = 1, depth, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
-        public bool orthographic;
-        public int cullingMask = -1;
-        public Color backgroundColor;
-        public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? allCameras.FirstOrDefault(); } }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-    }
 }

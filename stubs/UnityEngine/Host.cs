@@ -5,7 +5,8 @@
 //   Host.Run(until, timeoutSeconds)   frames paced at ~60 fps until until() is true or
 //                                     Application.Quit (returns true) or the timeout (false).
 //   Host.Reset()                      destroys every object, coroutine, bundle and input; clears the
-//                                     logs and the clock: a fresh start for the next scenario.
+//                                     logs and the clock; platform, reachability, logEnabled back to
+//                                     their defaults (paths are kept): a fresh start for the next scenario.
 //   Host.SendToAll(msg[, arg])        SendMessage to every active object (OnApplicationFocus ...).
 //   Host.Skip(seconds)                moves the clock forward (the next frame sees the time passed).
 //   Host.PressKey(key) / Host.Type(s) input for the next frame (GetKeyDown/GetKey, inputString).
@@ -33,7 +34,6 @@ namespace UnityEngine
         static Stopwatch watch = Stopwatch.StartNew();
         static double skipped, lastFrame;
         static bool endPhase;
-        internal static float levelLoadTime;
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested, Echo = true;
@@ -94,14 +94,17 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); destroys.Clear(); pressed.Clear(); typed = "";
             Input.down.Clear(); Input.held.Clear(); Input.up.Clear(); Input.inputString = "";
             AsyncOperation.pending.Clear();
-            AssetBundle.UnloadAllAssetBundles(true);
+            AssetBundle.UnloadAll();
             Resources.cache.Clear();
             SceneManager.Reset();
             AndroidJavaObject.Calls.Clear(); AndroidJavaObject.Handlers.Clear();
             lock (Logs) Logs.Clear();
             OpenedUrls.Clear();
             QuitRequested = false;
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.fixedTime = levelLoadTime = 0;
+            Debug.logger.logEnabled = true;
+            Application.platform = RuntimePlatform.WindowsEditor;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.fixedTime = 0;
             Time.timeScale = 1; Time.frameCount = 0;
             watch = Stopwatch.StartNew(); skipped = lastFrame = 0;
         }
@@ -128,17 +131,17 @@ namespace UnityEngine
         static void DestroyDue()
         {
             var due = destroys.Where(d => d.Value <= Time.time).ToList();
-            destroys.RemoveAll(due.Contains);
+            destroys.RemoveAll(d => d.Value <= Time.time);
             foreach (var d in due) Object.DestroyImmediate(d.Key);
         }
         internal static void ScheduleDestroy(Object o, float t) { destroys.Add(new KeyValuePair<Object, float>(o, t > 0 ? Time.time + t : float.MinValue)); }
 
-        static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
         // A method by name, any visibility, most derived first; one taking argc (0 or 1) arguments preferred.
         internal static MethodInfo Method(Type type, string name, int argc)
         {
             MethodInfo[] found;
-            string key = type.FullName + ":" + name;
+            var key = new KeyValuePair<Type, string>(type, name);
             lock (methods)
                 if (!methods.TryGetValue(key, out found))
                 {
@@ -180,7 +183,8 @@ namespace UnityEngine
                 t = all.FirstOrDefault(x => (x.FullName == name || x.Name == name) && (baseType == null || baseType.IsAssignableFrom(x)) && !x.IsAbstract);
                 if (t != null) break;
             }
-            return types[key] = t;
+            if (t != null) types[key] = t;
+            return t;
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
@@ -221,8 +225,7 @@ namespace UnityEngine
                 object w = c.wait;
                 if (Time.frameCount < c.frame || (w is WaitForEndOfFrame) != endPhase) continue;
                 if (w is WaitForSeconds && Time.time < c.until || w is Coroutine && !((Coroutine)w).done
-                    || w is WWW && !((WWW)w).isDone || w is AsyncOperation && !((AsyncOperation)w).isDone
-                    || w is CustomYieldInstruction && ((CustomYieldInstruction)w).keepWaiting) continue;
+                    || w is WWW && !((WWW)w).isDone || w is AsyncOperation && !((AsyncOperation)w).isDone) continue;
                 Step(c);
             }
         }
@@ -254,68 +257,37 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
-    // Loads run at once; isDone turns true at the next frame (or when the work sets it).
+    // Loads run at once; isDone turns true at the next frame.
     public class AsyncOperation : YieldInstruction
     {
         internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         bool done;
-        public bool allowSceneActivation = true;
-        public int priority;
-        public event Action<AsyncOperation> completed;
-        internal AsyncOperation(bool queue = true) { if (queue) pending.Add(this); }
+        internal AsyncOperation() { pending.Add(this); }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1 : 0; } }
-        internal void Done()
+        internal static void Finish()
         {
-            if (done) return;
-            done = true;
-            pending.Remove(this);
-            completed?.Invoke(this);
+            foreach (AsyncOperation op in pending) op.done = true;
+            pending.Clear();
         }
-        internal static void Finish() { foreach (AsyncOperation op in pending.ToArray()) op.Done(); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get { return Array.IndexOf(SceneManager.buildScenes, name); } }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
     {
         static string active = "", pending;
-        static readonly List<AsyncOperation> ops = new List<AsyncOperation>();
         public static Action<string> onLoad;
-        public static string[] buildScenes = new string[0];
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { name = active }; }
         public static void LoadScene(string sceneName) { pending = sceneName; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
-        public static void LoadScene(int index) { pending = buildScenes[index]; }
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            pending = sceneName;
-            var op = new AsyncOperation(false);
-            ops.Add(op);
-            return op;
-        }
-        internal static void Reset() { active = ""; pending = null; ops.Clear(); }
+        internal static void Reset() { active = ""; pending = null; }
         internal static void Process()
         {
             if (pending == null) return;
@@ -324,11 +296,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject g in Host.objects.ToArray())
                 if (g.transform.parent == null && !g.keep) g.Kill();
             active = name;
-            Host.levelLoadTime = Time.time;
             onLoad?.Invoke(name);
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
-            foreach (AsyncOperation op in ops.ToArray()) op.Done();
-            ops.Clear();
         }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags;
         public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -28,17 +27,8 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static Object Instantiate(Object original) { return Instantiate(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original, null);
-            Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-            t.position = position; t.rotation = rotation;
-            return o;
-        }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate(original, null); }
+        public static Object Instantiate(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject)
@@ -55,7 +45,7 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
             copy.name = src.name + "(Clone)";
             foreach (GameObject g in map.Values.OfType<GameObject>()) { g.asset = false; Host.objects.Add(g); }
-            if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
+            if (parent != null) copy.transform.SetParent(parent, false);
             copy.Refresh();
             return map[original];
         }
@@ -114,8 +104,7 @@ namespace UnityEngine
         {
             if (obj != null) Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (obj == null) return;
             if (obj is GameObject) ((GameObject)obj).Kill();
@@ -128,18 +117,16 @@ namespace UnityEngine
             if (g != null) g.transform.root.gameObject.keep = true;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object FindObjectOfType(Type type)
         {
-            var r = new List<Object>();
             foreach (GameObject g in Host.objects.ToArray())
                 if (g.activeInHierarchy)
                 {
-                    if (type.IsInstanceOfType(g)) r.Add(g);
-                    r.AddRange(g.components.Where(c => type.IsInstanceOfType(c) && !(c is Behaviour && !((Behaviour)c).enabled)));
+                    if (type.IsInstanceOfType(g)) return g;
+                    Component c = g.GetComponent(type);
+                    if (c != null) return c;
                 }
-            return r.ToArray();
+            return null;
         }
     }
 
@@ -155,7 +142,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] types) : this(name, false) { foreach (Type t in types) AddComponent(t); }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -167,7 +153,6 @@ namespace UnityEngine
         }
 
         public bool activeInHierarchy { get { return !asset && !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool isStatic { get { return false; } }
 
         public void SetActive(bool value)
         {
@@ -191,9 +176,6 @@ namespace UnityEngine
         internal Component Add(Type type, bool sync)
         {
             if (type == typeof(Transform)) return transform;
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
-                    if (t != null && GetComponent(t) == null) Add(t, sync);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
@@ -221,23 +203,6 @@ namespace UnityEngine
             r.AddRange(components.Where(c => type.IsInstanceOfType(c)));
             foreach (Transform ch in transform.children) ch.gameObject.Collect(type, inactive, r);
         }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var r = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) r.AddRange(t.gameObject.GetComponents<T>());
-            return r.ToArray();
-        }
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -251,12 +216,9 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return Host.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Send(methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -265,16 +227,10 @@ namespace UnityEngine
         internal bool Send(string methodName, object value)
         {
             bool found = false;
-            if (destroyed) return false;
+            if (!activeInHierarchy) return false;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed && Host.Call(c, methodName, value)) found = true;
             return found;
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform ch in transform.children.ToArray()) ch.gameObject.BroadcastMessage(methodName, value, options);
         }
 
         internal void Kill()
@@ -285,9 +241,9 @@ namespace UnityEngine
             live = false;
             if (wasLive) Host.StopCoroutines(this);
             foreach (Component c in components.ToArray()) if (c != transform) c.Kill();
-            destroyed = transform.destroyed = true;
             transform.SetParentRaw(null);
             Host.objects.Remove(this);
+            destroyed = transform.destroyed = true;
         }
     }
 
@@ -306,13 +262,9 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
 
         internal virtual void Kill()
         {
@@ -325,8 +277,8 @@ namespace UnityEngine
                 b.Sync();
                 if (b.awoken) Host.Call(this, "OnDestroy", null);
             }
-            destroyed = true;
             gameObject.components.Remove(this);
+            destroyed = true;
         }
     }
 
@@ -335,7 +287,6 @@ namespace UnityEngine
         bool on = true;
         internal bool awoken, onEnabled, started, dead;
         public bool enabled { get { return on; } set { if (on != value) { on = value; Sync(); } } }
-        public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
 
         internal void Sync()
         {
@@ -355,34 +306,17 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.Start(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo m = Host.Method(GetType(), methodName, value != null ? 1 : 0);
+            MethodInfo m = Host.Method(GetType(), methodName, 0);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Host.Start(this, (IEnumerator)m.Invoke(this, value != null ? new[] { value } : null), methodName);
+            return Host.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(IEnumerator routine) { Host.Stop(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Host.Stop(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Host.Stop(this, c => c.method == methodName); }
         public void StopAllCoroutines() { Host.Stop(this, c => true); }
-        public void Invoke(string methodName, float time) { StartCoroutine(Invoker(methodName, time, -1)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(Invoker(methodName, time, repeatRate)); }
-        public void CancelInvoke() { Host.Stop(this, c => c.method != null && c.method.StartsWith("\n")); }
-        public void CancelInvoke(string methodName) { Host.Stop(this, c => c.method == "\n" + methodName); }
-        public bool IsInvoking(string methodName) { return Host.coroutines.Any(c => c.owner == this && c.method == "\n" + methodName); }
-        Coroutine StartCoroutine(IEnumerator routine, string key) { return Host.Start(this, routine, key); }
-        IEnumerator Invoker(string methodName, float time, float repeat)
-        {
-            yield return new WaitForSeconds(time);
-            do
-            {
-                Host.Call(this, methodName, null);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
-        }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -390,7 +324,6 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static ScriptableObject CreateInstance(string className) { Type t = Host.FindType(className); return t == null ? null : CreateInstance(t); }
     }
 
     public class Transform : Component, IEnumerable
@@ -408,27 +341,19 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
         public Quaternion rotation
         {
             get { return par == null ? lr : par.rotation * lr; }
             set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
+        Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
         public Vector3 position { get { return par == null ? lp : par.TransformPoint(lp); } set { lp = par == null ? value : par.InverseTransformPoint(value); } }
-        public Vector3 TransformPoint(Vector3 p) { return rotation * Vector3.Scale(lossyScale, p) + position; }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        Vector3 TransformPoint(Vector3 p) { return rotation * Vector3.Scale(lossyScale, p) + position; }
+        Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public void Translate(Vector3 d) { lp += d; }
-        public void Rotate(Vector3 euler) { lr = lr * Quaternion.Euler(euler); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -459,17 +384,6 @@ namespace UnityEngine
             par = p;
             if (p != null) p.children.Add(this);
         }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-        public int GetSiblingIndex() { return par == null ? 0 : par.children.IndexOf(this); }
-        public void SetSiblingIndex(int i)
-        {
-            if (par == null) return;
-            par.children.Remove(this);
-            par.children.Insert(Math.Max(0, Math.Min(i, par.children.Count)), this);
-        }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
         public Transform Find(string path)
         {
             Transform t = this;
