@@ -129,7 +129,7 @@ public class EffectManager : MonoBehaviour
                 return "WebPlayer";
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsEditor:
-                return "Windows";
+                return "Android";
             case RuntimePlatform.OSXEditor:
             case RuntimePlatform.OSXPlayer:
                 return "IOS";

@@ -155,11 +155,12 @@ public class SocketManager
             IAsyncResult asyncConn = null;
             clientSocket = new Socket(AddressFamily.InterNetwork,SocketType.Stream, ProtocolType.Tcp);
             IPAddress[] addressList = Dns.GetHostAddresses(_currIP);
-            asyncConn = clientSocket.BeginConnect(addressList, _currPORT, ConnectCallback, clientSocket);//连接服务器
             // A value other than -1 must be set before ShowLockScreen. If waitServerMsgId were
-            // still -1, no lock event would be posted for the connect.
+            // still -1, no lock event would be posted for the connect. Both come before
+            // BeginConnect, so the callback's hide cannot run first and leave the lock shown.
             waitServerMsgId = 0;
             ShowLockScreen();
+            asyncConn = clientSocket.BeginConnect(addressList, _currPORT, ConnectCallback, clientSocket);//连接服务器
         }
         catch (Exception e)
         {

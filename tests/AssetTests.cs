@@ -162,12 +162,14 @@ public class AssetTests : HostTest
     [Fact]
     public void ModuleManifestsReloadOnRequestAndLuaScriptsMapToTheirBundle()
     {
+        Zip(P("Android"), "AssetBundleManifest", "ui_a.unity3d:\n");
         Zip(P("module_a"), "AssetBundleManifest", "module_a_ui.unity3d:\n");
         ResourceManager.LoadOtherMainAB("module_a");
         AssetBundle first = ResourceManager.mainABs["module_a"];
         ResourceManager.LoadOtherMainAB("module_a");
         Assert.Same(first, ResourceManager.mainABs["module_a"]);
         Assert.Same(first.LoadAsset("AssetBundleManifest"), ResourceManager.GetMainfest("module_a_ui.unity3d"));
+        Assert.NotNull(ResourceManager.GetMainfest("ui_a.unity3d"));
         ResourceManager.LoadOtherMainAB("module_a", true);
         Assert.NotSame(first, ResourceManager.mainABs["module_a"]);
 
@@ -269,7 +271,7 @@ public class AssetTests : HostTest
         AudioSource atSeat = seat.transform.Find("win").GetComponent<AudioSource>();
         Assert.Equal(new object[] { 0.8f, true, false }, new object[] { click.volume, click.isPlaying, click.loop });
         Assert.True(atSeat.isPlaying);
-        Assert.Equal(1, am.audioObjs.Count);
+        Assert.Single(am.audioObjs);
         Assert.True(am.audioObjs["win"].GetComponent<AudioSource>().loop);
         AudioSource ready = am.InitClip(AudioManager.audios["win"], seat.transform);
         Assert.False(ready.isPlaying);

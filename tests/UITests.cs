@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using LuaInterface;
@@ -27,6 +30,7 @@ public class UITests : HostTest
         ResourceManager.mainABs.Clear();
         AudioManager.audios.Clear();
         AudioManager.audioAssetBundle.Clear();
+        ResourceManager.curFiles = ResourceManager.totalFiles = 0;
         SceneManager.onLoad = null;
         Time.timeScale = 1;
         base.Dispose();
@@ -55,7 +59,12 @@ public class UITests : HostTest
         Object.Instantiate(Resources.Load("LuaManager"));
         Lua(@"Log = ''
 function TakeLog() local l = Log Log = '' return {l} end
-function Note(s) Log = Log .. s .. ' ' end");
+function Note(s) Log = Log .. s .. ' ' end
+function Module(name)
+  local M = {}
+  for _, f in ipairs({'InitComponent', 'OnEnable', 'Start', 'OnDisable', 'ShowAppleButton'}) do M[f] = function(...) Note(table.concat({name .. '.' .. f, ...}, ' ')) end end
+  _G[name] = M
+end");
         string manifest = "";
         for (int i = 0; i < prefabs.Length; i += 2)
         {
@@ -78,7 +87,8 @@ function Note(s) Log = Log .. s .. ' ' end");
     }
 
     // The UI scene: a UIRoot and, beside it, the UIManager, whose Start runs UIMgr.lua. UIMgr
-    // defines Panel(name, type, depth), the module every test panel script is made of.
+    // defines Panel(name, type, depth), the module every test panel script is made of, and
+    // Args(tag), a handler noting its arguments.
     GameObject UIScene(params string[] prefabs)
     {
         Boot(new[] { "mask", ". UITexture" }.Concat(prefabs).ToArray());
@@ -245,11 +255,11 @@ end");
         Log();
         Lua(@"local ui, a = UIManager.instance, ModA.go
 Cards = {ui:AddUIWidget(a, 'Card'), ui:AddUIWidget(a, 'Card')}
-Tool.go = ui:AddUIWidgetWithScript(a, 'Tool')
-Plain = ui:AddUIWidgetNoScript(a, 'Plain')
-assert(Cards[2].id == 2 and Plain.transform.parent == a.transform and Plain:GetComponent('Self') == nil)");
+ui:AddUIWidgetWithScript(a, 'Tool')
+assert(Cards[2].id == 2 and ui:AddUIWidgetNoScript(a, 'Plain').name == 'Plain(Clone)')");
+        Assert.Single(a.GetComponentsInChildren<Self>(), s => s.widgetName == "Tool");
         Host.Frame();
-        Assert.Equal("Card1.Init Card1.Awake Card1.OnEnable Card2.Init Card2.Awake Card2.OnEnable Tool.Init Tool.Awake Card1.Start Card2.Start Tool.Start ", Log());
+        Assert.Equal("Card1.Init Card1.Awake Card1.OnEnable Card2.Init Card2.Awake Card2.OnEnable Tool.Init Tool.Awake ModA.Start Card1.Start Card2.Start Tool.Start ", Log());
         GameObject face = a.transform.Find("Card(Clone)/face").gameObject, btn = a.transform.Find("Tool(Clone)/btn").gameObject;
         foreach (GameObject go in new[] { face, btn })
         {
@@ -261,15 +271,302 @@ assert(Cards[2].id == 2 and Plain.transform.parent == a.transform and Plain:GetC
         face.SendMessage("OnDoubleClick");
         btn.SendMessage("OnHover", false);
         btn.SendMessage("OnDrag", new Vector2(3, -4));
-        Assert.Equal("press 1 face true nosound 1 face press btn true nosound btn dragout btn double 1 face hover btn false drag btn 3.0,-4.0 ", Log());
+        Assert.Equal("press 1 face true nosound 1 face dragover 1 face press btn true nosound btn dragout btn double 1 face hover btn false drag btn 3.0,-4.0 ", Log());
         UISlider bar = btn.transform.parent.Find("bar").GetComponent<UISlider>();
         bar.value = 0.5f;
-        Panel("ModA").GetComponent<BasePanel>();
         btn.transform.parent.GetComponent<BasePanel>().RemoveValueChange(bar);
         bar.value = 0.25f;
         btn.transform.parent.Find("in").SendMessage("OnSelect", true);
         Host.Type("hi\n");
         Host.Frame();
         Assert.Equal("value submit in ", Log());
+    }
+
+    [Fact]
+    public void LoadScenceClosesTheSocketDropsTheManagersAndLoadsTheScene()
+    {
+        UIScene();
+        Assert.Throws<LuaException>(() => Lua("UIManager.instance:showPanel('Missing')"));
+        Assert.False(UIManager.instance.containPanel("Missing"));
+        string[] managers = { "GameManager", "AudioManager", "PayManager" };
+        foreach (string name in managers)
+            Object.DontDestroyOnLoad(new GameObject(name));
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        SocketManager socket = SocketManager.GetInstance();
+        socket.CurrIP = "127.0.0.1";
+        socket.CurrPORT = ((IPEndPoint)server.LocalEndpoint).Port;
+        socket.Connect();
+        using (TcpClient peer = server.AcceptTcpClient())
+        {
+            Assert.True(Host.Run(socket.isSocketConnect, 5));
+            string loaded = null;
+            SceneManager.onLoad = name => loaded = name;
+            Lua("UIManager.instance:loadScence('Game')");
+            Assert.False(socket.isSocketConnect());
+            Assert.True(managers.All(n => GameObject.Find(n) == null));
+            Host.Frame();
+            Assert.True(loaded == "Game" && Object.FindObjectOfType<UIRoot>() == null);
+        }
+        server.Stop();
+        MessageCenter.GetInstance().UpdateMessage();
+    }
+
+    [Fact]
+    public void LoginManagerRunsTheLoginModuleThatLoadsItsPanelResourcesAndAudio()
+    {
+        Boot("LoginSDKPanel", ". UIPanel\nwx UISprite", "Hall", ". UIPanel");
+        Zip("audio_hall.unity3d", "Assets/Audio/Click.wav", "");
+        Script("LoginSDKPanel", @"Module('LoginSDKPanel')
+function LoginSDKPanel.InitComponent()
+  local lm = LoginManager.instance
+  local wx = lm:LoadPanel('prefab_loginsdkpanel', 'LoginSDKPanel').transform:Find('wx').gameObject
+  lm:AddClick(wx, function(go) Note('click ' .. go.name) lm:LoadGameScence('Login') end)
+  Note('LoginSDKPanel.Init')
+end
+function LoginSDKPanel.Start()
+  LoginManager.instance:StartResourceLoad({'prefab_hall'})
+  LoginManager.instance:StartAudioLoad({'audio_hall'})
+  Note('LoginSDKPanel.Start')
+end");
+        Script("LoginPanel", "Module('LoginPanel')");
+        Lua("function SetShareManagerInstance(s) Share = s end");
+        System.Action<bool> scene = isTest =>
+        {
+            GameObject root = new GameObject("UIRoot");
+            root.AddComponent<UIRoot>();
+            new GameObject("ExitListener").AddComponent<ExitListener>();
+            GameObject go = new GameObject("LoginManager");
+            go.SetActive(false);
+            go.AddComponent<LoginManager>().isTest = isTest;
+            go.SetActive(true);
+        };
+        scene(false);
+        new GameObject("ShareManager").AddComponent<ShareManager>();
+        Assert.True(Host.Run(() => AudioManager.audios.ContainsKey("Click") && ResourceManager.AssetBundleIsLoad("prefab_hall"), 5));
+        Assert.Equal("LoginSDKPanel.Init LoginSDKPanel.OnEnable LoginSDKPanel.Start ", Log());
+        GameObject panel = GameObject.Find("LoginSDKPanel(Clone)");
+        Assert.Same(Object.FindObjectOfType<UIRoot>().transform, panel.transform.parent);
+        // The phone answers the apple button check through UnitySendMessage, also from Lua.
+        GameObject.Find("ShareManager").SendMessage("reciveAppleButton", "1");
+        Lua("Share:reciveAppleButton('0')");
+        Application.platform = RuntimePlatform.Android;
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        ExitPanel exit = Object.FindObjectOfType<ExitPanel>();
+        Assert.Same(panel.transform.parent, exit.transform.parent);
+        exit.transform.Find("confirm").gameObject.SendMessage("OnClick");
+        Assert.Equal("AppExit", AndroidJavaObject.Calls.Single().Key);
+
+        SceneManager.onLoad = name => scene(true);
+        panel.transform.Find("wx").gameObject.SendMessage("OnClick");
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal("LoginSDKPanel.ShowAppleButton 1 LoginSDKPanel.ShowAppleButton 0 click wx LoginSDKPanel.OnDisable LoginPanel.InitComponent LoginPanel.OnEnable LoginPanel.Start ", Log());
+    }
+
+    [Fact]
+    public void TileTweensFollowEachSeatsPathOnUnscaledTimeAndCallBack()
+    {
+        new GameObject("TweenMoveManager").AddComponent<TweenMoveManager>();
+        TweenMoveManager tweens = TweenMoveManager.Instance;
+        Host.Frame();
+        Time.timeScale = 0;
+        var halfway = new List<KeyValuePair<Transform, Vector3>>();
+        System.Func<float, float, GameObject> tile = (x, y) =>
+        {
+            GameObject go = new GameObject("tile");
+            halfway.Add(new KeyValuePair<Transform, Vector3>(go.transform, new Vector3(x, y, 0)));
+            return go;
+        };
+        var done = new List<string>();
+        Vector3 diagonal = new Vector3(100, 100, 0), right = new Vector3(100, 0, 0), up = new Vector3(0, 100, 0);
+        // Halfway along a linear-eased path: between the lifted points of a draw (height 80, seat 0
+        // twice that), at the peak of a discard (height 20, seat 0 twice that); seat 4 goes straight.
+        float[] draw = { 50, 210, -30, 50, 50, -30, 130, 50, 50, 50 }, discard = { 50, 40, -20, 50, 50, -20, 20, 50, 50, 0 };
+        for (int seat = 0; seat < 5; seat++)
+        {
+            string s = seat.ToString();
+            tweens.MoPaiTweenByWeizhi(seat, tile(draw[2 * seat], draw[2 * seat + 1]), diagonal, () => done.Add("draw" + s), 20, 1);
+            tweens.DaPaiTweenByWeizhi(seat, tile(discard[2 * seat], discard[2 * seat + 1]), seat % 2 == 1 ? up : right, () => done.Add("discard" + s), 20, 1);
+        }
+        tweens.MoveNormal(tile(50, 0), right, () => done.Add("move"), 20, 1);
+        GameObject eased = new GameObject("eased");
+        tweens.MoveNormal(eased, up);
+        Host.Frame();
+        Host.Skip(10);
+        Host.Frame();
+        foreach (var t in halfway)
+            Assert.True(Vector3.Distance(t.Key.localPosition, t.Value) < 3, t.Key.localPosition + " " + t.Value);
+        Assert.Equal(up, eased.transform.localPosition);
+        Assert.Empty(done);
+        Host.Skip(10);
+        Host.Frame();
+        Assert.Equal("draw0 discard0 draw1 discard1 draw2 discard2 draw3 discard3 draw4 discard4 move", string.Join(" ", done));
+        Assert.Equal(new[] { diagonal, right, diagonal, up }, halfway.Take(4).Select(t => t.Key.localPosition));
+    }
+
+    // A hand grid of tiles named by their ids, each a sprite with a face sprite, 60 wide.
+    static T Hand<T>(params int[] ids) where T : UIGrid
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T grid = go.AddComponent<T>();
+        grid.cellWidth = 60;
+        foreach (int id in ids)
+        {
+            GameObject tile = new GameObject(id.ToString()), face = new GameObject("face");
+            tile.AddComponent<UISprite>();
+            face.AddComponent<UISprite>();
+            tile.transform.parent = go.transform;
+            face.transform.parent = tile.transform;
+        }
+        return grid;
+    }
+
+    static string Order(UIGrid grid)
+    {
+        var tiles = Enumerable.Range(0, grid.transform.childCount).Select(i => grid.transform.GetChild(i)).OrderBy(t => t.localPosition.x);
+        return string.Join(" ", tiles.Select(t => t.name + ":" + t.GetComponent<UISprite>().depth + "/" + t.Find("face").GetComponent<UISprite>().depth));
+    }
+
+    [Fact]
+    public void HandGridsPutTheWildTileFirstOrLastAndDiscardsGoInRows()
+    {
+        IndexGrid hand = Hand<IndexGrid>(7, 5, 3, 9, 5, 1);
+        IndexGridTwo other = Hand<IndexGridTwo>(7, 5, 3, 9, 5, 1);
+        MJGrid plain = Hand<MJGrid>(7, 5, 3);
+        hand.sorting = other.sorting = UIGrid.Sorting.Custom;
+        hand.SetLaiZiId(5);
+        other.SetLaiZiId(5);
+        foreach (UIGrid grid in new UIGrid[] { hand, other, plain })
+            grid.gameObject.SetActive(true);
+        Host.Frame();
+        Assert.Equal("5:0/1 5:1/2 1:2/3 3:3/4 7:4/5 9:5/6", Order(hand));
+        Assert.Equal("9:0/1 7:1/2 3:2/3 1:3/4 5:4/5 5:5/6", Order(other));
+        Assert.Equal(new[] { 0f, 60, 120, 180, 240, 300 }, Enumerable.Range(0, 6).Select(i => hand.transform.GetChild(i).localPosition.x).OrderBy(x => x));
+        Assert.Equal("7:0/0 5:0/0 3:0/0", Order(plain));
+        // A new wild tile after a draw: the grid repositions on its next frame.
+        hand.SetLaiZiId(9);
+        hand.repositionNow = true;
+        Host.Frame();
+        Assert.StartsWith("9:0/1 1:1/2 3:2/3 5:3/4", Order(hand));
+
+        // Discards: rows of maxNum, cellWidth along x and cellHeight down; vertical seats go down
+        // first; startOneLine starts only the first row at x.
+        GameObject seat = new GameObject("discards");
+        for (int i = 0; i < 5; i++)
+            new GameObject("d" + i).transform.parent = seat.transform;
+        ChupaiGrid discards = seat.AddComponent<ChupaiGrid>();
+        discards.init(10, 40, 50, 2);
+        System.Func<IEnumerable<Vector3>> at = () => Enumerable.Range(0, 5).Select(i => seat.transform.GetChild(i).localPosition);
+        Assert.Equal(new[] { new Vector3(10, 0, 0), new Vector3(50, 0, 0), new Vector3(10, -50, 0), new Vector3(50, -50, 0), new Vector3(10, -100, 0) }, at());
+        discards.arrangement = ChupaiGrid.Arrangement.Vertical;
+        discards.startOneLine = true;
+        discards.Reposition();
+        Assert.Equal(new[] { new Vector3(0, -10, 0), new Vector3(0, -60, 0), new Vector3(40, 0, 0), new Vector3(40, -50, 0), new Vector3(80, 0, 0) }, at());
+    }
+
+    [Fact]
+    public void InputSelfStopsAtItsLimitCountingWideCharactersTwice()
+    {
+        GameObject go = new GameObject("name");
+        UIInputSelf input = go.AddComponent<UIInputSelf>();
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = go.transform;
+        input.InitLimit(4, new Color(1, 0, 0, 1));
+        go.SendMessage("OnSelect", true);
+        var values = new List<string>();
+        foreach (string typed in new[] { "ab中", "c", "\b\bcd", "中", "ef" })
+        {
+            Host.Type(typed);
+            Host.Frame();
+            values.Add(input.value);
+        }
+        Assert.Equal(new[] { "ab中", "ab中", "acd", "acd", "acde" }, values);
+        UILabel label = go.GetComponentInChildren<UILabel>();
+        Assert.Equal(new object[] { "acde", new Color(1, 0, 0, 1) }, new object[] { label.text, label.color });
+    }
+
+    class DropTarget : MonoBehaviour
+    {
+        public List<GameObject> dropped = new List<GameObject>();
+
+        void OnDrop(GameObject go)
+        {
+            dropped.Add(go);
+        }
+    }
+
+    [Fact]
+    public void TilesDragAndDropSequenceFramesCycleAndRenderersAreSorted()
+    {
+        MJGrid hand = Hand<MJGrid>(1, 2, 3);
+        foreach (Transform t in Enumerable.Range(0, 3).Select(hand.transform.GetChild))
+            t.gameObject.AddComponent<MJUIDragDropItem>();
+        hand.gameObject.SetActive(true);
+        DropTarget table = new GameObject("table").AddComponent<DropTarget>();
+        GameObject tile = hand.transform.GetChild(1).gameObject, loose = new GameObject("loose");
+        loose.AddComponent<UIDragDropItemSelf>();
+        GameObject fx = new GameObject("fx");
+        fx.SetActive(false);
+        fx.AddComponent<UISprite>();
+        NGUISequenceFrame frames = fx.AddComponent<NGUISequenceFrame>();
+        frames.spriteNames = new[] { "a", "b", "c" };
+        frames.ActivateWait = true;
+        fx.SetActive(true);
+        GameObject mesh = new GameObject("mesh"), child = new GameObject("child");
+        child.transform.parent = mesh.transform;
+        Material[] materials = { new Material(), null };
+        child.AddComponent<MeshRenderer>().sharedMaterials = materials;
+        SZUISort sort = mesh.AddComponent<SZUISort>();
+        mesh.AddComponent<MeshRenderer>();
+        SZUIRenderQueue queue = mesh.AddComponent<SZUIRenderQueue>();
+        queue.renderQueue = 3100;
+        queue.runOnlyOnce = true;
+        Host.Frame();
+        Assert.True(mesh.GetComponent<MeshRenderer>().sortingOrder == 1 && materials[0].renderQueue == 3100 && !queue.enabled);
+        sort.SetUIOrder(5);
+        Assert.Equal(5, mesh.GetComponent<MeshRenderer>().sortingOrder);
+
+        // A hand tile dragged up and forced onto the table is dropped there and goes back in line.
+        tile.SendMessage("OnPress", true);
+        tile.SendMessage("OnDrag", new Vector2(5, 100));
+        Assert.Equal(new Vector3(65, 100, 0), tile.transform.localPosition);
+        tile.GetComponent<MJUIDragDropItem>().ForceRelease(table.gameObject);
+        Host.Frame();
+        Assert.Equal(new Vector3(60, 0, 0), tile.transform.localPosition);
+        // Losing focus mid-drag releases it on nothing.
+        tile.SendMessage("OnPress", true);
+        tile.SendMessage("OnDrag", new Vector2(0, 50));
+        Host.SendToAll("OnApplicationFocus", false);
+        Assert.False(tile.GetComponent<MJUIDragDropItem>().isDragging);
+        Host.Frame();
+        Assert.Equal(new Vector3(60, 0, 0), tile.transform.localPosition);
+        // A plain drag item drops on what is under the pointer when the drag ends.
+        loose.SendMessage("OnPress", true);
+        loose.SendMessage("OnDrag", new Vector2(1, 1));
+        UICamera.hoveredObject = table.gameObject;
+        loose.SendMessage("OnDragEnd");
+        UICamera.hoveredObject = null;
+        Assert.Equal(new[] { tile, loose }, table.dropped);
+
+        // 10 sprites a second; reactivating with ActivateWait starts over and waits a full interval.
+        var shown = new List<string>();
+        foreach (double wait in new[] { 0.1, 0.1, -1, 0.05, 0.06, -1 })
+        {
+            if (wait < 0)
+            {
+                fx.SetActive(false);
+                fx.SetActive(true);
+                frames.ActivateWait = false;
+            }
+            else
+            {
+                Host.Skip(wait);
+                Host.Frame();
+            }
+            shown.Add(fx.GetComponent<UISprite>().spriteName);
+        }
+        Assert.Equal("b c a a b b", string.Join(" ", shown));
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for ToLua's LuaClient: the MonoBehaviour that owns the main LuaState. Awake runs Init,
-// which makes the state, binds every wrap (LuaBinder.Bind) and calls OnLoadFinished.
+// which makes the state, binds every wrap (LuaBinder.Bind) and calls OnLoadFinished (Main.lua).
 using LuaInterface;
 using UnityEngine;
 
@@ -22,7 +22,14 @@ public class LuaClient : MonoBehaviour
         OnLoadFinished();
     }
 
-    protected virtual void OnLoadFinished() { }
+    // As ToLua's LuaClient: the game's entry script Main.lua (when there is one) runs, then its Main().
+    protected virtual void OnLoadFinished()
+    {
+        if (LuaFileUtils.Instance.ReadFile("Main.lua") == null) return;
+        luaState.DoFile("Main.lua");
+        LuaFunction main = luaState.GetFunction("Main", false);
+        if (main != null) main.Call();
+    }
 
     public static LuaState GetMainState()
     {

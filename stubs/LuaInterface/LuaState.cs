@@ -489,6 +489,17 @@ return H";
                 case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
                     l.PushInteger(Convert.ToInt64(o)); return;
             }
+            if (o is UnityEngine.Vector2 || o is UnityEngine.Vector3)
+            {
+                // As ToLua, vectors reach Lua as tables with x, y (and z).
+                l.CreateTable(0, 3);
+                foreach (var f in o.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                {
+                    l.PushNumber((float)f.GetValue(o));
+                    l.SetField(-2, f.Name);
+                }
+                return;
+            }
             LuaBaseRef r = o as LuaBaseRef;
             LuaByteBuffer bb = o as LuaByteBuffer;
             Array a = o as Array;

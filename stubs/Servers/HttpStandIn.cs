@@ -183,8 +183,8 @@ namespace StandIn
         JsonData AddOrder(JsonData request)
         {
             JsonData reply = new JsonData();
-            string goods = (string)request["shangPinId"], price;
-            if (string.IsNullOrEmpty((string)request["playerId"]) || !Prices.TryGetValue(goods, out price))
+            string goods = Str(request["shangPinId"]), price;
+            if (string.IsNullOrEmpty(Str(request["playerId"])) || goods == null || !Prices.TryGetValue(goods, out price))
             {
                 reply["isSuccess"] = false;
                 reply["msg"] = UnknownGoods;
@@ -200,8 +200,14 @@ namespace StandIn
         JsonData Transaction(JsonData request)
         {
             JsonData reply = new JsonData();
-            reply["isSuccess"] = Paid && !string.IsNullOrEmpty((string)request["receipt"]);
+            reply["isSuccess"] = Paid && !string.IsNullOrEmpty(Str(request["receipt"]));
             return reply;
+        }
+
+        // A JSON null (PayManager sends LoginObject.playerId before login as null) reads as null.
+        static string Str(JsonData value)
+        {
+            return value == null ? null : value.ToString();
         }
 
         static JsonData ReadJson(BinaryReader reader)

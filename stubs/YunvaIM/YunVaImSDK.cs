@@ -60,7 +60,8 @@ namespace YunvaIM
 
         public int YunVa_Init(int context, uint appId, string path, bool isTest, bool oversea)
         {
-            if (string.IsNullOrEmpty(path))
+            // No folder can be made where a file is: the SDK cannot start.
+            if (string.IsNullOrEmpty(path) || File.Exists(path))
             {
                 return ErrNotInit;
             }
