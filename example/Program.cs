@@ -45,6 +45,8 @@ static class Program
         foreach (string b in bundles)
         {
             var entries = Directory.GetFiles(Path.Combine(assets, b)).ToDictionary(Path.GetFileName, File.ReadAllBytes);
+            // The Lua script bundle; the game server's port is picked at run time, so its address
+            // comes with the resource package as a Lua module.
             if (b == "dabao_luascript")
             {
                 if (scripts != null)
@@ -54,8 +56,8 @@ static class Program
             Zip((inApp.Contains(b) ? app : package) + b + ".unity3d", entries);
         }
         byte[] manifest = Encoding.UTF8.GetBytes(string.Concat(bundles.Select(b => b + ".unity3d:\n")));
-        Zip(app + "Android", new Dictionary<string, byte[]> { { "AssetBundleManifest", manifest } });
-        Zip(package + "Android", new Dictionary<string, byte[]> { { "AssetBundleManifest", manifest } });
+        foreach (string dir in new[] { app, package })
+            Zip(dir + "Android", new Dictionary<string, byte[]> { { "AssetBundleManifest", manifest } });
         Zip(package + "effect_Android", new Dictionary<string, byte[]> { { "AssetBundleManifest", new byte[0] } });
         File.WriteAllLines(root + "/StreamingAssets/newfiles.txt", Directory.GetFiles(app).Select(f => "Android/" + Path.GetFileName(f) + "|" + MyUtil.Md5File(f) + "|" + new FileInfo(f).Length));
         new FastZip().CreateZip(zip, package, false, null);
@@ -64,7 +66,7 @@ static class Program
         File.WriteAllText(cdn + "GameWay", "0");
         string port = ":" + http.Port + "/";
         File.WriteAllLines(cdn + "GameParamWX_Android", new[] { "lobbyBefore", "lobbyAfter", "chat", "log", "startCount", "addOrder", "transactionSuccess" }
-            .Select(k => k + "Url=" + port + k).Concat(new[] { "platUrl=" + port + "platform", "newUrl=" + http.Url(""), "isSDK=true",
+            .Select(k => k + "Url=" + port + k).Concat(new[] { "platUrl=" + port + "platform", "newUrl=" + http.Url(""),
                 "localUrl={\"cz\":\"127.0.0.1\",\"ls\":\"127.0.0.1\",\"pt\":\"127.0.0.1\"}" }));
 
         Application.dataPath = root;
@@ -89,8 +91,9 @@ static class Program
         if (!Step("WeChat login, platform login and lobby, then the game scene", () => SceneManager.GetActiveScene().name == "Game")
             || !Step("game table: game server connected, message echoed, game quits", () => Host.QuitRequested))
             return false;
+        Host.Echo = false; // the game has quit; its socket thread's last logs are not shown
         string reply = GameObject.Find("reply").GetComponent<UILabel>().text;
-        Debug.Log("[example] the game table's label shows: " + reply);
+        Console.WriteLine(reply != "" ? "[example] done: the game table's label shows '" + reply + "'" : "[example] FAILED: the game table's label is empty");
         return reply != "";
     }
 
@@ -104,7 +107,7 @@ static class Program
             error = Host.Logs.FirstOrDefault(l => l.StartsWith("Error") || l.StartsWith("Exception"));
         if (done() && error == null)
             return true;
-        Debug.Log("[example] FAILED: " + what + ": " + (error ?? "timed out"));
+        Debug.Log("[example] FAILED: " + what + ": " + (error ?? (Host.QuitRequested ? "the game quit" : "timed out")));
         return false;
     }
 
@@ -149,24 +152,25 @@ static class Program
             Manager<SDKManager>("SDKManager");
             Manager<ShareManager>("ShareManager");
             Manager<HttpManager>("HttpManager");
-            Manager<SocketCenter>("SocketCenter");
+            Manager<SocketCenter>("SocketCenter"); // its Update dispatches MessageCenter's events
             Manager<LoginManager>("LoginManager", l => l.isTest = false);
         }
-        else
+        else if (scene == "Game")
         {
             foreach (Type t in new[] { typeof(GameManager), typeof(UIManager), typeof(SocketCenter), typeof(EffectManager), typeof(TweenMoveManager), typeof(PayManager), typeof(ChatVoiceManager), typeof(BuglyObject) })
                 Manager<Component>(t.Name, null, t);
         }
+        else
+            Debug.LogError("[example] there is no scene " + scene);
     }
 
-    static T Manager<T>(string name, Action<T> set = null, Type type = null) where T : Component
+    static void Manager<T>(string name, Action<T> set = null, Type type = null) where T : Component
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        T c = (T)go.AddComponent(type ?? typeof(T));
-        set?.Invoke(c);
+        Component c = go.AddComponent(type ?? typeof(T));
+        set?.Invoke((T)c);
         go.SetActive(true);
-        return c;
     }
 
     static T Child<T>(GameObject parent, string path) where T : Component

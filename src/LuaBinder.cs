@@ -32,6 +32,7 @@ public static class LuaBinder
 		SocketMessageWrap.Register(L);
 		UIDragDropItemSelfWrap.Register(L);
 		UIInputSelfWrap.Register(L);
+		UILabelWrap.Register(L);
 		UIManagerWrap.Register(L);
 		L.BeginModule("UnityEngine");
 		UnityEngine_ComponentWrap.Register(L);

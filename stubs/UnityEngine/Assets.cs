@@ -299,23 +299,22 @@ namespace UnityEngine
     // Silent: plays by the clock; a clip of unknown length (0) plays until stopped.
     public class AudioSource : Behaviour
     {
-        float start, pausedAt = -1;
+        float start;
         bool playing;
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
-        public float time { get { return !playing ? 0 : pausedAt >= 0 ? pausedAt : Time.unscaledTime - start; } }
+        public bool loop;
+        public float time { get { return !playing ? 0 : Time.unscaledTime - start; } }
         public bool isPlaying
         {
             get
             {
-                if (playing && pausedAt < 0 && !loop && clip != null && clip.length > 0 && time >= clip.length / Math.Max(pitch, 0.01f)) playing = false;
-                return playing && pausedAt < 0;
+                if (playing && !loop && clip != null && clip.length > 0 && time >= clip.length / Math.Max(pitch, 0.01f)) playing = false;
+                return playing;
             }
         }
-        public void Play() { start = Time.unscaledTime; pausedAt = -1; playing = clip != null; }
-        public void Stop() { playing = false; pausedAt = -1; }
-        public void Pause() { if (playing && pausedAt < 0) pausedAt = time; }
+        public void Play() { start = Time.unscaledTime; playing = clip != null; }
+        public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip c) { Debug.Log("PlayOneShot " + (c == null ? "null" : c.name)); }
         void OnDisable() { Stop(); }
     }

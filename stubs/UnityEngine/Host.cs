@@ -51,7 +51,6 @@ namespace UnityEngine
             Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            Input.up = new HashSet<KeyCode>(Input.held.Where(k => !pressed.Contains(k)));
             Input.held = Input.down = new HashSet<KeyCode>(pressed);
             Input.inputString = typed;
             pressed.Clear(); typed = "";
@@ -92,7 +91,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) g.Kill();
             objects.Clear(); coroutines.Clear(); destroys.Clear(); pressed.Clear(); typed = "";
-            Input.down.Clear(); Input.held.Clear(); Input.up.Clear(); Input.inputString = "";
+            Input.down.Clear(); Input.held.Clear(); Input.inputString = "";
             AsyncOperation.pending.Clear();
             AssetBundle.UnloadAll();
             Resources.cache.Clear();

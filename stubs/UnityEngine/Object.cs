@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
@@ -316,7 +315,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Host.Stop(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Host.Stop(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Host.Stop(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { Host.Stop(this, c => true); }
         public static void print(object message) { Debug.Log(message); }
     }
 

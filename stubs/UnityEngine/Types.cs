@@ -174,17 +174,15 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
         public static string inputString = "";
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
     }
 
     public static class Time
     {
         public static float time, deltaTime, unscaledTime, unscaledDeltaTime, fixedTime, timeScale = 1, fixedDeltaTime = 0.02f;
         public static int frameCount;
-        public static float realtimeSinceStartup { get { return (float)Host.Clock; } }
     }
 }
