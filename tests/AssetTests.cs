@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
@@ -12,42 +11,6 @@ using Xunit;
 // J21 ConfigDataHelper/StringUtil on bundles the tests zip at run time.
 public class AssetTests : HostTest
 {
-    public AssetTests()
-    {
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
-        ResourceManager.curloadRes.Clear();
-        AudioManager.audios.Clear();
-        AudioManager.audioAssetBundle.Clear();
-        EffectManager.allBundle.Clear();
-    }
-
-    public override void Dispose()
-    {
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
-        AudioManager.audios.Clear();
-        AudioManager.audioAssetBundle.Clear();
-        EffectManager.allBundle.Clear();
-        base.Dispose();
-    }
-
-    string P(string file) { return dir + "/persistent/" + file; }
-    string S(string file) { return dir + "/streaming/" + file; }
-
-    // A bundle: a zip of (entry name, text or bytes) pairs.
-    static void Zip(string file, params object[] entries)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(file));
-        using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
-            for (int i = 0; i < entries.Length; i += 2)
-            {
-                zip.PutNextEntry(new ZipEntry((string)entries[i]));
-                byte[] b = entries[i + 1] as byte[] ?? Encoding.UTF8.GetBytes((string)entries[i + 1]);
-                zip.Write(b, 0, b.Length);
-            }
-    }
-
     // A mono 8-bit WAV at 1000 bytes a second.
     static byte[] Wav(float seconds)
     {

@@ -3,30 +3,12 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using LuaInterface;
 using UnityEngine;
 using Xunit;
 
 public class LuaTests : HostTest
 {
-    readonly string scripts;
-
-    public LuaTests()
-    {
-        scripts = dir + "/lua";
-        Directory.CreateDirectory(scripts);
-        LuaFileUtils.AddSearchPath(scripts);
-    }
-
-    public override void Dispose()
-    {
-        LuaFileUtils.searchPaths.Remove(scripts);
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
-        base.Dispose();
-    }
-
     static void Boot()
     {
         new GameObject("LuaManager").AddComponent<LuaManager>();
@@ -40,18 +22,6 @@ public class LuaTests : HostTest
     void Script(string name, string code)
     {
         File.WriteAllText(scripts + "/" + name + ".lua", code);
-    }
-
-    // A bundle in the persistent data folder: a zip of (entry, text) pairs.
-    void Bundle(string file, params string[] entries)
-    {
-        using (ZipOutputStream zip = new ZipOutputStream(File.Create(dir + "/persistent/" + file)))
-            for (int i = 0; i < entries.Length; i += 2)
-            {
-                zip.PutNextEntry(new ZipEntry(entries[i]));
-                byte[] b = Encoding.UTF8.GetBytes(entries[i + 1]);
-                zip.Write(b, 0, b.Length);
-            }
     }
 
     [Fact]
@@ -75,7 +45,7 @@ function T.Keep(go, s) T.kept = go.name .. s end");
     public void ScriptsLoadFromTheLuaBundleBeforeTheFolder()
     {
         Boot();
-        Bundle("lua_login.unity3d", "Assets/Lua/Login/LoginPanel.lua.bytes", "LoginPanel = {from = 'bundle'}");
+        Zip(P("lua_login.unity3d"), "Assets/Lua/Login/LoginPanel.lua.bytes", "LoginPanel = {from = 'bundle'}");
         Script("LoginPanel", "LoginPanel = {from = 'folder'}");
         Directory.CreateDirectory(scripts + "/common");
         Script("common/Util", "Util = {from = 'folder'}");
@@ -176,10 +146,10 @@ assert(not ok and err:find('no overload'), err)");
     public void UiBindingsDrivePanelsWidgetsAndGameObjects()
     {
         Boot();
-        Bundle("Android", "AssetBundleManifest", "prefab_mask.unity3d:\nprefab_testpanel.unity3d:\nprefab_testwidget.unity3d:");
-        Bundle("prefab_mask.unity3d", "mask.prefab", ". UITexture");
-        Bundle("prefab_testpanel.unity3d", "TestPanel.prefab", ". UIPanel\nbtn UISprite\nbar UISlider");
-        Bundle("prefab_testwidget.unity3d", "TestWidget.prefab", ". UISprite");
+        Zip(P("Android"), "AssetBundleManifest", "prefab_mask.unity3d:\nprefab_testpanel.unity3d:\nprefab_testwidget.unity3d:");
+        Zip(P("prefab_mask.unity3d"), "mask.prefab", ". UITexture");
+        Zip(P("prefab_testpanel.unity3d"), "TestPanel.prefab", ". UIPanel\nbtn UISprite\nbar UISlider");
+        Zip(P("prefab_testwidget.unity3d"), "TestWidget.prefab", ". UISprite");
         Script("UIMgr", "T = {}");
         Script("TestPanel", @"TestPanel = {calls = ''}
 for _, n in ipairs({'Awake', 'Start', 'OnEnable', 'OnDisable'}) do TestPanel[n] = function() TestPanel.calls = TestPanel.calls .. n .. ' ' end end
@@ -224,7 +194,7 @@ assert(TestPanel.calls == 'Awake OnEnable Start OnDisable ', TestPanel.calls)");
     public void TileAndSpineBindingsReachTheirComponents()
     {
         Boot();
-        Bundle("tiles.unity3d", "Tiles.prefab", "hand IndexGrid\nhand/3 UISprite MJUIDragDropItem\nhand/3/s UISprite\nhand/7 UISprite\nhand/7/s UISprite\n"
+        Zip(P("tiles.unity3d"), "Tiles.prefab", "hand IndexGrid\nhand/3 UISprite MJUIDragDropItem\nhand/3/s UISprite\nhand/7 UISprite\nhand/7/s UISprite\n"
             + "two IndexGridTwo\ntwo/3 UISprite\ntwo/3/s UISprite\ntwo/7 UISprite\ntwo/7/s UISprite\nmj MJGrid UIDragDropItemSelf\n"
             + "out ChupaiGrid\nout/a\nout/b\nout/c\nin UIInputSelf\nin/Label UILabel\nanim UISprite NGUISequenceFrame");
         Transform t = ((GameObject)UnityEngine.Object.Instantiate(AssetBundle.LoadFromFile(dir + "/persistent/tiles.unity3d").LoadAsset("Tiles"))).transform;
@@ -268,8 +238,8 @@ end");
     public void ManagerBindingsWorkFromLua()
     {
         Boot();
-        Bundle("Android", "AssetBundleManifest", "res_a.unity3d:");
-        Bundle("res_a.unity3d", "a.txt", "a");
+        Zip(P("Android"), "AssetBundleManifest", "res_a.unity3d:");
+        Zip(P("res_a.unity3d"), "a.txt", "a");
         File.WriteAllBytes(dir + "/reply.bin", new byte[] { 0, 0, 0, 2, 111, 107 });
         LoginObject.chatUrl = dir + "/reply.bin";
         AndroidJavaObject.Handlers["GetWxInfo"] = a => "12,34";

@@ -38,7 +38,6 @@ public class PhoneTests : HostTest
         {
             MessageCenter.GetInstance().RemoveEventListener(l.Key, l.Value);
         }
-        LuaFileUtils.searchPaths.Remove(dir);
         LoginObject.roomId = LoginObject.battleId = 0;
         base.Dispose();
     }
@@ -115,8 +114,7 @@ assert(RoomIds == '12,34', RoomIds)");
         // Java's callbacks: a share result, and the Apple button answer to the login panel.
         Send("ShareManager", "ShareCallBack", "0");
         Assert.Contains("ShareSuccessCallBack ", Flush());
-        LuaFileUtils.AddSearchPath(dir);
-        File.WriteAllText(dir + "/LoginSDKPanel.lua", @"LoginSDKPanel = {}
+        File.WriteAllText(scripts + "/LoginSDKPanel.lua", @"LoginSDKPanel = {}
 function LoginSDKPanel.InitComponent() end
 function LoginSDKPanel.OnEnable() end
 function LoginSDKPanel.Start() end

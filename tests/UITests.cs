@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using LuaInterface;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,28 +13,6 @@ using Xunit;
 // input, drag, sequence frames and sorting: run as the game runs them, Lua modules from a folder.
 public class UITests : HostTest
 {
-    readonly string scripts;
-
-    public UITests()
-    {
-        scripts = dir + "/lua";
-        Directory.CreateDirectory(scripts);
-        LuaFileUtils.AddSearchPath(scripts);
-    }
-
-    public override void Dispose()
-    {
-        LuaFileUtils.searchPaths.Remove(scripts);
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
-        AudioManager.audios.Clear();
-        AudioManager.audioAssetBundle.Clear();
-        ResourceManager.curFiles = ResourceManager.totalFiles = 0;
-        SceneManager.onLoad = null;
-        Time.timeScale = 1;
-        base.Dispose();
-    }
-
     void Script(string name, string code)
     {
         File.WriteAllText(scripts + "/" + name + ".lua", code);
@@ -70,20 +47,9 @@ end");
         {
             string bundle = "prefab_" + prefabs[i].ToLower() + ".unity3d";
             manifest += bundle + ":\n";
-            Zip(bundle, prefabs[i] + ".prefab", prefabs[i + 1]);
+            Zip(P(bundle), prefabs[i] + ".prefab", prefabs[i + 1]);
         }
-        Zip("Android", "AssetBundleManifest", manifest);
-    }
-
-    void Zip(string file, params string[] entries)
-    {
-        using (ZipOutputStream zip = new ZipOutputStream(File.Create(dir + "/persistent/" + file)))
-            for (int i = 0; i < entries.Length; i += 2)
-            {
-                zip.PutNextEntry(new ZipEntry(entries[i]));
-                byte[] b = Encoding.UTF8.GetBytes(entries[i + 1]);
-                zip.Write(b, 0, b.Length);
-            }
+        Zip(P("Android"), "AssetBundleManifest", manifest);
     }
 
     // The UI scene: a UIRoot and, beside it, the UIManager, whose Start runs UIMgr.lua. UIMgr
@@ -316,7 +282,7 @@ assert(Cards[2].id == 2 and ui:AddUIWidgetNoScript(a, 'Plain').name == 'Plain(Cl
     public void LoginManagerRunsTheLoginModuleThatLoadsItsPanelResourcesAndAudio()
     {
         Boot("LoginSDKPanel", ". UIPanel\nwx UISprite", "Hall", ". UIPanel");
-        Zip("audio_hall.unity3d", "Assets/Audio/Click.wav", "");
+        Zip(P("audio_hall.unity3d"), "Assets/Audio/Click.wav", "");
         Script("LoginSDKPanel", @"Module('LoginSDKPanel')
 function LoginSDKPanel.InitComponent()
   local lm = LoginManager.instance

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,17 +19,12 @@ public class UpdaterTests : HostTest
     {
         Directory.CreateDirectory(dir + "/cdn");
         cdn = new HttpStandIn(dir + "/cdn");
-        SceneManager.onLoad = null;
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
         ResUpdateManagerTwo.downloadPath = cdn.Url("");
     }
 
     public override void Dispose()
     {
         cdn.Dispose();
-        ResourceManager.allAssetBundles.Clear();
-        ResourceManager.mainABs.Clear();
         base.Dispose();
     }
 
@@ -39,19 +33,6 @@ public class UpdaterTests : HostTest
     static byte[] Bytes(object o)
     {
         return o as byte[] ?? Encoding.UTF8.GetBytes((string)o);
-    }
-
-    static byte[] Zip(params object[] entries)
-    {
-        MemoryStream ms = new MemoryStream();
-        using (ZipOutputStream zip = new ZipOutputStream(ms))
-            for (int i = 0; i < entries.Length; i += 2)
-            {
-                zip.PutNextEntry(new ZipEntry((string)entries[i]));
-                byte[] b = Bytes(entries[i + 1]);
-                zip.Write(b, 0, b.Length);
-            }
-        return ms.ToArray();
     }
 
     static string Md5(byte[] b)
@@ -108,8 +89,8 @@ public class UpdaterTests : HostTest
     T Screen<T>(Action<T, UISlider, UILabel> set) where T : MonoBehaviour
     {
         UIRoot();
-        Put("streaming/Android/Android", Zip("AssetBundleManifest", "textures_login.unity3d:\n"));
-        Put("streaming/Android/textures_login.unity3d", Zip("com_dlbjing.png", "", "logo.png", "", "jdt_dlb.png", "", "jdt_dla.png", ""));
+        Put("streaming/Android/Android", ZipBytes("AssetBundleManifest", "textures_login.unity3d:\n"));
+        Put("streaming/Android/textures_login.unity3d", ZipBytes("com_dlbjing.png", "", "logo.png", "", "jdt_dlb.png", "", "jdt_dla.png", ""));
         GameObject go = new GameObject("UpdateScreen");
         go.SetActive(false);
         foreach (string n in new[] { "bg", "logo", "loading/bg", "loading/Foreground" })
@@ -143,7 +124,7 @@ public class UpdaterTests : HostTest
         Put("persistent/newfiles.txt", "cfg.txt|old|3\n");
         Put("persistent/cfg.txt", "old");
         Put("persistent/Version", "4|1|2\n");
-        byte[] pack = Zip("dabao_luascript.unity3d", Zip("Assets/Lua/Login.lua.bytes", "Login = {}"), "ui_login.unity3d", "ui");
+        byte[] pack = ZipBytes("dabao_luascript.unity3d", ZipBytes("Assets/Lua/Login.lua.bytes", "Login = {}"), "ui_login.unity3d", "ui");
         Put("cdn/Android/Version", "4|1|2\n");
         Put("cdn/2/Android/files.txt", "Android.zip|" + Md5(pack) + "|" + pack.Length + "\n");
         Put("cdn/2/Android/Android.zip", pack);
@@ -169,7 +150,7 @@ public class UpdaterTests : HostTest
     [Fact]
     public void ResUpdateManagerTwoRetriesAWrongMd5AndOffersExitAfterFive()
     {
-        byte[] pack = Zip("a.txt", "a");
+        byte[] pack = ZipBytes("a.txt", "a");
         Put("cdn/Android/Version", "4|2\n");
         Put("cdn/2/Android/files.txt", "Android.zip|0123|" + pack.Length + "\n");
         Put("cdn/2/Android/Android.zip", pack);
@@ -333,8 +314,8 @@ function Log() return log end");
     public void ModuleDownloadManagerDownloadsUnzipsAndLoadsTheModuleOnce()
     {
         ModuleScene();
-        byte[] zip = Zip("hzmj_Android", Zip("AssetBundleManifest", "hzmj_ui.unity3d:\n"),
-            "hzmj_luascript.unity3d", Zip("Assets/Lua/Hzmj/HzmjPanel.lua.bytes", "HzmjPanel = {}"));
+        byte[] zip = ZipBytes("hzmj_Android", ZipBytes("AssetBundleManifest", "hzmj_ui.unity3d:\n"),
+            "hzmj_luascript.unity3d", ZipBytes("Assets/Lua/Hzmj/HzmjPanel.lua.bytes", "HzmjPanel = {}"));
         string list = "hzmj_Android.zip|" + Md5(zip) + "|" + zip.Length;
         Put("cdn/mod/Android/hzmj_Android.txt", list + "\n");
         Put("cdn/mod/Android/hzmj_Android.zip", zip);
@@ -354,7 +335,7 @@ function Log() return log end");
         ModuleScene();
         CheckIsExist("none");
         Run(() => Log() == "fail 1");
-        byte[] zip = Zip("hzmj_luascript.unity3d", "x");
+        byte[] zip = ZipBytes("hzmj_luascript.unity3d", "x");
         Put("cdn/mod/Android/hzmj_Android.txt", "hzmj_Android.zip|0123|" + zip.Length + "\n");
         Put("cdn/mod/Android/hzmj_Android.zip", zip);
         CheckIsExist("hzmj");
