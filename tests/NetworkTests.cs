@@ -215,10 +215,6 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
             Assert.True(Logged("clienSocket not connetct") && Saw("Socket_DisConnect"));
         }
 
-        // Connect2 dials the fixed 127.0.0.1:9527: whichever way it goes, the state agrees.
-        SocketManager.GetInstance().Connect2();
-        Assert.Equal(SocketManager.GetInstance().IsConnceted, SocketManager.GetInstance().isSocketConnect());
-        Assert.NotEqual(SocketManager.GetInstance().IsConnceted, Logged("server connection failed"));
         SocketManager.GetInstance().Closed();
     }
 

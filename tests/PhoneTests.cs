@@ -208,8 +208,8 @@ CustomSDKManager.GetLocationInfoByTencentLBS()");
 
         string ip;
         AddressFamily family;
-        CompatibilityIP.GetIpType("10.0.0.8", "9000", out ip, out family);
-        Assert.Equal("10.0.0.8 InterNetwork", ip + " " + family);
+        CompatibilityIP.GetIpType("127.0.0.1", "9000", out ip, out family);
+        Assert.Equal("127.0.0.1 InterNetwork", ip + " " + family);
 
         // IOSIAP's binding: equality through Unity's ==, and printing.
         IOSIAP iap = new GameObject("IAP").AddComponent<IOSIAP>();
