@@ -12,9 +12,7 @@ public class ConfirmPanel : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject go = Instantiate(Resources.Load("UIWidget/ConfirmPanel")) as GameObject;
-            go.transform.parent = FindObjectOfType<UIRoot>().transform;
-            go.transform.localScale = Vector3.one;
+            GameObject go = ResouceHelper.AddChild(FindObjectOfType<UIRoot>().gameObject, Resources.Load("UIWidget/ConfirmPanel") as GameObject);
             instance = go.GetComponent<ConfirmPanel>();
         }
         return instance;

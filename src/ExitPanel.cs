@@ -11,9 +11,7 @@ public class ExitPanel : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject go = Instantiate(Resources.Load("UIWidget/ExitPanel")) as GameObject;
-            go.transform.parent = FindObjectOfType<UIRoot>().transform;
-            go.transform.localScale = Vector3.one;
+            GameObject go = ResouceHelper.AddChild(FindObjectOfType<UIRoot>().gameObject, Resources.Load("UIWidget/ExitPanel") as GameObject);
             instance = go.GetComponent<ExitPanel>();
             UIEventListener.Get(go.transform.Find("confirm").gameObject).onClick = instance.OnConfirm;
             UIEventListener.Get(go.transform.Find("cancel").gameObject).onClick = delegate (GameObject o) { instance.Hide(); };

@@ -48,10 +48,7 @@ public class CoreTests : HostTest
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        SocketManager sm = SocketManager.GetInstance();
-        sm.CurrIP = "127.0.0.1";
-        sm.CurrPORT = ((IPEndPoint)listener.LocalEndpoint).Port;
-        sm.Connect();
+        SocketManager sm = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
         using (TcpClient peer = listener.AcceptTcpClient())
         {
             Assert.True(Host.Run(() => sm.isSocketConnect(), 5));

@@ -62,6 +62,16 @@ public abstract class HostTest : IDisposable
         File.WriteAllBytes(file, ZipBytes(entries));
     }
 
+    // SocketManager connecting, as the game does, to a server of the test's on this machine.
+    protected static SocketManager Connect(int port)
+    {
+        SocketManager sm = SocketManager.GetInstance();
+        sm.CurrIP = "127.0.0.1";
+        sm.CurrPORT = port;
+        sm.Connect();
+        return sm;
+    }
+
     public virtual void Dispose()
     {
         Host.Reset();

@@ -147,10 +147,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
         Watch("ShowLockEvent", "HideLockEvent", "Socket_ConnectSuccess", "Socket_ConnectFail", "Socket_DisConnect");
         using (GameStandIn game = new GameStandIn())
         {
-            SocketManager sm = SocketManager.GetInstance();
-            sm.CurrIP = "127.0.0.1";
-            sm.CurrPORT = game.Port;
-            sm.Connect();
+            SocketManager sm = Connect(game.Port);
             Assert.True(Host.Run(() => Saw("Socket_ConnectSuccess"), 5));
             Assert.Equal(new[] { "ShowLockEvent", "HideLockEvent", "Socket_ConnectSuccess" }, Events());
             Assert.True(sm.isSocketConnect());
@@ -223,10 +220,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
     {
         Scene();
         Watch("ShowLockEvent", "HideLockEvent", "Socket_ConnectSuccess", "Socket_ConnectFail");
-        SocketManager sm = SocketManager.GetInstance();
-        sm.CurrIP = "127.0.0.1";
-        sm.CurrPORT = HttpStandIn.FreePort();
-        sm.Connect();
+        SocketManager sm = Connect(HttpStandIn.FreePort());
         Assert.True(Host.Run(() => Saw("Socket_ConnectFail"), 5));
         Assert.Equal(new[] { "ShowLockEvent", "HideLockEvent", "Socket_ConnectFail" }, Events());
         Assert.False(sm.isSocketConnect() || LockShown);

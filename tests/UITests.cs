@@ -259,10 +259,7 @@ assert(Cards[2].id == 2 and ui:AddUIWidgetNoScript(a, 'Plain').name == 'Plain(Cl
             Object.DontDestroyOnLoad(new GameObject(name));
         TcpListener server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
-        SocketManager socket = SocketManager.GetInstance();
-        socket.CurrIP = "127.0.0.1";
-        socket.CurrPORT = ((IPEndPoint)server.LocalEndpoint).Port;
-        socket.Connect();
+        SocketManager socket = Connect(((IPEndPoint)server.LocalEndpoint).Port);
         using (TcpClient peer = server.AcceptTcpClient())
         {
             Assert.True(Host.Run(socket.isSocketConnect, 5));

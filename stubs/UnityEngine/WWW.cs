@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 
 namespace UnityEngine
@@ -72,7 +71,7 @@ namespace UnityEngine
         public float progress { get { return done ? 1 : prog; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
-        public string text { get { return done ? new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF') : ""; } }
+        public string text { get { return done ? Assets.Text(data) : ""; } }
         public void Dispose() { if (!done && request != null) request.Abort(); }
     }
 }
