@@ -635,18 +635,14 @@ public class ResourceManager : MonoBehaviour
 		return null;
 	}
 	
-	/// <summary>
-	/// The unload check tests mainABs while it unloads from allAssetBundles, and it runs before the
-	/// ".unity3d" suffix is added.
-	/// </summary>
 	public static  void LoadLuaScript(string s, bool unload=false)
 	{
-		if (unload && mainABs.ContainsKey(s)) {
+		AssetBundle ab = null;
+		s = s + ".unity3d";
+		if (unload && allAssetBundles.ContainsKey(s)) {
 			allAssetBundles[s].Unload(false);
 			allAssetBundles.Remove(s);
 		}
-		AssetBundle ab = null;
-		s = s + ".unity3d";
 		
 		if (allAssetBundles.ContainsKey(s))
 		{

@@ -310,15 +310,22 @@ function Log() return log end");
         LuaManager.DoString("ModuleDownloadManager.Instance:CheckIsExist('" + module + "', '" + cdn.Url("mod") + "')");
     }
 
+    // Puts module hzmj on the CDN: its manifest and a script bundle with HzmjPanel.lua; returns its list line.
+    string PutModule(string panel)
+    {
+        byte[] zip = ZipBytes("hzmj_Android", ZipBytes("AssetBundleManifest", "hzmj_ui.unity3d:\n"),
+            "hzmj_luascript.unity3d", ZipBytes("Assets/Lua/Hzmj/HzmjPanel.lua.bytes", panel));
+        string list = "hzmj_Android.zip|" + Md5(zip) + "|" + zip.Length;
+        Put("cdn/mod/Android/hzmj_Android.txt", list + "\n");
+        Put("cdn/mod/Android/hzmj_Android.zip", zip);
+        return list;
+    }
+
     [Fact]
     public void ModuleDownloadManagerDownloadsUnzipsAndLoadsTheModuleOnce()
     {
         ModuleScene();
-        byte[] zip = ZipBytes("hzmj_Android", ZipBytes("AssetBundleManifest", "hzmj_ui.unity3d:\n"),
-            "hzmj_luascript.unity3d", ZipBytes("Assets/Lua/Hzmj/HzmjPanel.lua.bytes", "HzmjPanel = {}"));
-        string list = "hzmj_Android.zip|" + Md5(zip) + "|" + zip.Length;
-        Put("cdn/mod/Android/hzmj_Android.txt", list + "\n");
-        Put("cdn/mod/Android/hzmj_Android.zip", zip);
+        string list = PutModule("HzmjPanel = {}");
         CheckIsExist("hzmj");
         Run(() => Log() == "progress,ok 1");
         Assert.Equal(list, Read("persistent/hzmj_Android.txt").Trim());
@@ -327,6 +334,20 @@ function Log() return log end");
         Assert.NotNull(ResourceManager.GetLuaAssetbundle("hzmjpanel.lua.bytes"));
         CheckIsExist("hzmj");
         Run(() => Log() == "progress,ok 1,ok 1");
+    }
+
+    [Fact]
+    public void AnUpdatedModuleIsReloadedAndLuaReadsItsNewScript()
+    {
+        ModuleScene();
+        PutModule("HzmjPanel = {v = 1}");
+        CheckIsExist("hzmj");
+        Run(() => Log() == "progress,ok 1");
+        PutModule("HzmjPanel = {v = 2}");
+        CheckIsExist("hzmj");
+        Run(() => Log() == "progress,ok 1,progress,ok 1");
+        LuaManager.DoFile("HzmjPanel");
+        LuaManager.DoString("assert(HzmjPanel.v == 2, HzmjPanel.v)");
     }
 
     [Fact]
