@@ -37,6 +37,7 @@ public static class LuaBinder
 		L.BeginModule("UnityEngine");
 		UnityEngine_ComponentWrap.Register(L);
 		UnityEngine_GameObjectWrap.Register(L);
+		UnityEngine_MonoBehaviourWrap.Register(L);
 		UnityEngine_TransformWrap.Register(L);
 		L.EndModule();
 		L.BeginModule("Spine");

@@ -120,7 +120,7 @@ function Args(tag) return function(...) local s = tag
         // Hidden panels shown 600 s ago are destroyed; the one still shown stays.
         Host.Skip(600);
         Host.Frame();
-        ui.StartCoroutine(ui.checkOutDatePanel());
+        Lua("UIManager.instance:StartCoroutine(UIManager.instance:checkOutDatePanel())");
         Host.Frame();
         Assert.True(a == null && skin == null && Panel("ModB") != null);
         Assert.Equal(new[] { false, false, true }, new[] { ui.containPanel("ModA"), ui.containPanel("Skin"), ui.containPanel("ModB") });
