@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using LuaInterface;
 public class BasePanel : MonoBehaviour
@@ -255,23 +256,26 @@ public class BasePanel : MonoBehaviour
         luafunc = null;
     }
     
+    // The submit delegates AddInputEvent made, by input and Lua function, for RemoveInputEvent.
+    Dictionary<KeyValuePair<UIInput, LuaFunction>, EventDelegate> inputEvents = new Dictionary<KeyValuePair<UIInput, LuaFunction>, EventDelegate>();
     public void AddInputEvent(UIInput input, LuaFunction luafunc)
     {
         if (input == null || luafunc == null) return;
-        EventDelegate.Add(input.onSubmit, new EventDelegate(delegate
+        EventDelegate ev = new EventDelegate(delegate
         {
 
             luafunc.Call(new object[] { input.gameObject });
-        }));
+        });
+        inputEvents[new KeyValuePair<UIInput, LuaFunction>(input, luafunc)] = ev;
+        EventDelegate.Add(input.onSubmit, ev);
     }
     public void RemoveInputEvent(UIInput input, LuaFunction luafunc)
     {
         if (input == null || luafunc == null) return;
-        // EventDelegate.Remove is given a new delegate instance built from a new anonymous method.
-        EventDelegate.Remove(input.onSubmit, new EventDelegate(delegate
-        {
-
-            luafunc.Call(new object[] { input.gameObject });
-        }));
+        KeyValuePair<UIInput, LuaFunction> key = new KeyValuePair<UIInput, LuaFunction>(input, luafunc);
+        EventDelegate ev;
+        if (!inputEvents.TryGetValue(key, out ev)) return;
+        inputEvents.Remove(key);
+        EventDelegate.Remove(input.onSubmit, ev);
     }
 }

@@ -561,7 +561,7 @@ public class ResourceManager : MonoBehaviour
 	/// </summary>
 	public static IEnumerator LoadAudioClipAsync(Dictionary<string, AudioClip> dic, List<string> audioNames,Dictionary<string,AssetBundle> abs)
 	{
-		// Replaces the shared progress counters with the clip count; only bundles that load count
+		// Replaces the shared progress counters with the bundle count; each bundle tried counts
 		// toward curFiles.
 		string url = string.Empty;
 		totalFiles = audioNames.Count;
@@ -611,10 +611,10 @@ public class ResourceManager : MonoBehaviour
 						}
 					}
 			}
-				curFiles ++;
 			} else {
 				Debug.LogError("资源不存在："+audioNames[i]);
 			}
+			curFiles ++;
 		}		
 	}
 	#endregion

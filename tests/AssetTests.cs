@@ -146,16 +146,13 @@ public class AssetTests : HostTest
         Assert.False(Logged("Error"));
     }
 
-    [Fact]
-    public void LoadingManagerFollowsUiThenAudioBundlesAndPostsFinishedOnce()
+    // Runs the loading screen over the game panel's UI bundles and the audio bundles the test zipped
+    // until LoadingFinshedEvent is posted (once); returns the slider values seen.
+    List<float> RunLoadingScreen()
     {
         Zip(S("Android/Android"), "AssetBundleManifest", "font.unity3d:\nprefab_gamepanel.unity3d: font.unity3d\n");
         Zip(S("Android/font.unity3d"), "font.txt", "f");
         Zip(S("Android/prefab_gamepanel.unity3d"), "GamePanel.prefab", ".");
-        Zip(S("Audio/Android/audio_otheraudio.unity3d"), "dice.wav", Wav(0.5f));
-        Zip(S("Audio/Android/audio_femalemandarin.unity3d"), "hu.wav", Wav(1), "gang.wav", Wav(0.2f));
-        Zip(S("Audio/Android/audio_malemandarin.unity3d"), "hu.wav", Wav(2), "peng.wav", Wav(0.3f));
-
         GameObject go = new GameObject("Loading");
         go.SetActive(false);
         UISlider slider = go.AddComponent<UISlider>();
@@ -181,18 +178,37 @@ public class AssetTests : HostTest
             }
             Assert.Equal(1, finished);
             Assert.Equal("正在加载音效资源", tips.text);
-            // UI: font (a dependency) then the panel; audio: one of three bundles after another.
-            Assert.Equal(new[] { 0.5f, 1f, 0f, 1f / 3, 2f / 3, 1f }, seen);
-            Assert.True(ResourceManager.AssetBundleIsLoad("prefab_gamepanel") && ResourceManager.AssetBundleIsLoad("font"));
-            // Clip names clash across bundles: the first bundle's clip is kept.
-            Assert.Equal(new[] { "dice", "gang", "hu", "peng" }, AudioManager.audios.Keys.OrderBy(k => k));
-            Assert.Equal(1f, AudioManager.audios["hu"].length);
-            Assert.Equal(3, AudioManager.audioAssetBundle.Count);
+            return seen;
         }
         finally
         {
             mc.RemoveEventListener("LoadingFinshedEvent", onFinished);
         }
+    }
+
+    [Fact]
+    public void LoadingManagerFollowsUiThenAudioBundlesAndPostsFinishedOnce()
+    {
+        Zip(S("Audio/Android/audio_otheraudio.unity3d"), "dice.wav", Wav(0.5f));
+        Zip(S("Audio/Android/audio_femalemandarin.unity3d"), "hu.wav", Wav(1), "gang.wav", Wav(0.2f));
+        Zip(S("Audio/Android/audio_malemandarin.unity3d"), "hu.wav", Wav(2), "peng.wav", Wav(0.3f));
+        // UI: font (a dependency) then the panel; audio: one of three bundles after another.
+        Assert.Equal(new[] { 0.5f, 1f, 0f, 1f / 3, 2f / 3, 1f }, RunLoadingScreen());
+        Assert.True(ResourceManager.AssetBundleIsLoad("prefab_gamepanel") && ResourceManager.AssetBundleIsLoad("font"));
+        // Clip names clash across bundles: the first bundle's clip is kept.
+        Assert.Equal(new[] { "dice", "gang", "hu", "peng" }, AudioManager.audios.Keys.OrderBy(k => k));
+        Assert.Equal(1f, AudioManager.audios["hu"].length);
+        Assert.Equal(3, AudioManager.audioAssetBundle.Count);
+    }
+
+    [Fact]
+    public void LoadingFinishesWithAMissingAudioBundleLogged()
+    {
+        Zip(S("Audio/Android/audio_otheraudio.unity3d"), "dice.wav", Wav(0.5f));
+        Zip(S("Audio/Android/audio_malemandarin.unity3d"), "hu.wav", Wav(2));
+        Assert.Equal(new[] { 0.5f, 1f, 0f, 1f / 3, 2f / 3, 1f }, RunLoadingScreen());
+        Assert.True(Logged("资源不存在：audio_femalemandarin"));
+        Assert.Equal(new[] { "dice", "hu" }, AudioManager.audios.Keys.OrderBy(k => k));
     }
 
     [Fact]

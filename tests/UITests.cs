@@ -249,6 +249,27 @@ assert(Cards[2].id == 2 and ui:AddUIWidgetNoScript(a, 'Plain').name == 'Plain(Cl
     }
 
     [Fact]
+    public void RemoveInputEventStopsOnlyThatLuaFunction()
+    {
+        UIScene("Form", ". UIPanel\nin UIInput\nin/Label UILabel");
+        Script("Form", @"Panel('Form', 1, 3)
+function Form.InitComponent(go)
+  local p, i = go:GetComponent('BasePanel'), go.transform:Find('in'):GetComponent('UIInput')
+  Form.submit = Args('submit')
+  p:AddInputEvent(i, Form.submit)
+  p:AddInputEvent(i, Args('other'))
+  p:RemoveInputEvent(i, Form.submit)
+end");
+        UIManager.instance.showPanel("Form");
+        Host.Frame();
+        Log();
+        Panel("Form").transform.Find("in").SendMessage("OnSelect", true);
+        Host.Type("hi\n");
+        Host.Frame();
+        Assert.Equal("other in ", Log());
+    }
+
+    [Fact]
     public void LoadScenceClosesTheSocketDropsTheManagersAndLoadsTheScene()
     {
         UIScene();
