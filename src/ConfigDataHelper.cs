@@ -47,11 +47,9 @@ public class ConfigDataHelper
         }
 		
 		AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(filename);
-		// The request object itself is never null after creation, so load failures show up as a
-		// null assetBundle on the next step.
 		yield return request;
 		
-		if (request == null)
+		if (request.assetBundle == null)
 		{
 			throw new UnityException("加载配置表出错!");
 		}
@@ -197,6 +195,10 @@ public class ConfigDataHelper
     {
         System.Collections.Generic.List<RowData> list = new System.Collections.Generic.List<RowData>();
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
@@ -231,6 +233,10 @@ public class ConfigDataHelper
     {
         
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
@@ -286,6 +292,10 @@ public class ConfigDataHelper
     {
         System.Collections.Generic.List<RowData> listReturn = new System.Collections.Generic.List<RowData>();
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
@@ -331,6 +341,10 @@ public class ConfigDataHelper
     {
         int size = param.Length / 2;
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
@@ -369,6 +383,10 @@ public class ConfigDataHelper
         System.Collections.Generic.List<RowData> list = new System.Collections.Generic.List<RowData>();
         int size = param.Length / 2;
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
@@ -403,6 +421,10 @@ public class ConfigDataHelper
     {
 
         TableData table = GetTable(tableName);
+        if (table == null)
+        {
+            return null;
+        }
         System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {

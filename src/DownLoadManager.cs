@@ -87,6 +87,7 @@ public class DownLoadManager : MonoBehaviour {
     private string templateVersion;
 
     WWW www = null;
+    Coroutine versionCoroutine;
 
     public string downloadPath = "http://203.0.113.22:30019/download/GameRes/";
 
@@ -106,7 +107,7 @@ public class DownLoadManager : MonoBehaviour {
         service_ver = "version";
         local_ver = "version";
 
-        StartCoroutine(DownLoadVersionFile());
+        versionCoroutine = StartCoroutine(DownLoadVersionFile());
     }
 
 
@@ -227,6 +228,9 @@ public class DownLoadManager : MonoBehaviour {
             string downPath = serviceFilePath + version + "/" + fileName;
             currentDownLoad = fileName;
             yield return StartCoroutine(DownLoad(downPath, FileDownFinish));
+            // A failed file wiped the local files: no version or list is written, so the next start updates again.
+            if (www.error != null)
+                yield break;
         }
 
         ReplaceFile(localFilePath + local_ver, templateVersion);
@@ -244,7 +248,7 @@ public class DownLoadManager : MonoBehaviour {
     {
         if (www.error != null)
         {
-            StopCoroutine(DownLoadVersionFile());
+            StopCoroutine(versionCoroutine);
             Debug.logger.Log("服务器版本文件下载出错：" + www.error);
         }
         else
@@ -368,7 +372,7 @@ public class DownLoadManager : MonoBehaviour {
 
     void UserConfirm()
     {
-        foreach (string key in fileSizes.Keys)
+        foreach (string key in needDownFiles)
         {
             fileSize += fileSizes[key];
         }

@@ -131,9 +131,10 @@ public class ModuleDownloadManager : MonoBehaviour
 
             if (File.Exists(filepath))//判断本地是否有储存文件
             {
+                StreamReader reader = null;
                 try
                 {
-                    StreamReader reader = File.OpenText(filepath);
+                    reader = File.OpenText(filepath);
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
@@ -159,6 +160,10 @@ public class ModuleDownloadManager : MonoBehaviour
                 catch (System.Exception e)
                 {
                     Debug.LogError(e.Message);
+                    // A file that can't be read is replaced by downloading the module again.
+                    if (reader != null)
+                        reader.Close();
+                    IsNeedUpdate = true;
                 }
             }
             else
@@ -263,6 +268,7 @@ public class ModuleDownloadManager : MonoBehaviour
             Debug.Log("解压文件输入流有误");
         }
         int allcount = 0;
+        bool failed = false;
         ZipEntry entry = null;
         using (ZipInputStream zipInputStream = new ZipInputStream(_inputStream))
         {
@@ -302,11 +308,18 @@ public class ModuleDownloadManager : MonoBehaviour
                 {
                     System.Exception _e = e;
                     Debug.LogError("[ZipUtility.UnzipFile]: " + _e.ToString());
+                    failed = true;
                 }
                 yield return 1;//分多帧执行
             }
         }
         Debug.Log("共解压：" + allcount + "个文件");
+        if (failed)
+        {
+            // No version file is written, so the module is downloaded again.
+            ConfirmPanel.GetInstance().Show(downloadError, "ancxljie", OnDownLoadPack);
+            yield break;
+        }
         Debug.Log("解包完成：" + moduleName);
         RefreshVersion();
     }

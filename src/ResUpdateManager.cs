@@ -110,6 +110,7 @@ public class ResUpdateManager : MonoBehaviour {
 			if (File.Exists (localVersionP)) {
 				StreamReader sreader = File.OpenText (localVersionP);  
 				string localVersion = sreader.ReadToEnd();
+				sreader.Close ();
 				string[] localTemp = localVersion.Split ('|'); 
 				string localResVersion = localTemp [0];
 				Debug.logger.Log (localResVersion);
@@ -321,11 +322,9 @@ public class ResUpdateManager : MonoBehaviour {
 			yield return www;
 			if (www.error != null) {
 				Debug.logger.Log (www.error);	
-				if (Application.internetReachability == NetworkReachability.NotReachable) {
-					ConfirmPanel.GetInstance ().Show (downloadError, "word_cxlianji", OnDownLoadFileError);
-					yield break;
-
-				} 
+				// Reachable or not, the file is not saved; the retry starts again at this file.
+				ConfirmPanel.GetInstance ().Show (downloadError, "word_cxlianji", OnDownLoadFileError);
+				yield break;
 			}
 			currentCount++;
 			loading.value = currentCount / totalCount;
@@ -338,7 +337,7 @@ public class ResUpdateManager : MonoBehaviour {
 				stream.Flush ();
 				stream.Close ();
 			}
-			downLoadIndex = i;
+			downLoadIndex = i + 1;
 		}
 		FileStream md5File = new FileStream (savePath + "files.txt", FileMode.Create);
 		md5File.Write (Md5FileBytes, 0, Md5FileBytes.Length);
@@ -358,6 +357,7 @@ public class ResUpdateManager : MonoBehaviour {
 
 			StreamReader sreader = File.OpenText (localVersionPath);  
 			string localVersion = sreader.ReadToEnd();
+			sreader.Close ();
 			string[] localTemp = localVersion.Split ('|'); 
 			string localResVersion = localTemp [0];
 			string localAppVersion = localTemp [1];

@@ -391,6 +391,7 @@ public class ResUpdateManagerTwo : MonoBehaviour
         }
 
         int allcount = 0;
+        bool failed = false;
 
         using (ZipInputStream zipStream = new ZipInputStream(stream))
         {
@@ -429,12 +430,20 @@ public class ResUpdateManagerTwo : MonoBehaviour
                 catch (Exception _e)
                 {
                     Debug.LogError("[ZipUtility.UnzipFile]: " + _e.ToString());
+                    failed = true;
                 }
                 yield return 1;
             }
         }
 
         Debug.Log("共解压：" + allcount + "个文件");
+        if (failed)
+        {
+            // The package is not recorded in Version, so the retry downloads it again.
+            ConfirmPanel.GetInstance().Show(downloadError, "word_cxlianji", OnDownLoadPack);
+            StopCoroutine(downloadCoroutine);
+            yield break;
+        }
         Debug.Log("解包完成：" + package);
         RefreshVersion(int.Parse(package));
     }
@@ -926,7 +935,8 @@ public class ResUpdateManagerTwo : MonoBehaviour
     string getStreamingPath_for_www()
     {
         string filePath = "file://";
-        filePath = string.Empty;
+        if (Application.platform == RuntimePlatform.Android)
+            filePath = string.Empty;
 
         string path = filePath + Application.streamingAssetsPath + "/";
         return path;

@@ -56,8 +56,7 @@ public class ResourceManager : MonoBehaviour
 	
 	/// <summary>
 	/// The persistent data path takes priority; StreamingAssets is the fallback, where the manifest
-	/// sits at "&lt;platform&gt;/&lt;platform&gt;". A null bundle from the data path is still added
-	/// to mainABs.
+	/// sits at "&lt;platform&gt;/&lt;platform&gt;", also when the data path's file fails to load.
 	/// </summary>
 	public static void LoadMainAB(){
 		if (mainABs.ContainsKey (str)) {
@@ -65,8 +64,8 @@ public class ResourceManager : MonoBehaviour
 		}
 			
 		string url = MyUtil.LoadResAssetsPath() + str;
-		if (MyUtil.checkFileExist(url)) {
-			AssetBundle ab = AssetBundle.LoadFromFile (url);
+		AssetBundle ab = MyUtil.checkFileExist(url) ? AssetBundle.LoadFromFile (url) : null;
+		if (ab != null) {
 			mainABs.Add (str, ab);
 		} else {
 			url = MyUtil.LoadResAtStreamAssets() + str + "/" + str;
@@ -217,9 +216,7 @@ public class ResourceManager : MonoBehaviour
 			if (MyUtil.checkFileExist(dUrl)) {
 				AssetBundleCreateRequest dwww = AssetBundle.LoadFromFileAsync (dUrl);
 				yield return dwww;
-				// The request object is never null here, so a failed load adds a null bundle
-				// instead of reaching the log.
-				if (dwww != null) {
+				if (dwww.assetBundle != null) {
 					allAssetBundles.Add(dps[i],dwww.assetBundle);
 				} else {
 					Debug.Log ("资源加载失败：" + dps[i]);
@@ -228,7 +225,7 @@ public class ResourceManager : MonoBehaviour
 				dUrl = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
 				AssetBundleCreateRequest dwww = AssetBundle.LoadFromFileAsync (dUrl);
 				yield return dwww;
-				if (dwww != null) {
+				if (dwww.assetBundle != null) {
 					allAssetBundles.Add(dps[i],dwww.assetBundle);
 				} else {
 					Debug.Log ("资源加载失败：" + dps[i]);
@@ -243,7 +240,7 @@ public class ResourceManager : MonoBehaviour
 			if (MyUtil.checkFileExist(_path)) {
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (_path);
 				yield return www;
-				if (www != null) {
+				if (www.assetBundle != null) {
 					allAssetBundles.Add(_resList[i], www.assetBundle);
 				} else {
 					Debug.LogError ("资源加载失败：" + _path);
@@ -252,7 +249,7 @@ public class ResourceManager : MonoBehaviour
 				_path = MyUtil.LoadResAtStreamAssets() + str + "/" + _resList[i];
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (_path);
 				yield return www;
-				if (www != null) {
+				if (www.assetBundle != null) {
 					allAssetBundles.Add(_resList[i], www.assetBundle);
 				} else {
 					Debug.Log ("资源加载失败：" + _resList[i]);
@@ -321,11 +318,13 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + dps[i]);
 				}
 			} else {
-				// The StreamingAssets result is added without a null check, so a missing file
-				// leaves a null entry.
 				dUrl = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
 				AssetBundle dwww = AssetBundle.LoadFromFile (dUrl);
-				allAssetBundles.Add(dps[i],dwww);
+				if (dwww != null) {
+					allAssetBundles.Add(dps[i],dwww);
+				} else {
+					Debug.LogError ("资源加载失败：" + dps[i]);
+				}
 			}			
 		}
 		for (int i = 0; i < _resList.Count; i++)
@@ -342,7 +341,11 @@ public class ResourceManager : MonoBehaviour
 			} else {
 				_path = MyUtil.LoadResAtStreamAssets() + str + "/" + _resList[i];
 				AssetBundle www = AssetBundle.LoadFromFile (_path);
-				allAssetBundles.Add(_resList[i], www);
+				if (www != null) {
+					allAssetBundles.Add(_resList[i], www);
+				} else {
+					Debug.LogError ("资源加载失败：" + _resList[i]);
+				}
 			}			
 		}
 		curloadRes.Clear();
@@ -372,7 +375,7 @@ public class ResourceManager : MonoBehaviour
 			if (MyUtil.checkFileExist(url)) {
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (url);
 				yield return www;
-				if (www != null) {
+				if (www.assetBundle != null) {
 					allAssetBundles.Add(dps[i],www.assetBundle);
 				} else {
 					Debug.LogError ("资源加载失败：" + dps[i]);
@@ -381,7 +384,7 @@ public class ResourceManager : MonoBehaviour
 				url = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (url);
 				yield return www;
-				if (www != null) {
+				if (www.assetBundle != null) {
 					allAssetBundles.Add(dps[i],www.assetBundle);
 				} else {
 					Debug.LogError ("资源加载失败：" + dps[i]);
@@ -392,7 +395,7 @@ public class ResourceManager : MonoBehaviour
 		if (MyUtil.checkFileExist(path)) {
 			AssetBundleCreateRequest abcr = AssetBundle.LoadFromFileAsync (path);
 			yield return abcr;
-			if (abcr != null) {
+			if (abcr.assetBundle != null) {
 				allAssetBundles.Add(s, abcr.assetBundle);
 			} else {
 				Debug.LogError ("资源加载失败：" + s);
@@ -401,7 +404,7 @@ public class ResourceManager : MonoBehaviour
 			path = MyUtil.LoadResAtStreamAssets() + str + "/" + s;
 			AssetBundleCreateRequest abcr = AssetBundle.LoadFromFileAsync (path);
 			yield return abcr;
-			if (abcr != null) {
+			if (abcr.assetBundle != null) {
 				allAssetBundles.Add(s, abcr.assetBundle);
 			} else {
 				Debug.LogError ("资源不存在：" + s);

@@ -169,6 +169,25 @@ public class UpdaterTests : HostTest
     }
 
     [Fact]
+    public void ResUpdateManagerTwoRecordsNoPackageWithAnEntryThatFailedToUnpack()
+    {
+        byte[] bad = ZipBytes("sub/a.txt", "a"), good = ZipBytes("a.txt", "a");
+        Put("cdn/Android/Version", "4|1|2\n");
+        Put("cdn/GameParamWX_Android", Service());
+        Put("cdn/2/Android/files.txt", "Android.zip|" + Md5(bad) + "|" + bad.Length + "\n");
+        Put("cdn/2/Android/Android.zip", bad);
+        Screen<ResUpdateManagerTwo>((m, s, t) => { m.loading = s; m.tips = t; });
+        Run(() => Dialog() == DownloadError + "|word_cxlianji");
+        Assert.Equal("4|1", Read("persistent/Version").Trim());
+        Put("cdn/2/Android/files.txt", "Android.zip|" + Md5(good) + "|" + good.Length + "\n");
+        Put("cdn/2/Android/Android.zip", good);
+        Click();
+        Run(() => Scene == "LoginSDK");
+        Assert.Equal("4|1|2", Read("persistent/Version").Trim());
+        Assert.Equal("a", Read("persistent/a.txt"));
+    }
+
+    [Fact]
     public void ResUpdateManagerTwoOfflineShowsReconnectAndItsButtonRetries()
     {
         Put("cdn/Android/Version", "4|1\n");
@@ -229,6 +248,23 @@ public class UpdaterTests : HostTest
     }
 
     [Fact]
+    public void ResUpdateManagerSavesNoFileTheServerFailedAndRetriesIt()
+    {
+        Put("cdn/4/GameParamWX_Android", Service());
+        Put("cdn/4/Android/Version", "3|4");
+        Put("cdn/4/Android/files.txt", "c.txt|c3|2\n");
+        Screen<ResUpdateManager>((m, s, t) => { m.loading = s; m.tips = t; m.downloadPath = cdn.Url(""); });
+        Run(() => Dialog() == DownloadError + "|word_cxlianji");
+        Assert.False(File.Exists(dir + "/persistent/c.txt"));
+        Assert.False(File.Exists(dir + "/persistent/Version"));
+        Put("cdn/4/Android/c.txt", "c3");
+        Click();
+        Run(() => Scene == "LoginSDK");
+        Assert.Equal("c3", Read("persistent/c.txt"));
+        Assert.Equal("3|4", Read("persistent/Version"));
+    }
+
+    [Fact]
     public void ResUpdateManagerKeepsTheSavedVersionWithoutOneAndAsksToReinstallAnotherApp()
     {
         Put("persistent/Version", "7|4");
@@ -246,6 +282,43 @@ public class UpdaterTests : HostTest
         Assert.Equal("7|4", Read("persistent/Version"));
     }
 
+    // The J11 update scene: a hidden confirm dialog (txt, OkBtn, CancelBtn) and progress bar; returns the dialog.
+    GameObject DownLoadScene(out UILabel txt)
+    {
+        GameObject go = new GameObject("DownLoad");
+        go.SetActive(false);
+        GameObject confirm = Child(go, "confrim"), bar = Child(go, "ProgressBar");
+        confirm.SetActive(false);
+        bar.SetActive(false);
+        txt = Child(confirm, "txt").AddComponent<UILabel>();
+        Child(confirm, "OkBtn");
+        Child(confirm, "CancelBtn");
+        DownLoadManager dm = go.AddComponent<DownLoadManager>();
+        dm.ProgressBar = bar.AddComponent<UISlider>();
+        dm.confrim = confirm;
+        dm.downloadPath = cdn.Url("");
+        go.SetActive(true);
+        return confirm;
+    }
+
+    [Fact]
+    public void DownLoadManagerStopsWithoutTheServerVersionAndWritesNoVersionAfterAFailedFile()
+    {
+        UILabel txt;
+        DownLoadScene(out txt);
+        Assert.False(Host.Run(() => Scene == "LoginSDK", 1));
+        Put("cdn/Android/version", "1#1");
+        Put("cdn/Android/1/files.txt", "a.txt|a1|1024\nb.txt|b1|1024\n");
+        Put("cdn/Android/1/a.txt", "a1");
+        GameObject confirm = DownLoadScene(out txt);
+        Run(() => confirm.activeSelf);
+        confirm.transform.Find("OkBtn").gameObject.SendMessage("OnClick");
+        Assert.False(Host.Run(() => Scene == "LoginSDK", 1));
+        Assert.False(File.Exists(dir + "/persistent/a.txt"));
+        Assert.False(File.Exists(dir + "/persistent/version"));
+        Assert.False(File.Exists(dir + "/persistent/files.txt"));
+    }
+
     [Fact]
     public void DownLoadManagerConfirmsTheSizeThenReplacesTheFilesOfEachVersion()
     {
@@ -258,19 +331,8 @@ public class UpdaterTests : HostTest
         Put("cdn/Android/2/b.txt", "b2");
         Put("cdn/Android/escape.txt", "e");
         Put("persistent/b.txt", "b0");
-        GameObject go = new GameObject("DownLoad");
-        go.SetActive(false);
-        GameObject confirm = Child(go, "confrim"), bar = Child(go, "ProgressBar");
-        confirm.SetActive(false);
-        bar.SetActive(false);
-        UILabel txt = Child(confirm, "txt").AddComponent<UILabel>();
-        Child(confirm, "OkBtn");
-        Child(confirm, "CancelBtn");
-        DownLoadManager dm = go.AddComponent<DownLoadManager>();
-        dm.ProgressBar = bar.AddComponent<UISlider>();
-        dm.confrim = confirm;
-        dm.downloadPath = cdn.Url("");
-        go.SetActive(true);
+        UILabel txt;
+        GameObject confirm = DownLoadScene(out txt), bar = confirm.transform.parent.Find("ProgressBar").gameObject;
         Run(() => confirm.activeSelf);
         Assert.Equal("本次更新大小:4.00KB,当前使用流量/wifi下载，是否更新？", txt.text);
         confirm.transform.Find("CancelBtn").gameObject.SendMessage("OnClick");
@@ -348,6 +410,24 @@ function Log() return log end");
         Run(() => Log() == "progress,ok 1,progress,ok 1");
         LuaManager.DoFile("HzmjPanel");
         LuaManager.DoString("assert(HzmjPanel.v == 2, HzmjPanel.v)");
+    }
+
+    [Fact]
+    public void ModuleDownloadManagerDownloadsOverABadVersionFileAndRecordsNoFailedUnpack()
+    {
+        ModuleScene();
+        Put("persistent/hzmj_Android.txt", "bad\n");
+        byte[] zip = ZipBytes("sub/x.txt", "x");
+        Put("cdn/mod/Android/hzmj_Android.txt", "hzmj_Android.zip|" + Md5(zip) + "|" + zip.Length + "\n");
+        Put("cdn/mod/Android/hzmj_Android.zip", zip);
+        CheckIsExist("hzmj");
+        Run(() => Dialog() == DownloadError + "|ancxljie");
+        Assert.Equal("progress", Log());
+        Assert.Equal("bad", Read("persistent/hzmj_Android.txt").Trim());
+        string list = PutModule("HzmjPanel = {}");
+        CheckIsExist("hzmj");
+        Run(() => Log() == "progress,ok 1");
+        Assert.Equal(list, Read("persistent/hzmj_Android.txt").Trim());
     }
 
     [Fact]
