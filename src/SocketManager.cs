@@ -219,8 +219,8 @@ public class SocketManager
 	//接收服务器发过来的信息
 	private void ReceiveSorket()
     {
-        // Runs until Closed() clears receiveThread, or until a failure breaks out. Each exit
-        // through DisConnect() raises Socket_DisConnect and closes the socket.
+        // Runs until Closed() clears receiveThread, or until a failure or the server's close breaks
+        // out. Each exit through DisConnect() raises Socket_DisConnect and closes the socket.
         while (receiveThread !=null)
         {
             if (!clientSocket.Connected || !IsConnceted)
@@ -264,6 +264,12 @@ public class SocketManager
                             }
                         }
                     } while (dataByte != null && dataByte.Length > 0);
+                }
+                else
+                {
+                    // 0 bytes: the server closed the connection.
+                    DisConnect();
+                    break;
                 }
             }
             catch (Exception e)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using LuaInterface;
 using StandIn;
@@ -224,6 +225,20 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
         Assert.True(Host.Run(() => Saw("Socket_ConnectFail"), 5));
         Assert.Equal(new[] { "ShowLockEvent", "HideLockEvent", "Socket_ConnectFail" }, Events());
         Assert.False(sm.isSocketConnect() || LockShown);
+    }
+
+    [Fact]
+    public void SocketClosedByTheServerDisconnects()
+    {
+        Scene();
+        Watch("Socket_DisConnect");
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        server.BeginAcceptTcpClient(ar => server.EndAcceptTcpClient(ar).Close(), null);
+        SocketManager sm = Connect(((IPEndPoint)server.LocalEndpoint).Port);
+        Assert.True(Host.Run(() => Saw("Socket_DisConnect"), 5));
+        Assert.False(sm.isSocketConnect());
+        server.Stop();
     }
 
     [Fact]
