@@ -555,14 +555,12 @@ public class SocketManager
         Debug.Log("clientSocket.Close()");
         IsConnceted = false;
         // Clearing the field stops the receive loop at its next check. The thread is not
-        // interrupted, so a Receive that is already blocked keeps waiting.
+        // interrupted; a Receive that is already blocked fails when the socket is closed below.
         if (receiveThread != null)
         {
             receiveThread = null;
         }
-        // The socket is only closed and cleared when it reports Connected. Otherwise the reference
-        // is kept.
-        if (clientSocket != null && clientSocket.Connected)
+        if (clientSocket != null)
         {
             clientSocket.Close();
             clientSocket = null;
