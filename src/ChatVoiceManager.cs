@@ -177,11 +177,12 @@ public class ChatVoiceManager : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		// Logout mirrors the use flag in Start, so a disabled manager never touches the SDK on
-		// teardown.
+		// Logout and the volume listener mirror the use flag in Start, so a disabled manager never
+		// touches the SDK on teardown.
 		if (use)
 		{
 			YunVaLogout();
+			EventListenerManager.RemoveListener(ProtocolEnum.IM_RECORD_VOLUME_NOTIFY, ImRecordVolume);
 		}
 	}
 

@@ -30,6 +30,13 @@ namespace YunvaIM
             listeners[protocol] = current + listener;
         }
 
+        public static void RemoveListener(ProtocolEnum protocol, Action<object> listener)
+        {
+            Action<object> current;
+            listeners.TryGetValue(protocol, out current);
+            listeners[protocol] = current - listener;
+        }
+
         public static void Invoke(ProtocolEnum protocol, object data)
         {
             Action<object> listener;
