@@ -57,7 +57,7 @@ public class ChatVoiceManager : MonoBehaviour {
 		// substituted.
 		string json = "{{\"nickname\":\"{0}\",\"uid\":\"{1}\"}}";
 
-		string userJson = string.Format(json, LoginObject.nickname, LoginObject.playerId);
+		string userJson = string.Format(json, (LoginObject.nickname ?? "").Replace("\\", "\\\\").Replace("\"", "\\\""), LoginObject.playerId);
 
 		YunVaImSDK.instance.YunVaOnLogin(userJson, "1", new string[]{"0x001", "0x002"}, 0, LoginCall);
 
