@@ -54,9 +54,13 @@ public class PhoneUtil : MonoBehaviour
         string netType = string.Empty;
         try
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            netType = jo.Call<string>("GetPhoneState");
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            {
+                using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                {
+                    netType = jo.Call<string>("GetPhoneState");
+                }
+            }
         }
         catch (Exception ex)
         {
