@@ -47,8 +47,10 @@ public class StartCount
             bb.WriteInt(json.Length);
             bb.WriteBytes(jsonBytes);
             byte[] byteArr = bb.ToArray();
-            WWW www = new WWW(LoginObject.startCountUrl, byteArr);
-            yield return www;
+            using (WWW www = new WWW(LoginObject.startCountUrl, byteArr))
+            {
+                yield return www;
+            }
         }
     }
 }
