@@ -58,12 +58,19 @@ public class BasePanel : MonoBehaviour
         }
     }
 
+    // The delegates each Add* made, by object and Lua function, for its Remove*.
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> clicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> noSoundClicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate> presses = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate> hovers = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VectorDelegate> drags = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VectorDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> dragOuts = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
     public void AddClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
         // Assigning with = replaces any click handler already on this object, so only the latest
         // Lua function receives clicks.
-        UIEventListener.Get(go).onClick = delegate(GameObject o)
+        UIEventListener.Get(go).onClick = clicks[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate(GameObject o)
         {
             luafunc.Call(new object[] { go });
         };
@@ -72,8 +79,11 @@ public class BasePanel : MonoBehaviour
     public void RemoveClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        // Disposing releases the Lua reference, but the listener delegate still holds it; the
-        // listener itself is left in place.
+        // Takes off the delegate AddClick made for this object and function, then releases the
+        // Lua reference; the listener itself is left in place.
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (clicks.TryGetValue(key, out d) && clicks.Remove(key)) UIEventListener.Get(go).onClick -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -81,12 +91,15 @@ public class BasePanel : MonoBehaviour
     public void AddNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        NOSoundListener.Get(go).onClick = delegate(GameObject o) { luafunc.Call(new object[] { go }); };
+        NOSoundListener.Get(go).onClick = noSoundClicks[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate(GameObject o) { luafunc.Call(new object[] { go }); };
     }
 
     public void RemoveNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (noSoundClicks.TryGetValue(key, out d) && noSoundClicks.Remove(key)) NOSoundListener.Get(go).onClick -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -163,7 +176,7 @@ public class BasePanel : MonoBehaviour
     }
     public void AddPress(GameObject go, LuaFunction luafunc)
     {
-        UIEventListener.Get(go).onPress = delegate (GameObject o, bool b)
+        UIEventListener.Get(go).onPress = presses[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o, bool b)
         {
             luafunc.Call(new object[] { go, b });
         };
@@ -172,13 +185,16 @@ public class BasePanel : MonoBehaviour
     public void RemovePresss(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.BoolDelegate d;
+        if (presses.TryGetValue(key, out d) && presses.Remove(key)) UIEventListener.Get(go).onPress -= d;
         luafunc.Dispose();
         luafunc = null;
     }
 
     public void AddHover(GameObject go, LuaFunction luafunc)
     {
-        UIEventListener.Get(go).onHover = delegate (GameObject o, bool b)
+        UIEventListener.Get(go).onHover = hovers[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o, bool b)
         {
             luafunc.Call(new object[] { go, b });
         };
@@ -187,13 +203,16 @@ public class BasePanel : MonoBehaviour
     public void RemoveHover(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.BoolDelegate d;
+        if (hovers.TryGetValue(key, out d) && hovers.Remove(key)) UIEventListener.Get(go).onHover -= d;
         luafunc.Dispose();
         luafunc = null;
     }
 
     public void AddDrag(GameObject go, LuaFunction luafunc)
     {
-        UIEventListener.Get(go).onDrag = delegate (GameObject o, Vector2 v)
+        UIEventListener.Get(go).onDrag = drags[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o, Vector2 v)
         {
             luafunc.Call(new object[] { go, v });
         };
@@ -220,13 +239,16 @@ public class BasePanel : MonoBehaviour
     public void RemoveDrag(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VectorDelegate d;
+        if (drags.TryGetValue(key, out d) && drags.Remove(key)) UIEventListener.Get(go).onDrag -= d;
         luafunc.Dispose();
         luafunc = null;
     }
 
     public void AddDragOut(GameObject go, LuaFunction luafunc)
     {
-        UIEventListener.Get(go).onDragOut = delegate (GameObject o)
+        UIEventListener.Get(go).onDragOut = dragOuts[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o)
         {
             luafunc.Call(new object[] { go });
         };
@@ -235,10 +257,14 @@ public class BasePanel : MonoBehaviour
     public void RemoveDragOut(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (dragOuts.TryGetValue(key, out d) && dragOuts.Remove(key)) UIEventListener.Get(go).onDragOut -= d;
         luafunc.Dispose();
         luafunc = null;
     }
 
+    Dictionary<KeyValuePair<UISlider, LuaFunction>, EventDelegate> changes = new Dictionary<KeyValuePair<UISlider, LuaFunction>, EventDelegate>();
     public void AddChange(UISlider slider, LuaFunction luafunc)
     {
         if (slider == null || luafunc == null) return;
@@ -246,12 +272,16 @@ public class BasePanel : MonoBehaviour
         {
             luafunc.Call(new object[] { slider.gameObject });
         });
+        changes[new KeyValuePair<UISlider, LuaFunction>(slider, luafunc)] = ed;
         slider.onChange.Add(ed);
     }
 
     public void RemoveChange(UISlider slider, LuaFunction luafunc)
     {
         if (slider == null || luafunc == null) return;
+        KeyValuePair<UISlider, LuaFunction> key = new KeyValuePair<UISlider, LuaFunction>(slider, luafunc);
+        EventDelegate ed;
+        if (changes.TryGetValue(key, out ed) && changes.Remove(key)) EventDelegate.Remove(slider.onChange, ed);
         luafunc.Dispose();
         luafunc = null;
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using LuaInterface;
 public class BaseWidget : MonoBehaviour
@@ -38,18 +39,29 @@ public class BaseWidget : MonoBehaviour
     }
 
 
+    // The delegates each Add* made, by object and Lua function, for its Remove*.
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> clicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> dragOvers = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate> presses = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.BoolDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> noSoundClicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+    Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> doubleClicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
+
     public void AddClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
         // Replaces any existing click handler; the callback gets the widget instance and the
         // clicked object.
-        UIEventListener.Get(go).onClick = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+        UIEventListener.Get(go).onClick = clicks[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
     }
 
     public void RemoveClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        // Only the Lua reference is released; the delegate stays registered on the listener.
+        // Takes off the delegate AddClick made for this object and function, then releases the
+        // Lua reference.
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (clicks.TryGetValue(key, out d) && clicks.Remove(key)) UIEventListener.Get(go).onClick -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -57,13 +69,16 @@ public class BaseWidget : MonoBehaviour
     public void AddDragOver(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        UIEventListener.Get(go).onDragOver = delegate (GameObject o) {
+        UIEventListener.Get(go).onDragOver = dragOvers[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o) {
             luafunc.Call(new object[] { self.self, go }); };
     }
 
     public void RemoveDragOver(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (dragOvers.TryGetValue(key, out d) && dragOvers.Remove(key)) UIEventListener.Get(go).onDragOver -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -71,7 +86,7 @@ public class BaseWidget : MonoBehaviour
     public void AddPress(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        UIEventListener.Get(go).onPress = delegate (GameObject o, bool b)
+        UIEventListener.Get(go).onPress = presses[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o, bool b)
         {
             luafunc.Call(new object[] { self.self, go, b });
             
@@ -81,6 +96,9 @@ public class BaseWidget : MonoBehaviour
     public void RemovePress(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.BoolDelegate d;
+        if (presses.TryGetValue(key, out d) && presses.Remove(key)) UIEventListener.Get(go).onPress -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -88,12 +106,15 @@ public class BaseWidget : MonoBehaviour
     public void AddNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        NOSoundListener.Get(go).onClick = delegate(GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+        NOSoundListener.Get(go).onClick = noSoundClicks[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate(GameObject o) { luafunc.Call(new object[] { self.self, go }); };
     }
 
     public void RemoveNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (noSoundClicks.TryGetValue(key, out d) && noSoundClicks.Remove(key)) NOSoundListener.Get(go).onClick -= d;
         luafunc.Dispose();
         luafunc = null;
     }
@@ -103,12 +124,15 @@ public class BaseWidget : MonoBehaviour
         if (go == null || luafunc == null) return;
         // Double clicks go through NOSoundListener, so setting this does not touch a handler set
         // on UIEventListener.
-        NOSoundListener.Get(go).onDoubleClick = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
+        NOSoundListener.Get(go).onDoubleClick = doubleClicks[new KeyValuePair<GameObject, LuaFunction>(go, luafunc)] = delegate (GameObject o) { luafunc.Call(new object[] { self.self, go }); };
     }
 
     public void RemoveDoubleClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
+        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
+        UIEventListener.VoidDelegate d;
+        if (doubleClicks.TryGetValue(key, out d) && doubleClicks.Remove(key)) NOSoundListener.Get(go).onDoubleClick -= d;
         luafunc.Dispose();
         luafunc = null;
     }

@@ -47,12 +47,14 @@ public class LoginManager : MonoBehaviour {
 
 	
 
+	// The click delegates AddClick made, by object and Lua function, for RemoveClick.
+	Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> clicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
 	public void AddClick(GameObject go,LuaFunction func)
 	{
 		if (go == null || func == null)
 			return;
 
-		UIEventListener.Get (go).onClick = (o) => {
+		UIEventListener.Get (go).onClick = clicks[new KeyValuePair<GameObject, LuaFunction>(go, func)] = (o) => {
 			func.Call(o);
 		};
 	}
@@ -62,6 +64,10 @@ public class LoginManager : MonoBehaviour {
 		if (go == null || func == null)
 			return;
 
+		KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, func);
+		UIEventListener.VoidDelegate d;
+		if (clicks.TryGetValue (key, out d) && clicks.Remove (key))
+			UIEventListener.Get (go).onClick -= d;
 		func.Dispose ();
 		func = null;
 	}

@@ -262,7 +262,8 @@ function T.Lock() T.lock = true end
 function T.Loc(j) T.loc = j end
 mc:AddEventListener('ShowLockEvent', T.Lock)
 mc:AddEventListener('LocationInfoBack', T.Loc)
-LoginManager.instance:AddClick(UnityEngine.GameObject.Find('Managers'), function(go) T.click = go.name end)
+function T.Click(go) T.click = go.name end
+LoginManager.instance:AddClick(UnityEngine.GameObject.Find('Managers'), T.Click)
 LoginManager.instance:StartResourceLoad({'res_a'})
 LocalSaveUtil.filePath = '" + dir + @"/lua.dat'
 LocalSaveUtil.wxInfoSavePath = '" + dir + @"/wx'
@@ -282,7 +283,10 @@ function T.Done() mc:UpdateMessage() return T.reply == 'ok' and T.lock and T.loc
         go.SendMessage("OnClick");
         Lua(@"assert(T.click == 'Managers')
 MessageCenter.GetInstance():RemoveEventListener('ShowLockEvent', T.Lock)
-MessageCenter.GetInstance():RemoveEventListener('LocationInfoBack', T.Loc)");
+MessageCenter.GetInstance():RemoveEventListener('LocationInfoBack', T.Loc)
+T.click = nil LoginManager.instance:RemoveClick(UnityEngine.GameObject.Find('Managers'), T.Click)");
+        go.SendMessage("OnClick");
+        Lua("assert(T.click == nil)");
         Assert.Equal(12, LoginObject.roomId);
         Assert.Contains(AndroidJavaObject.Calls, c => c.Key == "ShowTips" && (string)c.Value[0] == "hi");
     }

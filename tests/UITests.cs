@@ -249,21 +249,44 @@ assert(Cards[2].id == 2 and ui:AddUIWidgetNoScript(a, 'Plain').name == 'Plain(Cl
     }
 
     [Fact]
-    public void RemoveInputEventStopsOnlyThatLuaFunction()
+    public void RemoveBindingsStopOnlyThatLuaFunction()
     {
-        UIScene("Form", ". UIPanel\nin UIInput\nin/Label UILabel");
+        UIScene("Form", ". UIPanel\nin UIInput\nin/Label UILabel\nbtn UISprite\nbar UISlider", "Card", ". UISprite");
+        Script("Card", @"Card = {New = function() return {id = 1} end}
+for _, f in ipairs({'Awake', 'Start', 'OnEnable', 'OnDisable'}) do Card[f] = function() end end
+function Card.InitComponent(self, go)
+  local w, f = go:GetComponent('BaseWidget'), Args('widget')
+  for _, e in ipairs({'Click', 'DragOver', 'Press', 'NoSoundClick', 'DoubleClick'}) do w['Add' .. e](w, go, f) w['Remove' .. e](w, go, f) end
+end");
         Script("Form", @"Panel('Form', 1, 3)
 function Form.InitComponent(go)
-  local p, i = go:GetComponent('BasePanel'), go.transform:Find('in'):GetComponent('UIInput')
+  local p, t = go:GetComponent('BasePanel'), go.transform
+  local i, btn, f = t:Find('in'):GetComponent('UIInput'), t:Find('btn').gameObject, Args('panel')
   Form.submit = Args('submit')
   p:AddInputEvent(i, Form.submit)
   p:AddInputEvent(i, Args('other'))
   p:RemoveInputEvent(i, Form.submit)
+  for _, e in ipairs({'Click', 'NoSoundClick', 'Press', 'Hover', 'Drag', 'DragOut'}) do p['Add' .. e](p, btn, f) p['Remove' .. e .. (e == 'Press' and 's' or '')](p, btn, f) end
+  p:AddChange(t:Find('bar'):GetComponent('UISlider'), f)
+  p:RemoveChange(t:Find('bar'):GetComponent('UISlider'), f)
+  UIManager.instance:AddUIWidget(go, 'Card')
 end");
         UIManager.instance.showPanel("Form");
         Host.Frame();
         Log();
-        Panel("Form").transform.Find("in").SendMessage("OnSelect", true);
+        Transform form = Panel("Form").transform;
+        foreach (GameObject go in new[] { form.Find("btn").gameObject, form.Find("Card(Clone)").gameObject })
+        {
+            go.SendMessage("OnClick");
+            go.SendMessage("OnDoubleClick");
+            go.SendMessage("OnPress", true);
+            go.SendMessage("OnHover", true);
+            go.SendMessage("OnDrag", new Vector2(1, 1));
+            go.SendMessage("OnDragOver", go);
+            go.SendMessage("OnDragOut", go);
+        }
+        form.Find("bar").GetComponent<UISlider>().value = 0.5f;
+        form.Find("in").SendMessage("OnSelect", true);
         Host.Type("hi\n");
         Host.Frame();
         Assert.Equal("other in ", Log());
