@@ -266,10 +266,10 @@ public class UIManager : MonoBehaviour
         }
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (disPlayPanels != null && disPlayPanels.Count > 0)
+            if (disPlayPanels != null && disPlayPanels.Count > 0 && disPlayPanels.Peek() == getPanel(panelName))
             {
-                // Pops the top of the stack whatever panel it is, not the one named, so hides must
-                // happen in reverse order of showing.
+                // Pops the top of the stack only when it is the panel named; a panel that cannot
+                // close was never pushed.
                 disPlayPanels.Pop();
             }
         }

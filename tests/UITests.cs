@@ -162,7 +162,9 @@ function Args(tag) return function(...) local s = tag
         BasePanel menu = Panel("Menu"), locked = Panel("Lock");
         locked.transform.Find("mask").gameObject.SendMessage("OnClick");
         Assert.True(locked.isShowing);
-        // Lock cannot close, so it never went on the back-key stack: Escape closes Menu below it.
+        Lua("Lock.panel:hide() UIManager.instance:showPanel('Lock')");
+        // Lock cannot close, so it never went on the back-key stack, and hiding it leaves Menu there:
+        // Escape closes Menu below it.
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.Equal(new[] { false, true }, new[] { menu.isShowing, locked.isShowing });
