@@ -142,8 +142,9 @@ public class BasePanel : MonoBehaviour
                 mask.GetComponent<UITexture>().depth = -100;
             }
             // Added with += on each show and removed with -= on hide, so show and hide are
-            // expected to alternate; two shows without a hide register the handler twice.
-            UIEventListener.Get(mask).onClick += onClickMask;
+            // expected to alternate; two shows without a hide register the handler twice. A panel
+            // that cannot close gets none.
+            if (canClose) UIEventListener.Get(mask).onClick += onClickMask;
         }
         // Activation comes after type, depth and mask are set, so OnEnable sees the panel fully
         // configured.
@@ -170,7 +171,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveMaskClick()
     {
         // Once called, the backdrop no longer hides the panel for the rest of this panel's life,
-        // since show only re-adds the handler when panelType is 2.
+        // since show only re-adds the handler while canClose is set.
         canClose = false;
         if (mask != null) UIEventListener.Get(mask).onClick -= onClickMask;
     }
