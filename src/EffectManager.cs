@@ -101,6 +101,11 @@ public class EffectManager : MonoBehaviour
         if (ab != null)
         {
             GameObject source = ab.LoadAsset<GameObject>(effectName);
+            if (source == null)
+            {
+                Debug.LogError("资源不存在：" + effectName);
+                return null;
+            }
 
             for (int i = 0; i < source.transform.childCount; i++)
             {
@@ -177,9 +182,9 @@ public class EffectManager : MonoBehaviour
             }
         }
 
-        if (!dontDestoryObj.ContainsKey(effectName))
+        if (effect != null)
         {
-            dontDestoryObj.Add(effectName, effect);
+            dontDestoryObj[effectName] = effect;
         }
         return effect;
     }

@@ -324,10 +324,11 @@ public class AssetTests : HostTest
         Host.Frame();
         Assert.True(added.All(g => g == null));
 
-        // The first instance of each effect is kept for RemoveDestroyEffect.
+        // The latest instance of each effect is kept for RemoveDestroyEffect.
+        GameObject last = em.AddEffect("fx_star", 0, false, parent, pos);
         em.RemoveDestroyEffect("fx_star");
         Host.Frame();
-        Assert.True(star == null && hu != null);
+        Assert.True(last == null && star != null && hu != null);
         GameObject template = em.effectList["fx_hu"];
         em.ClearCache();
         Assert.True(template == null && hu != null && em.effectList.Count == 0 && EffectManager.allBundle.Count == 0);
