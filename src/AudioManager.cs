@@ -205,9 +205,9 @@ public class AudioManager : MonoBehaviour
         una.pitch = 1f;
         una.Play();
         
-        // Lifetime is scaled by timeScale; at timeScale 0 the object is destroyed at once and the
-        // sound is cut off.
-        Destroy(thisClip, clip.length * Time.timeScale);
+        // Lifetime is scaled by timeScale, so it lasts the clip's length in real time; at timeScale
+        // 0 it goes the clip's length after time runs again, so the sound is not cut off.
+        Destroy(thisClip, clip.length * (Time.timeScale > 0 ? Time.timeScale : 1));
     }
     
     public void PlayClip(AudioClip clip)
@@ -222,7 +222,7 @@ public class AudioManager : MonoBehaviour
 		una.loop = false;
 		una.pitch = 1f;
 		una.Play();
-		Destroy(thisClip, clip.length * Time.timeScale);
+		Destroy(thisClip, clip.length * (Time.timeScale > 0 ? Time.timeScale : 1));
 	}
 
     public void PlayClipDontDestroy(string clipName,bool isLoop)

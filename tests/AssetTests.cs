@@ -262,6 +262,17 @@ public class AssetTests : HostTest
         Host.Skip(1);
         Host.Frame();
         Assert.True(atSeat == null && am.audioObjs["win"] != null);
+        // Paused, one-shot sources play on and go after their clip's length once time runs again.
+        Time.timeScale = 0;
+        am.PlayClip("click");
+        am.PlayClipAtParent("win", seat);
+        Host.Frame();
+        Transform paused = go.transform.Find("KeypressStandard"), pausedAtSeat = seat.transform.GetChild(seat.transform.childCount - 1);
+        Assert.True(paused != null && pausedAtSeat != ready.transform);
+        Time.timeScale = 1;
+        Host.Skip(1.1);
+        Host.Frame();
+        Assert.True(paused == null && pausedAtSeat == null);
         GameObject named = am.audioObjs["win"];
         am.DestoryClipObj("win");
         Host.Frame();
