@@ -123,7 +123,7 @@ public class EventNameDefine
     public const string UpdateCompetitiveData = "UpdateCompetitiveData";
 
     public const string UpdatePurchaseNum = "UpdatePurchaseNum";
-    public const string UpdatePurchaseGrid = "UpdatePurchaseNum";
+    public const string UpdatePurchaseGrid = "UpdatePurchaseGrid";
     public const string UpdateQuangHuaPanel = "UpdateQuangHuaPanel";
     //签到事件
     public const string UpdateSignData = "UpdateSignData";

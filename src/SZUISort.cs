@@ -5,12 +5,12 @@ using UnityEngine;
 public class SZUISort : MonoBehaviour
 {
 
-    public int sortOrder;
+    public int sortOrder = 1;
 
 
     void Start()
     {
-        SetUIOrder(1);
+        SetUIOrder(sortOrder);
     }
 
     public void SetUIOrder(int sortOrder)

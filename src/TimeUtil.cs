@@ -11,7 +11,7 @@ public class TimeUtil
     public static string FormatTime(float second)
     {
         int nSecond = Mathf.RoundToInt(second);
-        int m = nSecond / 60 % 60;
+        int m = nSecond / 60;
 
         int s = nSecond % 60;
 

@@ -36,7 +36,7 @@ public class UIInputSelf : UIInput
             if (c != (char)0)
                 sb.Append(c);
 
-            if (GetLength(sb.ToString()) > characterLimit && characterLimit > 0)
+            if (GetLength(sb.ToString() + rightText) > characterLimit && characterLimit > 0)
             {
                 sb.Remove(sb.Length - 1, 1);
             }
