@@ -58,6 +58,16 @@ public class BasePanel : MonoBehaviour
         }
     }
 
+    // Takes out the delegate an Add* made for this object and Lua function; null when it made none.
+    internal static T TakeDelegate<K, T>(Dictionary<KeyValuePair<K, LuaFunction>, T> made, K target, LuaFunction luafunc) where T : class
+    {
+        KeyValuePair<K, LuaFunction> key = new KeyValuePair<K, LuaFunction>(target, luafunc);
+        T d;
+        made.TryGetValue(key, out d);
+        made.Remove(key);
+        return d;
+    }
+
     // The delegates each Add* made, by object and Lua function, for its Remove*.
     Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> clicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
     Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate> noSoundClicks = new Dictionary<KeyValuePair<GameObject, LuaFunction>, UIEventListener.VoidDelegate>();
@@ -81,9 +91,7 @@ public class BasePanel : MonoBehaviour
         if (go == null || luafunc == null) return;
         // Takes off the delegate AddClick made for this object and function, then releases the
         // Lua reference; the listener itself is left in place.
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (clicks.TryGetValue(key, out d) && clicks.Remove(key)) UIEventListener.Get(go).onClick -= d;
+        UIEventListener.Get(go).onClick -= TakeDelegate(clicks, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -97,9 +105,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (noSoundClicks.TryGetValue(key, out d) && noSoundClicks.Remove(key)) NOSoundListener.Get(go).onClick -= d;
+        NOSoundListener.Get(go).onClick -= TakeDelegate(noSoundClicks, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -186,9 +192,7 @@ public class BasePanel : MonoBehaviour
     public void RemovePresss(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.BoolDelegate d;
-        if (presses.TryGetValue(key, out d) && presses.Remove(key)) UIEventListener.Get(go).onPress -= d;
+        UIEventListener.Get(go).onPress -= TakeDelegate(presses, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -204,9 +208,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveHover(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.BoolDelegate d;
-        if (hovers.TryGetValue(key, out d) && hovers.Remove(key)) UIEventListener.Get(go).onHover -= d;
+        UIEventListener.Get(go).onHover -= TakeDelegate(hovers, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -240,9 +242,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveDrag(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VectorDelegate d;
-        if (drags.TryGetValue(key, out d) && drags.Remove(key)) UIEventListener.Get(go).onDrag -= d;
+        UIEventListener.Get(go).onDrag -= TakeDelegate(drags, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -258,9 +258,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveDragOut(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (dragOuts.TryGetValue(key, out d) && dragOuts.Remove(key)) UIEventListener.Get(go).onDragOut -= d;
+        UIEventListener.Get(go).onDragOut -= TakeDelegate(dragOuts, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -280,9 +278,7 @@ public class BasePanel : MonoBehaviour
     public void RemoveChange(UISlider slider, LuaFunction luafunc)
     {
         if (slider == null || luafunc == null) return;
-        KeyValuePair<UISlider, LuaFunction> key = new KeyValuePair<UISlider, LuaFunction>(slider, luafunc);
-        EventDelegate ed;
-        if (changes.TryGetValue(key, out ed) && changes.Remove(key)) EventDelegate.Remove(slider.onChange, ed);
+        EventDelegate.Remove(slider.onChange, TakeDelegate(changes, slider, luafunc));
         luafunc.Dispose();
         luafunc = null;
     }
@@ -303,10 +299,6 @@ public class BasePanel : MonoBehaviour
     public void RemoveInputEvent(UIInput input, LuaFunction luafunc)
     {
         if (input == null || luafunc == null) return;
-        KeyValuePair<UIInput, LuaFunction> key = new KeyValuePair<UIInput, LuaFunction>(input, luafunc);
-        EventDelegate ev;
-        if (!inputEvents.TryGetValue(key, out ev)) return;
-        inputEvents.Remove(key);
-        EventDelegate.Remove(input.onSubmit, ev);
+        EventDelegate.Remove(input.onSubmit, TakeDelegate(inputEvents, input, luafunc));
     }
 }

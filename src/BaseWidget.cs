@@ -59,9 +59,7 @@ public class BaseWidget : MonoBehaviour
         if (go == null || luafunc == null) return;
         // Takes off the delegate AddClick made for this object and function, then releases the
         // Lua reference.
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (clicks.TryGetValue(key, out d) && clicks.Remove(key)) UIEventListener.Get(go).onClick -= d;
+        UIEventListener.Get(go).onClick -= BasePanel.TakeDelegate(clicks, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -76,9 +74,7 @@ public class BaseWidget : MonoBehaviour
     public void RemoveDragOver(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (dragOvers.TryGetValue(key, out d) && dragOvers.Remove(key)) UIEventListener.Get(go).onDragOver -= d;
+        UIEventListener.Get(go).onDragOver -= BasePanel.TakeDelegate(dragOvers, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -96,9 +92,7 @@ public class BaseWidget : MonoBehaviour
     public void RemovePress(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.BoolDelegate d;
-        if (presses.TryGetValue(key, out d) && presses.Remove(key)) UIEventListener.Get(go).onPress -= d;
+        UIEventListener.Get(go).onPress -= BasePanel.TakeDelegate(presses, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -112,9 +106,7 @@ public class BaseWidget : MonoBehaviour
     public void RemoveNoSoundClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (noSoundClicks.TryGetValue(key, out d) && noSoundClicks.Remove(key)) NOSoundListener.Get(go).onClick -= d;
+        NOSoundListener.Get(go).onClick -= BasePanel.TakeDelegate(noSoundClicks, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }
@@ -130,9 +122,7 @@ public class BaseWidget : MonoBehaviour
     public void RemoveDoubleClick(GameObject go, LuaFunction luafunc)
     {
         if (go == null || luafunc == null) return;
-        KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, luafunc);
-        UIEventListener.VoidDelegate d;
-        if (doubleClicks.TryGetValue(key, out d) && doubleClicks.Remove(key)) NOSoundListener.Get(go).onDoubleClick -= d;
+        NOSoundListener.Get(go).onDoubleClick -= BasePanel.TakeDelegate(doubleClicks, go, luafunc);
         luafunc.Dispose();
         luafunc = null;
     }

@@ -64,10 +64,7 @@ public class LoginManager : MonoBehaviour {
 		if (go == null || func == null)
 			return;
 
-		KeyValuePair<GameObject, LuaFunction> key = new KeyValuePair<GameObject, LuaFunction>(go, func);
-		UIEventListener.VoidDelegate d;
-		if (clicks.TryGetValue (key, out d) && clicks.Remove (key))
-			UIEventListener.Get (go).onClick -= d;
+		UIEventListener.Get (go).onClick -= BasePanel.TakeDelegate (clicks, go, func);
 		func.Dispose ();
 		func = null;
 	}
