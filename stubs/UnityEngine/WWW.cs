@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW: HTTP GET/POST on a background thread (HttpWebRequest, no proxy),
 // file:// URLs and plain local paths read from disk; error set on a failure or a non-2xx status.
-// Yieldable: a coroutine waits until isDone.
+// Yieldable: a coroutine waits until isDone, which, as the engine updates it between frames, turns
+// true no earlier than the frame after the request was made.
 using System;
 using System.IO;
 using System.Net;
@@ -15,6 +16,7 @@ namespace UnityEngine
         byte[] data = new byte[0];
         string err;
         HttpWebRequest request;
+        readonly int frame = Time.frameCount;
         public string url { get; private set; }
 
         public WWW(string url) : this(url, null) { }
@@ -67,11 +69,11 @@ namespace UnityEngine
             finally { done = true; }
         }
 
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1 : prog; } }
-        public string error { get { return done ? err : null; } }
-        public byte[] bytes { get { return done ? data : new byte[0]; } }
-        public string text { get { return done ? Assets.Text(data) : ""; } }
+        public bool isDone { get { return done && Time.frameCount > frame; } }
+        public float progress { get { return isDone ? 1 : prog; } }
+        public string error { get { return isDone ? err : null; } }
+        public byte[] bytes { get { return isDone ? data : new byte[0]; } }
+        public string text { get { return isDone ? Assets.Text(data) : ""; } }
         public void Dispose() { if (!done && request != null) request.Abort(); }
     }
 }
