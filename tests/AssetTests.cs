@@ -7,8 +7,8 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-// J13 ResourceManager/ResouceHelper, J14 LoadingManager, J17 AudioManager, J18 EffectManager,
-// J21 ConfigDataHelper/StringUtil on bundles the tests zip at run time.
+// ResourceManager/ResouceHelper, LoadingManager, AudioManager, EffectManager,
+// ConfigDataHelper/StringUtil on bundles the tests zip at run time.
 public class AssetTests : HostTest
 {
     // A mono 8-bit WAV at 1000 bytes a second.

@@ -10,7 +10,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// The network jobs (J5 socket, J6 HTTP messages, J7 platform login, J8 payment, start count) run
+// The network parts (socket, HTTP messages, platform login, payment, start count) run
 // against the stand-in servers on 127.0.0.1, with the scene objects the game holds.
 public class NetworkTests : HostTest
 {
@@ -142,7 +142,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
     }
 
     [Fact]
-    public void SocketJ5ConnectsSendsEveryOverloadAndLocksUntilTheReply()
+    public void SocketConnectsSendsEveryOverloadAndLocksUntilTheReply()
     {
         Scene();
         Watch("ShowLockEvent", "HideLockEvent", "Socket_ConnectSuccess", "Socket_ConnectFail", "Socket_DisConnect");
@@ -242,7 +242,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
     }
 
     [Fact]
-    public void HttpJ6SendsEachMessageAndRewritesTheGateway()
+    public void HttpSendsEachMessageAndRewritesTheGateway()
     {
         Scene();
         Assert.True(LuaManager.CallFunc("MYGC.Check", "http", HttpManager.instance));
@@ -312,7 +312,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
     }
 
     [Fact]
-    public void PlatformJ7LogsInSavesTheTokenAndLogsInAgainFromTheSavedInfo()
+    public void PlatformLogsInSavesTheTokenAndLogsInAgainFromTheSavedInfo()
     {
         Scene();
         Watch("ShowLoginLockEvent", "HideLoginLockEvent", "loginPlatformSuccess", "ReceiveAllId", "LocationInfoBack");
@@ -375,7 +375,7 @@ function MYGC.Check(what, v) return MYGC[what] == v end");
     }
 
     [Fact]
-    public void PayJ8AddsAnOrderAsksThePhoneToPayAndReportsTheTransaction()
+    public void PayAddsAnOrderAsksThePhoneToPayAndReportsTheTransaction()
     {
         Scene();
         Watch("ShowLockEvent", "HideLockEvent");

@@ -13,7 +13,7 @@ using Xunit;
 using YunvaIM;
 using Object = UnityEngine.Object;
 
-// J23 (the phone side) and J24 (voice chat): the host plays the game's Java activity through
+// The phone side and voice chat: the host plays the game's Java activity through
 // AndroidJavaObject.Handlers, answering as UnitySendMessage does with GameObject.Find(..).SendMessage.
 public class PhoneTests : HostTest
 {

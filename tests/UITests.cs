@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J15 UIManager/BasePanel/BaseWidget/ExitPanel, J16 LoginManager, J19 TweenMoveManager, J20 grids,
+// UIManager/BasePanel/BaseWidget/ExitPanel, LoginManager, TweenMoveManager, grids,
 // input, drag, sequence frames and sorting: run as the game runs them, Lua modules from a folder.
 public class UITests : HostTest
 {

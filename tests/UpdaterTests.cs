@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J9-J12: the resource updaters and module download against the stand-in CDN (files under dir/cdn).
+// The resource updaters and module download against the stand-in CDN (files under dir/cdn).
 public class UpdaterTests : HostTest
 {
     const string NetError = "获取版本信息失败，您的设备可能没有连接到网络，请连接网络后再次下载";
@@ -85,7 +85,7 @@ public class UpdaterTests : HostTest
         new GameObject("UI Root").AddComponent<UIRoot>();
     }
 
-    // The update scene of J9/J10: textures from textures_login in StreamingAssets, slider and tips as public fields.
+    // The update scene of ResUpdateManagerTwo and ResUpdateManager: textures from textures_login in StreamingAssets, slider and tips as public fields.
     T Screen<T>(Action<T, UISlider, UILabel> set) where T : MonoBehaviour
     {
         UIRoot();
@@ -282,7 +282,7 @@ public class UpdaterTests : HostTest
         Assert.Equal("7|4", Read("persistent/Version"));
     }
 
-    // The J11 update scene: a hidden confirm dialog (txt, OkBtn, CancelBtn) and progress bar; returns the dialog.
+    // The DownLoadManager update scene: a hidden confirm dialog (txt, OkBtn, CancelBtn) and progress bar; returns the dialog.
     GameObject DownLoadScene(out UILabel txt)
     {
         GameObject go = new GameObject("DownLoad");

@@ -1,5 +1,5 @@
-// Stand-in for Unity's assets: AssetBundle (a zip archive, one entry per asset, DESIGN "Asset bundle
-// format"), AssetBundleManifest, Resources (prefab text files under Resources.root), TextAsset,
+// Stand-in for Unity's assets: AssetBundle (a zip archive, one entry per asset, README "Asset
+// formats"), AssetBundleManifest, Resources (prefab text files under Resources.root), TextAsset,
 // Texture2D (blank pixels; EncodeToJPG really encodes), AudioClip/AudioSource (silent), Renderer,
 // Material. Prefab text: one line per object "<path> <Component>...", "." is the root; components
 // are classes found by name in every loaded assembly. A loaded prefab is a template outside the scene.
