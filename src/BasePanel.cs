@@ -135,7 +135,7 @@ public class BasePanel : MonoBehaviour
         
         showTime = Time.time;
         gameObject.transform.localPosition = Vector3.zero;
-        if (panelType == 2)
+        if (panelType == PanelType.SkinPanel)
         {
             // The mask is created once and kept; later shows reuse it instead of adding another
             // child.
@@ -162,7 +162,7 @@ public class BasePanel : MonoBehaviour
     {
         gameObject.SetActive(false);
         isShowing = false;
-        if (panelType == 2)
+        if (panelType == PanelType.SkinPanel)
         {
             UIManager.instance.hideSkinPanel(self.widgetName);
         }

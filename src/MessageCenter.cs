@@ -53,12 +53,12 @@ public class MessageCenter
 	/// <param name="messageDelegate"></param>
 	public void addGameObsever(int msgId, DeelMessage messageDelegate)
 	{
-		addObsever (msgId, 2, messageDelegate);
+		addObsever (msgId, Constants.GameMsg, messageDelegate);
 	}
 
 	public void removeGameObserver(int msgId, DeelMessage messageDelegate)
 	{
-		removeObserver (msgId, 2, messageDelegate);
+		removeObserver (msgId, Constants.GameMsg, messageDelegate);
 	}
 
 	/// <summary>
@@ -68,12 +68,12 @@ public class MessageCenter
 	/// <param name="messageDelegate"></param>
 	public void addEngineObsever(int msgId, DeelMessage messageDelegate)
 	{
-		addObsever (msgId, 1, messageDelegate);
+		addObsever (msgId, Constants.EnergeMsg, messageDelegate);
 	}
 
 	public void removeEngineObsever(int msgId, DeelMessage messageDelegate)
 	{
-		removeObserver (msgId, 1, messageDelegate);
+		removeObserver (msgId, Constants.EnergeMsg, messageDelegate);
 	}
 	
 	public void addObsever(int msgId,int msgType, DeelMessage messageDelegate)

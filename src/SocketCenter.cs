@@ -15,9 +15,9 @@ public class SocketCenter : MonoBehaviour
 	void Start ()
 	{
 		// One handler receives all three message ids and branches on msgId.
-		MessageCenter.GetInstance().addObsever((int)MessageDefine.MY_PONG, 1, new DeelMessage(ReceiveMessage));
-		MessageCenter.GetInstance().addObsever((int)MessageDefine.BROADCAST_DISCONNECT, 1, new DeelMessage(ReceiveMessage));
-		MessageCenter.GetInstance().addObsever((int)MessageDefine.BROADCAST_MESSAGE, 1, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().addObsever((int)MessageDefine.MY_PONG, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().addObsever((int)MessageDefine.BROADCAST_DISCONNECT, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().addObsever((int)MessageDefine.BROADCAST_MESSAGE, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
         MessageCenter.GetInstance().AddEventListener("ShowLockEvent", ShowLockScreen);
         MessageCenter.GetInstance().AddEventListener("HideLockEvent", HideLockScreen);
 	}
@@ -60,7 +60,7 @@ public class SocketCenter : MonoBehaviour
 
 			// Type-1 disconnect data starts with a 2-byte length, followed by that many UTF-8
 			// bytes of reason text.
-			if (msg.type == 1 && msg.data != null && msg.data.Length >= 2)
+			if (msg.type == Constants.EnergeMsg && msg.data != null && msg.data.Length >= 2)
 			{
 				byte[] num = new byte[2];
 				Array.Copy(msg.data, 0, num, 0, 2);
@@ -115,9 +115,9 @@ public class SocketCenter : MonoBehaviour
 	void OnApplicationQuit()
 	{
 		Debug.Log("app quit");
-		MessageCenter.GetInstance().removeObserver((int)MessageDefine.MY_PONG, 1, new DeelMessage(ReceiveMessage));
-		MessageCenter.GetInstance().removeObserver((int)MessageDefine.BROADCAST_DISCONNECT, 1, new DeelMessage(ReceiveMessage));
-		MessageCenter.GetInstance().removeObserver((int)MessageDefine.BROADCAST_MESSAGE, 1, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().removeObserver((int)MessageDefine.MY_PONG, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().removeObserver((int)MessageDefine.BROADCAST_DISCONNECT, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
+		MessageCenter.GetInstance().removeObserver((int)MessageDefine.BROADCAST_MESSAGE, Constants.EnergeMsg, new DeelMessage(ReceiveMessage));
 
         MessageCenter.GetInstance().RemoveEventListener("ShowLockEvent", ShowLockScreen);
         MessageCenter.GetInstance().RemoveEventListener("HideLockEvent", HideLockScreen);

@@ -96,9 +96,9 @@ public class SocketManager
     {
         MessageCenter.GetInstance().RemoveEventListener("Socket_ConnectSuccess", ReconnectSuccess);
         MessageCenter.GetInstance().RemoveEventListener("Socket_ConnectFail", ReconnectFail);
-        // Waits for the login reply (type 2, tag 1) after reconnecting. ReceiveMessage
+        // Waits for the login reply (engine message 2) after reconnecting. ReceiveMessage
         // unsubscribes itself.
-        MessageCenter.GetInstance().addObsever(2, 1, ReceiveMessage);//接收服务器消回复
+        MessageCenter.GetInstance().addObsever(2, Constants.EnergeMsg, ReceiveMessage);//接收服务器消回复
     }
 
     private void ReconnectFail(object obj)
@@ -114,7 +114,7 @@ public class SocketManager
     /// <param name="msg">Message.</param>
     private void ReceiveMessage(SocketMessage msg)
     {
-        MessageCenter.GetInstance().removeObserver(2, 1, ReceiveMessage);
+        MessageCenter.GetInstance().removeObserver(2, Constants.EnergeMsg, ReceiveMessage);
         ByteBuffer buffer = ByteBuffer.Allocate(msg.data);
         // The reply's first byte is read as a bool. False is treated like a failed reconnect.
         bool suc = buffer.ReadBool();
@@ -257,7 +257,7 @@ public class SocketManager
                                 MessageCenter.GetInstance().MsgList.Add(msg);
                                 // Message id 100 always clears the lock screen, along with the
                                 // reply that SendMessage is waiting for.
-                                if (msg.msgId == waitServerMsgId || msg.msgId == 100)
+                                if (msg.msgId == waitServerMsgId || msg.msgId == Constants.CommonNotifyMsg)
                                 {
                                     HideLockScreen();
                                 }
@@ -291,7 +291,7 @@ public class SocketManager
    public SocketMessage BuffToMsg(byte[] result)
     {
         MemoryStream ms = new MemoryStream(result);
-        byte[] headBytes = new byte[14];
+        byte[] headBytes = new byte[Constants.newHeadSize];
         if (ms.Read(headBytes, 0, headBytes.Length) != headBytes.Length)
         {
             Debug.Log("head size error");
@@ -329,10 +329,10 @@ public class SocketManager
         {
             bufLen = buffer.Length;
         }
-        ByteBuffer sendByteBuf = ByteBuffer.Allocate(14 + bufLen);
-        sendByteBuf.WriteByte(35);
-        sendByteBuf.WriteShort(-957);
-        sendByteBuf.WriteInt(52846);
+        ByteBuffer sendByteBuf = ByteBuffer.Allocate(Constants.newHeadSize + bufLen);
+        sendByteBuf.WriteByte(Constants.key_1);
+        sendByteBuf.WriteShort(Constants.key_2);
+        sendByteBuf.WriteInt(Constants.key_3);
         sendByteBuf.WriteByte((byte)msgType);
         sendByteBuf.WriteShort(msgId);
         // Body length. A null buffer is written as 0 with no body bytes.
@@ -424,23 +424,23 @@ public class SocketManager
         // The arguments (short, int, byte[], short) select the public byte[] overload. That
         // overload reorders them for the private sender. Type 2 is a game message and type 1 an
         // engine message.
-        SendMessage(msgId, 2, data.buffer, recieveMsgId);
+        SendMessage(msgId, Constants.GameMsg, data.buffer, recieveMsgId);
     }
 
     public void SendEngineMessage(short msgId, LuaInterface.LuaByteBuffer data, short recieveMsgId)
     {
-        SendMessage(msgId, 1, data.buffer, recieveMsgId);
+        SendMessage(msgId, Constants.EnergeMsg, data.buffer, recieveMsgId);
     }
 
     public void SendNullEngineMessage(short msgId, short recieveMsgId)
     {
         // Matches the (short, int, short) overload, which sends a header with an empty body.
-        SendMessage(msgId, 1,recieveMsgId);
+        SendMessage(msgId, Constants.EnergeMsg,recieveMsgId);
     }
     public void SendOneByteEngineMessage(short msgId, short recieveMsgId)
     {
         // The cast to byte selects the single-byte overload, which sends a 1-byte body holding 0.
-        SendMessage(msgId, 1, (byte)(0), recieveMsgId);
+        SendMessage(msgId, Constants.EnergeMsg, (byte)(0), recieveMsgId);
     }
 
 #region 发送1
