@@ -126,7 +126,7 @@ public class ChupaiGridWrap
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			float d = chupaiGrid.cellWidth;
-			LuaDLL.lua_pushnumber(L, (double)d);
+			LuaDLL.lua_pushnumber(L, d);
 			result = 1;
 		}
 		catch (Exception e)
@@ -146,7 +146,7 @@ public class ChupaiGridWrap
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			float d = chupaiGrid.cellHeight;
-			LuaDLL.lua_pushnumber(L, (double)d);
+			LuaDLL.lua_pushnumber(L, d);
 			result = 1;
 		}
 		catch (Exception e)
@@ -205,9 +205,8 @@ public class ChupaiGridWrap
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
-			// The enum value arrives from Lua as a boxed enum and is cast through int back to
-			// Arrangement.
-			ChupaiGrid.Arrangement arrangement = (ChupaiGrid.Arrangement)((int)ToLua.CheckObject(L, 2, typeof(ChupaiGrid.Arrangement)));
+			// The enum value arrives from Lua as a boxed enum.
+			ChupaiGrid.Arrangement arrangement = (ChupaiGrid.Arrangement)ToLua.CheckObject(L, 2, typeof(ChupaiGrid.Arrangement));
 			chupaiGrid.arrangement = arrangement;
 			result = 0;
 		}

@@ -69,7 +69,7 @@ public class ConfigDataHelper
 	
 	
 	public static string LoadResAssetsPath() {
-		return Application.persistentDataPath + "/" + "".ToString();
+		return Application.persistentDataPath + "/";
 	}
 	//游戏跟目录路径
 	public static string LoadResAtStreamAssets() {
@@ -78,7 +78,7 @@ public class ConfigDataHelper
 			// "!assets/".
 			return Application.dataPath + "!assets" + "/";
 		}
-		return Application.streamingAssetsPath + "/" + "".ToString();
+		return Application.streamingAssetsPath + "/";
 	}
     /// <summary>
     /// 获取某个表
@@ -199,7 +199,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
             string _value = GetValue(tableRowList[i], key);
@@ -237,7 +237,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
             string _value = GetValue(tableRowList[i], key);
@@ -296,7 +296,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
 
@@ -345,7 +345,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
             bool goBack = true;
@@ -387,7 +387,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
             bool goBack = true;
@@ -425,7 +425,7 @@ public class ConfigDataHelper
         {
             return null;
         }
-        System.Collections.Generic.List<RowData> tableRowList = (System.Collections.Generic.List<RowData>)table.rowList;
+        System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
 

@@ -10,7 +10,7 @@ public class ResouceHelper
             UnityEngine.Debug.LogError("添加子对象不能创空值");
             return new GameObject();
         }
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;

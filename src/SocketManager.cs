@@ -304,13 +304,13 @@ public class SocketManager
             int dataLen = ms.Read(dataBuff, 0, dataBuff.Length);
             if (dataLen == head.Len)
             {
-                SocketMessage msg = new SocketMessage((int)head.Type, (int)head.Tag, dataBuff);
+                SocketMessage msg = new SocketMessage(head.Type, head.Tag, dataBuff);
                 return msg;
             }
         }
         else
         {
-            SocketMessage msg = new SocketMessage((int)head.Type, (int)head.Tag, null);
+            SocketMessage msg = new SocketMessage(head.Type, head.Tag, null);
             return msg;
         }
         return null;
