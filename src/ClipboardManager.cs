@@ -8,6 +8,6 @@ public class ClipboardManager
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("copyTextToClipboard", input);
-        string str = jo.Call<string>("getTextFromClipboard");
+        jo.Call<string>("getTextFromClipboard");
     }
 }

@@ -138,8 +138,7 @@ public class DownLoadManager : MonoBehaviour {
         {
             StreamReader readVersion = new StreamReader(localFilePath + local_ver, System.Text.Encoding.UTF8);
             currVersion = new List<string>();
-            string text = readVersion.ReadToEnd();
-            string[] strs = text.Split('#');
+            string[] strs = readVersion.ReadToEnd().Split('#');
             string[] temp = strs[1].Split('|');
             currAppVersion = strs[0];
             currVersion.AddRange(temp);

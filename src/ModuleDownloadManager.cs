@@ -306,8 +306,7 @@ public class ModuleDownloadManager : MonoBehaviour
                 }
                 catch (System.Exception e)
                 {
-                    System.Exception _e = e;
-                    Debug.LogError("[ZipUtility.UnzipFile]: " + _e.ToString());
+                    Debug.LogError("[ZipUtility.UnzipFile]: " + e.ToString());
                     failed = true;
                 }
                 yield return 1;//分多帧执行

@@ -312,10 +312,9 @@ public class ResUpdateManager : MonoBehaviour {
 	}
 
 	IEnumerator downloadFiles(List<ResUpdateManager.FileInfo> downloadList,int index){
-		List<ResUpdateManager.FileInfo> downloadFiles = downloadList;
 			
-		for (int i = index; i < downloadFiles.Count; i++) {
-			string fileName = downloadFiles [i].fileName;
+		for (int i = index; i < downloadList.Count; i++) {
+			string fileName = downloadList [i].fileName;
 			Debug.logger.Log (fileName);
 			string path = downloadPath  + fileName;
 			WWW www = new WWW (path);
@@ -537,8 +536,7 @@ public class ResUpdateManager : MonoBehaviour {
 	}
 
 	static string RandomValue(){
-		int t = UnityEngine.Random.Range (1, 10); 
-		return "?random=" +t.ToString();
+		return "?random=" + UnityEngine.Random.Range (1, 10).ToString();
 	}
 
 
@@ -699,8 +697,7 @@ public class ResUpdateManager : MonoBehaviour {
 			int i = 0;
 			while (i < copyInfos.Count) {
 				string fileName = copyInfos [i].fileName.Substring (copyInfos [i].fileName.LastIndexOf ('/') + 1);
-				string temp = fileName + "|" + copyInfos [i].md5 + "|" + copyInfos [i].length;
-				writer.WriteLine (temp);
+				writer.WriteLine (fileName + "|" + copyInfos [i].md5 + "|" + copyInfos [i].length);
 				i++;
 			}
 
@@ -783,18 +780,14 @@ public class ResUpdateManager : MonoBehaviour {
 		#if UNITY_ANDROID && !UNITY_EDITOR
 		file = string.Empty;
 		#endif
-		string str = file + Application.streamingAssetsPath + "/";
-
-		return str;
+		return file + Application.streamingAssetsPath + "/";
 	}
 
 	string getPersistentPath_for_www()
 	{
 		string file = "file://";
 		file = "file://";
-		string str = file + Application.persistentDataPath + "/";
-
-		return str;
+		return file + Application.persistentDataPath + "/";
 	}
 	#endregion
 }

@@ -938,16 +938,14 @@ public class ResUpdateManagerTwo : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
             filePath = string.Empty;
 
-        string path = filePath + Application.streamingAssetsPath + "/";
-        return path;
+        return filePath + Application.streamingAssetsPath + "/";
     }
     //取得持久化目录文件
     string getPersistentPath_for_www()
     {
         string filePath = "file://";
         filePath = "file://";
-        string path = filePath + Application.persistentDataPath + "/";
-        return path;
+        return filePath + Application.persistentDataPath + "/";
     }
 
     //跳转游戏场景

@@ -67,8 +67,7 @@ public class SDKManager: MonoBehaviour {
 		buffer.WriteInt ( sendMsg.Length);
 		buffer.WriteBytes (bytes);
 		
-		byte[] data1 = buffer.ToArray ();
-		StartCoroutine (sendPostLogin (data1));
+		StartCoroutine (sendPostLogin (buffer.ToArray ()));
 	}
 
 	/// <summary>

@@ -304,14 +304,12 @@ public class SocketManager
             int dataLen = ms.Read(dataBuff, 0, dataBuff.Length);
             if (dataLen == head.Len)
             {
-                SocketMessage msg = new SocketMessage(head.Type, head.Tag, dataBuff);
-                return msg;
+                return new SocketMessage(head.Type, head.Tag, dataBuff);
             }
         }
         else
         {
-            SocketMessage msg = new SocketMessage(head.Type, head.Tag, null);
-            return msg;
+            return new SocketMessage(head.Type, head.Tag, null);
         }
         return null;
 

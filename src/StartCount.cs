@@ -46,8 +46,7 @@ public class StartCount
             ByteBuffer bb = ByteBuffer.Allocate(4 + jsonBytes.Length);
             bb.WriteInt(json.Length);
             bb.WriteBytes(jsonBytes);
-            byte[] byteArr = bb.ToArray();
-            using (WWW www = new WWW(LoginObject.startCountUrl, byteArr))
+            using (WWW www = new WWW(LoginObject.startCountUrl, bb.ToArray()))
             {
                 yield return www;
             }

@@ -29,7 +29,6 @@ public class TimeUtil
 
     public static int GetMinute(long l)
     {
-        int s = (int)(l / 1000 / 60);
-        return s;
+        return (int)(l / 1000 / 60);
     }
 }

@@ -59,8 +59,7 @@ public class UIManager : MonoBehaviour
         ResourceManager.LoadRes(bundleName);
         var bundle = ResourceManager.GetAssetBundleFromDic(bundleName);
         var ab = bundle.LoadAsset(widgetName) as GameObject;
-        GameObject go = ResouceHelper.AddChild(parent, ab);
-        return go;
+        return ResouceHelper.AddChild(parent, ab);
     }
 
     
@@ -310,8 +309,7 @@ public class UIManager : MonoBehaviour
             var heightTimes = (float)nguiHeight / Screen.height;
             // This is always screen height times the ratio, so it comes out at activeHeight,
             // rounded up.
-            var nguiWidth = Mathf.CeilToInt(Screen.height * heightTimes);
-            return nguiWidth;
+            return Mathf.CeilToInt(Screen.height * heightTimes);
         }
     }
 
@@ -322,8 +320,7 @@ public class UIManager : MonoBehaviour
             var nguiHeight = UIRoot.GetComponent<UIRoot>().activeHeight;
             var heightTimes = (float)nguiHeight / Screen.height;
             // Screen width in NGUI units: 1920 times 0.667 gives 1280.
-            var nguiWidth = Mathf.CeilToInt(Screen.width * heightTimes);
-            return nguiWidth;
+            return Mathf.CeilToInt(Screen.width * heightTimes);
         }
     }
     /***
