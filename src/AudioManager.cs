@@ -198,12 +198,12 @@ public class AudioManager : MonoBehaviour
         GameObject thisClip = new GameObject(clip.name);
         thisClip.transform.parent = parent.transform;
 
-        AudioSource una = thisClip.AddComponent<AudioSource>();
-        una.clip = clip;
-        una.volume = clipVolume;
-        una.loop = false;
-        una.pitch = 1f;
-        una.Play();
+        AudioSource audioSource = thisClip.AddComponent<AudioSource>();
+        audioSource.clip = clip;
+        audioSource.volume = clipVolume;
+        audioSource.loop = false;
+        audioSource.pitch = 1f;
+        audioSource.Play();
         
         // Lifetime is scaled by timeScale, so it lasts the clip's length in real time; at timeScale
         // 0 it goes the clip's length after time runs again, so the sound is not cut off.
@@ -216,12 +216,12 @@ public class AudioManager : MonoBehaviour
 		GameObject thisClip = new GameObject(clip.name);
 		thisClip.transform.parent = transform;
 
-		AudioSource una = thisClip.AddComponent<AudioSource>();
-		una.clip = clip;
-		una.volume = clipVolume;
-		una.loop = false;
-		una.pitch = 1f;
-		una.Play();
+		AudioSource audioSource = thisClip.AddComponent<AudioSource>();
+		audioSource.clip = clip;
+		audioSource.volume = clipVolume;
+		audioSource.loop = false;
+		audioSource.pitch = 1f;
+		audioSource.Play();
 		Destroy(thisClip, clip.length * (Time.timeScale > 0 ? Time.timeScale : 1));
 	}
 
@@ -243,12 +243,12 @@ public class AudioManager : MonoBehaviour
         GameObject thisClip = new GameObject(clip.name);
         thisClip.transform.parent = transform;
 
-        AudioSource una = thisClip.AddComponent<AudioSource>();
-        una.clip = clip;
-        una.volume = clipVolume;
-        una.loop = isLoop;
-        una.pitch = 1f;
-        una.Play();
+        AudioSource audioSource = thisClip.AddComponent<AudioSource>();
+        audioSource.clip = clip;
+        audioSource.volume = clipVolume;
+        audioSource.loop = isLoop;
+        audioSource.pitch = 1f;
+        audioSource.Play();
 
         audioObjs.Add(clip.name, thisClip);
 
@@ -276,12 +276,12 @@ public class AudioManager : MonoBehaviour
         GameObject thisClip = new GameObject(clip.name);
         thisClip.transform.parent = p;
 
-        AudioSource una = thisClip.AddComponent<AudioSource>();
-        una.clip = clip;
-        una.volume = clipVolume;
-        una.loop = false;
-        una.pitch = 1f;
-        return una;
+        AudioSource audioSource = thisClip.AddComponent<AudioSource>();
+        audioSource.clip = clip;
+        audioSource.volume = clipVolume;
+        audioSource.loop = false;
+        audioSource.pitch = 1f;
+        return audioSource;
 
         
     }

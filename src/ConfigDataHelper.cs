@@ -300,20 +300,20 @@ public class ConfigDataHelper
         for (int i = 0; i < tableRowList.Count; i++)
         {
 
-            bool goBack = true;
+            bool allMatch = true;
             for (int j = 0; j < list.Length; j++)
             {
                 keyToValue kEntry = list[j];
                 string _value = GetValue(tableRowList[i], kEntry.key);
                 if (_value != kEntry.value)
                 {
-                    goBack = false;
+                    allMatch = false;
                     break;
                  
                 }
            
             }
-            if (goBack)
+            if (allMatch)
             {
                 listReturn.Add(tableRowList[i]);
             }
@@ -348,7 +348,7 @@ public class ConfigDataHelper
         System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
-            bool goBack = true;
+            bool allMatch = true;
             for (int j = 0; j < size; j++)
             {
                 int k = j * 2;
@@ -358,12 +358,12 @@ public class ConfigDataHelper
                 string _value = GetValue(tableRowList[i], key);
                 if (_value != value)
                 {
-                    goBack = false;
+                    allMatch = false;
                     break;
 
                 }
             }
-            if (goBack)
+            if (allMatch)
             {
                 return tableRowList[i];
             }
@@ -390,7 +390,7 @@ public class ConfigDataHelper
         System.Collections.Generic.List<RowData> tableRowList = table.rowList;
         for (int i = 0; i < tableRowList.Count; i++)
         {
-            bool goBack = true;
+            bool allMatch = true;
             for (int j = 0; j < size; j++)
             {
                 int k = j * 2;
@@ -400,12 +400,12 @@ public class ConfigDataHelper
                 string _value = GetValue(tableRowList[i], key);
                 if (_value != value)
                 {
-                    goBack = false;
+                    allMatch = false;
                     break;
 
                 }
             }
-            if (goBack)
+            if (allMatch)
             {
                 list.Add(tableRowList[i]);
             }
@@ -429,20 +429,20 @@ public class ConfigDataHelper
         for (int i = 0; i < tableRowList.Count; i++)
         {
 
-            bool goBack = true;
+            bool allMatch = true;
             for (int j = 0; j < list.Length; j++)
             {
                 keyToValue kEntry = list[j];
                 string _value = GetValue(tableRowList[i], kEntry.key);
                 if (_value != kEntry.value)
                 {
-                    goBack = false;
+                    allMatch = false;
                     break;
 
                 }
 
             }
-            if (goBack)
+            if (allMatch)
             {
                 return tableRowList[i];
             }

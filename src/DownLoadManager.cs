@@ -382,11 +382,11 @@ public class DownLoadManager : MonoBehaviour {
                 break;
             case NetworkReachability.ReachableViaCarrierDataNetwork:
             case NetworkReachability.ReachableViaLocalAreaNetwork:
-                string sizeKB = fileSize > 1024 * 1024 ? (fileSize * 1f / (1024f * 1024f)).ToString(".00") + "MB" : (fileSize / 1024).ToString(".00") + "KB";
-                Debug.logger.Log("当前使用流量/wifi下载，是否更新？本次更新大小:" + sizeKB + "...");
+                string sizeText = fileSize > 1024 * 1024 ? (fileSize * 1f / (1024f * 1024f)).ToString(".00") + "MB" : (fileSize / 1024).ToString(".00") + "KB";
+                Debug.logger.Log("当前使用流量/wifi下载，是否更新？本次更新大小:" + sizeText + "...");
                 if (confrim != null)
                 {
-                    confrim.transform.FindChild("txt").GetComponent<UILabel>().text = "本次更新大小:" + sizeKB + ",当前使用流量/wifi下载，是否更新？";
+                    confrim.transform.FindChild("txt").GetComponent<UILabel>().text = "本次更新大小:" + sizeText + ",当前使用流量/wifi下载，是否更新？";
                     confrim.SetActive(true);
                 }
                 break;

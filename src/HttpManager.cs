@@ -136,9 +136,9 @@ public class HttpManager : MonoBehaviour {
 
         ByteBuffer buff = ByteBuffer.Allocate(www.bytes);
 
-        bool flag = buff.ReadBool();
+        bool isSuccess = buff.ReadBool();
 
-        if (!flag)
+        if (!isSuccess)
         {
             int id=buff.ReadInt();
             try

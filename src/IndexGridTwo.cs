@@ -37,24 +37,24 @@ public class IndexGridTwo : UIGrid
 
     private int CompareList(Transform a, Transform b)
     {
-        int obj1 = int.Parse(a.gameObject.name);
-        int obj2 = int.Parse(b.gameObject.name);
+        int idA = int.Parse(a.gameObject.name);
+        int idB = int.Parse(b.gameObject.name);
 
         //变成癞子
-        if (obj1 == laiziId && obj2 != laiziId)
+        if (idA == laiziId && idB != laiziId)
         {
             return 1;
         }
-        else if (obj1 != laiziId && obj2 == laiziId)
+        else if (idA != laiziId && idB == laiziId)
         {
             return -1;
         }
 
-        if (obj1 > obj2)
+        if (idA > idB)
         {
             return -1;
         }
-        else if (obj1 < obj2)
+        else if (idA < idB)
         {
             return 1;
         }

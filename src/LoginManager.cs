@@ -113,17 +113,17 @@ public class LoginManager : MonoBehaviour {
 
 	public GameObject LoadPanel(string bundleName,string panelName)
 	{
-		GameObject prefab=null;
+		GameObject panel=null;
 		ResourceManager.LoadRes (bundleName);	
 		
 		AssetBundle bundle = ResourceManager.GetAssetBundleFromDic (bundleName);
 		
-		prefab=Instantiate (bundle.LoadAsset<GameObject> (panelName));
-        prefab.transform.parent = FindObjectOfType<UIRoot>().transform;
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.transform.localScale = Vector3.one;
+		panel=Instantiate (bundle.LoadAsset<GameObject> (panelName));
+        panel.transform.parent = FindObjectOfType<UIRoot>().transform;
+        panel.transform.localPosition = Vector3.zero;
+        panel.transform.localScale = Vector3.one;
         
-        return prefab;
+        return panel;
 	}
 
     public void ShowAppleButton(string str)

@@ -62,12 +62,12 @@ public class LuaManager : LuaClient
 		func.BeginPCall ();
 		func.PushArgs (ps);
 		func.PCall ();
-		int count=(int)func.CheckNumber ();
-		int num=(int)func.CheckNumber();
+		int first=(int)func.CheckNumber ();
+		int second=(int)func.CheckNumber();
 
 		func.EndPCall ();
 
-		return new int[]{count,num};
+		return new int[]{first,second};
 	}
 
 	public static LuaTable CallFunc_Luatable(string funcName, params object[] ps)

@@ -329,8 +329,8 @@ public class ModuleDownloadManager : MonoBehaviour
     void RefreshVersion()
     {
         string fileinfo = resfiles.fileName + "|" + resfiles.md5 + "|" + resfiles.length;
-        string dlurl = Application.persistentDataPath + "/" + moduleName + ".txt";
-        FileStream bm = new FileStream(dlurl, FileMode.Create);
+        string versionFilePath = Application.persistentDataPath + "/" + moduleName + ".txt";
+        FileStream bm = new FileStream(versionFilePath, FileMode.Create);
         StreamWriter bminfo = new StreamWriter(bm);
         bminfo.WriteLine(fileinfo);
         bminfo.Dispose();

@@ -51,14 +51,14 @@ public class PhoneUtil : MonoBehaviour
 
     private static string GetStateByAndroid()
     {
-        string netType = string.Empty;
+        string phoneState = string.Empty;
         try
         {
             using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    netType = jo.Call<string>("GetPhoneState");
+                    phoneState = jo.Call<string>("GetPhoneState");
                 }
             }
         }
@@ -67,16 +67,16 @@ public class PhoneUtil : MonoBehaviour
             Debug.logger.Log("获取电量时出现错误:" + ex.StackTrace);
             BuglyObject.instance.SendReportException(ex.GetType().ToString(), ex.StackTrace, ex.Message);
         }
-        netType = GetNetState() + "|" + netType;
-        return netType;
+        phoneState = GetNetState() + "|" + phoneState;
+        return phoneState;
     }
 
     private static string GetStateByIOS()
     {
-        string netType = string.Empty;
+        string phoneState = string.Empty;
         string batteryNum = GetPhoneStateByIOS();
-        netType = GetNetState() + "|" + batteryNum;
-        return netType;
+        phoneState = GetNetState() + "|" + batteryNum;
+        return phoneState;
     }
 
     /// <summary>

@@ -196,11 +196,11 @@ public class ResUpdateManager : MonoBehaviour {
 	}
 
 	IEnumerator DownLoadMd5File(){
-		string url1 = downloadPath  + "files.txt";
-		WWW url2 = new WWW (url1);
-		yield return url2;
+		string url = downloadPath  + "files.txt";
+		WWW www = new WWW (url);
+		yield return www;
 
-		if (url2.error != null) {
+		if (www.error != null) {
 
 			if (Application.internetReachability == NetworkReachability.NotReachable) {
 
@@ -215,9 +215,9 @@ public class ResUpdateManager : MonoBehaviour {
 
 			yield break;
 		}
-		Md5FileBytes = url2.bytes;
+		Md5FileBytes = www.bytes;
 		infos = new List<ResUpdateManager.FileInfo> ();
-		StringReader reader = new StringReader (url2.text);
+		StringReader reader = new StringReader (www.text);
 		string content = null;
 		while((content =  reader.ReadLine())!=null){  
 			string[] temp = content.Split ('|');  
@@ -283,8 +283,8 @@ public class ResUpdateManager : MonoBehaviour {
 			List<ResUpdateManager.FileInfo> needDownLoadFiles = new List<ResUpdateManager.FileInfo> ();
 			for (int i = 0; i < infos.Count; i++) {
 				ResUpdateManager.FileInfo fileInfo = infos [i];
-				bool isNeedDownLoad = compare (fileInfo.fileName, fileInfo.md5, localMd5Infos);
-				if (!isNeedDownLoad) {
+				bool isUpToDate = compare (fileInfo.fileName, fileInfo.md5, localMd5Infos);
+				if (!isUpToDate) {
 					needDownLoadFiles.Add (fileInfo);
 				}
 			}
@@ -541,34 +541,34 @@ public class ResUpdateManager : MonoBehaviour {
 
 
 	IEnumerator GetDownloadPath(){
-		string url1 = downloadPath + "/Version";
-		WWW url2 = new WWW (url1);
-		yield return url2;
+		string url = downloadPath + "/Version";
+		WWW www = new WWW (url);
+		yield return www;
 
-		if (url2.error != null || url2.text == null || url2.text == string.Empty
+		if (www.error != null || www.text == null || www.text == string.Empty
 
 		) {
 			Debug.logger.Log ("没有审核版本文件");	
 		} else
 			
 		{
-			StringReader reader1 = new StringReader (url2.text);
+			StringReader reader = new StringReader (www.text);
 			string savePath = this.savePath + serviceFileName;
 			string line = string.Empty;
-			while ((line = reader1.ReadLine()) != null) {  
+			while ((line = reader.ReadLine()) != null) {  
 				if (line == string.Empty || line == null)
 					continue;
-				string[] temp1 = line.Split ('=');  
-				if (temp1.Length > 0) {
-					if (temp1 [0].Trim () == currentAppVersion.ToString ()) {
+				string[] temp = line.Split ('=');  
+				if (temp.Length > 0) {
+					if (temp [0].Trim () == currentAppVersion.ToString ()) {
 						Debug.logger.Log ("发现审核版本文件");	
-						downloadPath = temp1 [1];
+						downloadPath = temp [1];
 						break;
 					}
 
 				}  
 			} 
-			reader1.Close ();
+			reader.Close ();
 		}
 
 		serviceFilePath = downloadPath  + serviceFileName + RandomValue(); 
@@ -586,30 +586,30 @@ public class ResUpdateManager : MonoBehaviour {
 		List<ResUpdateManager.FileInfo> localInfos = new List<ResUpdateManager.FileInfo>();
 		List<ResUpdateManager.FileInfo> currentInfos = new List<ResUpdateManager.FileInfo>();
 		List<ResUpdateManager.FileInfo> needCopyInfos = new List<ResUpdateManager.FileInfo>();
-		string url1 = getStreamingPath_for_www() + oldfilesName;
-		WWW url2 = new WWW (url1);
-		yield return url2;
-		if (!string.IsNullOrEmpty (url2.error)) {
-			Debug.Log ("读取本地oldfiles错误:" + url2.error);
+		string url = getStreamingPath_for_www() + oldfilesName;
+		WWW www = new WWW (url);
+		yield return www;
+		if (!string.IsNullOrEmpty (www.error)) {
+			Debug.Log ("读取本地oldfiles错误:" + www.error);
 			StartCoroutine (compareVersion ());
 		} else {
-			StringReader reader1 = new StringReader (url2.text);
-			string content1 = null;
-			while((content1 =  reader1.ReadLine())!=null){  
-				string[] temp1 = content1.Split ('|');  
-				string fileName1 = temp1 [0];
-				string md51 = temp1 [1];
-				int length1 = int.Parse (temp1 [2]);
+			StringReader streamingReader = new StringReader (www.text);
+			string streamingLine = null;
+			while((streamingLine =  streamingReader.ReadLine())!=null){  
+				string[] streamingTemp = streamingLine.Split ('|');  
+				string streamingFileName = streamingTemp [0];
+				string streamingMd5 = streamingTemp [1];
+				int streamingLength = int.Parse (streamingTemp [2]);
 
-				ResUpdateManager.FileInfo fileInfo1;
-				fileInfo1.fileName = fileName1;
-				fileInfo1.md5 = md51;
-				fileInfo1.length = length1;
-				localInfos.Add (fileInfo1);
+				ResUpdateManager.FileInfo streamingFileInfo;
+				streamingFileInfo.fileName = streamingFileName;
+				streamingFileInfo.md5 = streamingMd5;
+				streamingFileInfo.length = streamingLength;
+				localInfos.Add (streamingFileInfo);
 			}	
-			reader1.Dispose ();
-			reader1.Close ();
-			url2.Dispose ();
+			streamingReader.Dispose ();
+			streamingReader.Close ();
+			www.Dispose ();
 			//检测保存的copy List
 			string decVersionPath = Application.persistentDataPath + "/" + oldfilesName;
 			if (File.Exists (decVersionPath)) {
@@ -749,8 +749,8 @@ public class ResUpdateManager : MonoBehaviour {
 		for (int i = 0; i < localInfos.Count; i++) {
 			ResUpdateManager.FileInfo fileInfo = localInfos [i];
 			string fileName = fileInfo.fileName.Substring (fileInfo.fileName.LastIndexOf ('/') + 1);
-			bool isNeedDownLoad = NeedCopy (fileName, fileInfo.md5, shaheInfos);
-			if (isNeedDownLoad) {
+			bool isNeedCopy = NeedCopy (fileName, fileInfo.md5, shaheInfos);
+			if (isNeedCopy) {
 				needCopyInfos.Add (fileInfo);
 			}
 		}

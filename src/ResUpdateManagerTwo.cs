@@ -810,17 +810,17 @@ public class ResUpdateManagerTwo : MonoBehaviour
         }
     }
 
-    IEnumerator StartCopyFiles(List<FileInfo> localOldfiles)
+    IEnumerator StartCopyFiles(List<FileInfo> copyInfos)
     {
         currentCount = 0f;
         totalCount = 1f;
 
-        if (localOldfiles.Count > 0)
+        if (copyInfos.Count > 0)
         {
             //计算总量
-            for (int i = 0; i < localOldfiles.Count; i++)
+            for (int i = 0; i < copyInfos.Count; i++)
             {
-                string fileName = localOldfiles[i].fileName.Substring(localOldfiles[i].fileName.LastIndexOf('/') + 1);
+                string fileName = copyInfos[i].fileName.Substring(copyInfos[i].fileName.LastIndexOf('/') + 1);
                 string newPath = Application.persistentDataPath + "/" + fileName;
                 if (File.Exists(newPath))
                 {
@@ -828,7 +828,7 @@ public class ResUpdateManagerTwo : MonoBehaviour
                 }
             }
 
-            foreach (FileInfo item in localOldfiles)
+            foreach (FileInfo item in copyInfos)
             {
                 string oldPath = getStreamingPath_for_www() + item.fileName;
                 string fileName = item.fileName.Substring(item.fileName.LastIndexOf('/') + 1);
@@ -862,10 +862,10 @@ public class ResUpdateManagerTwo : MonoBehaviour
             FileStream oldFileStream = File.Open(Application.persistentDataPath + "/" + newfilesName, FileMode.Create);
             StreamWriter writer = new StreamWriter(oldFileStream);
 
-            for (int i = 0; i < localOldfiles.Count; i++)
+            for (int i = 0; i < copyInfos.Count; i++)
             {
-                string fileName = localOldfiles[i].fileName.Substring(localOldfiles[i].fileName.LastIndexOf('/') + 1);
-                string temp = fileName + "|" + localOldfiles[i].md5 + "|" + localOldfiles[i].length;
+                string fileName = copyInfos[i].fileName.Substring(copyInfos[i].fileName.LastIndexOf('/') + 1);
+                string temp = fileName + "|" + copyInfos[i].md5 + "|" + copyInfos[i].length;
                 writer.WriteLine(temp);
             }
 
@@ -903,8 +903,8 @@ public class ResUpdateManagerTwo : MonoBehaviour
         {
             FileInfo temp = localInfos[i];
             string fileName = temp.fileName.Substring(temp.fileName.LastIndexOf('/') + 1);
-            bool isFind = NeedCopy(fileName, temp.md5, shaheInfos);
-            if (isFind)
+            bool needCopy = NeedCopy(fileName, temp.md5, shaheInfos);
+            if (needCopy)
             {
                 return true;
             }

@@ -37,9 +37,9 @@ public class ResourceManager : MonoBehaviour
 		try {
 			foreach (AssetBundle ab in mainABs.Values) {
 				AssetBundleManifest mani = (AssetBundleManifest)ab.LoadAsset("AssetBundleManifest");
-				string[] armies = mani.GetAllAssetBundles();
-				for (int i = 0; i < armies.Length; ++i) {
-					if (armies[i] == bundleName) {
+				string[] bundleNames = mani.GetAllAssetBundles();
+				for (int i = 0; i < bundleNames.Length; ++i) {
+					if (bundleNames[i] == bundleName) {
 						return mani;
 					}
 				}
@@ -48,7 +48,7 @@ public class ResourceManager : MonoBehaviour
 		return null;		
 	}
 	
-	public static string str{
+	public static string PlatformFolder{
 		get{
 			return MyUtil.GetPlatformFolder ( Application.platform );
 		}
@@ -59,21 +59,21 @@ public class ResourceManager : MonoBehaviour
 	/// sits at "&lt;platform&gt;/&lt;platform&gt;", also when the data path's file fails to load.
 	/// </summary>
 	public static void LoadMainAB(){
-		if (mainABs.ContainsKey (str)) {
+		if (mainABs.ContainsKey (PlatformFolder)) {
 			return;
 		}
 			
-		string url = MyUtil.LoadResAssetsPath() + str;
+		string url = MyUtil.LoadResAssetsPath() + PlatformFolder;
 		AssetBundle ab = MyUtil.checkFileExist(url) ? AssetBundle.LoadFromFile (url) : null;
 		if (ab != null) {
-			mainABs.Add (str, ab);
+			mainABs.Add (PlatformFolder, ab);
 		} else {
-			url = MyUtil.LoadResAtStreamAssets() + str + "/" + str;
+			url = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + PlatformFolder;
 			AssetBundle asset = AssetBundle.LoadFromFile (url);
 			if (asset == null) {
 				Debug.LogError ("总关联文件为空");
 			} else {
-				mainABs.Add (str, asset);
+				mainABs.Add (PlatformFolder, asset);
 			}	
 		}			
 	}
@@ -100,10 +100,10 @@ public class ResourceManager : MonoBehaviour
 	}
 	
 	public static void UnLoadMainAB(){
-		if (mainABs.ContainsKey (str)) {
-			mainABs[str].Unload(false);
-			mainABs.Remove(str);
-			MonoBehaviour.print("卸载:"+str);
+		if (mainABs.ContainsKey (PlatformFolder)) {
+			mainABs[PlatformFolder].Unload(false);
+			mainABs.Remove(PlatformFolder);
+			MonoBehaviour.print("卸载:"+PlatformFolder);
 		}		
 	}
 	
@@ -222,7 +222,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.Log ("资源加载失败：" + dps[i]);
 				}
 			} else {
-				dUrl = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
+				dUrl = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + dps[i];	
 				AssetBundleCreateRequest dwww = AssetBundle.LoadFromFileAsync (dUrl);
 				yield return dwww;
 				if (dwww.assetBundle != null) {
@@ -246,7 +246,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + _path);
 				}
 			} else {
-				_path = MyUtil.LoadResAtStreamAssets() + str + "/" + _resList[i];
+				_path = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + _resList[i];
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (_path);
 				yield return www;
 				if (www.assetBundle != null) {
@@ -318,7 +318,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + dps[i]);
 				}
 			} else {
-				dUrl = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
+				dUrl = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + dps[i];	
 				AssetBundle dwww = AssetBundle.LoadFromFile (dUrl);
 				if (dwww != null) {
 					allAssetBundles.Add(dps[i],dwww);
@@ -339,7 +339,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + _resList[i]);
 				}
 			} else {
-				_path = MyUtil.LoadResAtStreamAssets() + str + "/" + _resList[i];
+				_path = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + _resList[i];
 				AssetBundle www = AssetBundle.LoadFromFile (_path);
 				if (www != null) {
 					allAssetBundles.Add(_resList[i], www);
@@ -381,7 +381,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + dps[i]);
 				}
 			} else {
-				url = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
+				url = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + dps[i];	
 				AssetBundleCreateRequest www = AssetBundle.LoadFromFileAsync (url);
 				yield return www;
 				if (www.assetBundle != null) {
@@ -401,7 +401,7 @@ public class ResourceManager : MonoBehaviour
 				Debug.LogError ("资源加载失败：" + s);
 			}
 		} else {
-			path = MyUtil.LoadResAtStreamAssets() + str + "/" + s;
+			path = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + s;
 			AssetBundleCreateRequest abcr = AssetBundle.LoadFromFileAsync (path);
 			yield return abcr;
 			if (abcr.assetBundle != null) {
@@ -439,7 +439,7 @@ public class ResourceManager : MonoBehaviour
 					Debug.LogError ("资源加载失败：" + dps[i]);
 				}
 			} else {
-				url = MyUtil.LoadResAtStreamAssets() + str + "/" + dps[i];	
+				url = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + dps[i];	
 				AssetBundle dwww = AssetBundle.LoadFromFile (url);
 				if (dwww != null) {
 					allAssetBundles.Add(dps[i], dwww);
@@ -457,7 +457,7 @@ public class ResourceManager : MonoBehaviour
 				Debug.LogError ("资源加载失败：" + s);
 			}
 		} else {
-			path = MyUtil.LoadResAtStreamAssets() + str + "/" + s;
+			path = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + s;
 			AssetBundle www = AssetBundle.LoadFromFile (path);
 			if (www != null) {
 				allAssetBundles.Add(s, www);
@@ -524,7 +524,7 @@ public class ResourceManager : MonoBehaviour
 			string url = MyUtil.LoadResAssetsPath() + bundleName + ".unity3d";			
 			if (!MyUtil.checkFileExist(url))
 			{
-				url = MyUtil.LoadResAtStreamAssets() + "Audio/" + str + "/" + bundleName + ".unity3d";	
+				url = MyUtil.LoadResAtStreamAssets() + "Audio/" + PlatformFolder + "/" + bundleName + ".unity3d";	
 			}
 			ab = AssetBundle.LoadFromFile(url);	
 			if (abs.ContainsKey(bundleName)) {
@@ -579,7 +579,7 @@ public class ResourceManager : MonoBehaviour
 				AssetBundleCreateRequest www = null;
 				url = MyUtil.LoadResAssetsPath() + audioNames[i] + ".unity3d";		
 				if (!MyUtil.checkFileExist(url)) {
-					url = MyUtil.LoadResAtStreamAssets() + "Audio/" + str + "/" + audioNames[i] + ".unity3d";	
+					url = MyUtil.LoadResAtStreamAssets() + "Audio/" + PlatformFolder + "/" + audioNames[i] + ".unity3d";	
 				}
 				www = AssetBundle.LoadFromFileAsync(url);
 				if (www != null) {
@@ -661,7 +661,7 @@ public class ResourceManager : MonoBehaviour
 				return;
 			}
 		} else {
-			url = MyUtil.LoadResAtStreamAssets() + str + "/" + s;
+			url = MyUtil.LoadResAtStreamAssets() + PlatformFolder + "/" + s;
 			ab = AssetBundle.LoadFromFile (url);
 			if (ab != null) {
 				allAssetBundles.Add(s, ab);

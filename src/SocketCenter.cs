@@ -62,10 +62,10 @@ public class SocketCenter : MonoBehaviour
 			// bytes of reason text.
 			if (msg.type == Constants.EnergeMsg && msg.data != null && msg.data.Length >= 2)
 			{
-				byte[] num = new byte[2];
-				Array.Copy(msg.data, 0, num, 0, 2);
+				byte[] lenBytes = new byte[2];
+				Array.Copy(msg.data, 0, lenBytes, 0, 2);
 				// The length is big-endian, like every other field of the protocol.
-				Int16 len = (Int16)((num[0] << 8) | num[1]);
+				Int16 len = (Int16)((lenBytes[0] << 8) | lenBytes[1]);
 
 				// With 10 bytes of data the length may be at most 8; a negative or larger value
 				// drops the message.

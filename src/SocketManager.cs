@@ -518,14 +518,14 @@ public class SocketManager
         // The UTF-8 body is prefixed with a big-endian 2-byte length. For example, "ab" becomes 00
         // 02 61 62.
         byte[] byteArr = System.Text.Encoding.UTF8.GetBytes(strData);
-        byte[] data2 = new byte[byteArr.Length + 2];
+        byte[] body = new byte[byteArr.Length + 2];
         byte[] byteArrLen = System.BitConverter.GetBytes((short)(byteArr.Length));
 
         if (BitConverter.IsLittleEndian)
             Array.Reverse(byteArrLen);
-        Array.Copy(byteArrLen, 0, data2, 0, byteArrLen.Length);
-        Array.Copy(byteArr, 0, data2, byteArrLen.Length, byteArr.Length);
-        SendMessage(msgId, data2, msgType, recieveMsgId);
+        Array.Copy(byteArrLen, 0, body, 0, byteArrLen.Length);
+        Array.Copy(byteArr, 0, body, byteArrLen.Length, byteArr.Length);
+        SendMessage(msgId, body, msgType, recieveMsgId);
     }
 #endregion
 

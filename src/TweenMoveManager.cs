@@ -43,7 +43,7 @@ public class TweenMoveManager:MonoBehaviour
         Vector3 originalPos = go.transform.localPosition;
         // Midpoint of start and end on x and y with z forced to 0; from (0,0) to (100,40) it is
         // (50,20).
-        Vector3 interval = new Vector3((originalPos.x + targetPos.x) / 2, (originalPos.y + targetPos.y) / 2, 0);
+        Vector3 midpoint = new Vector3((originalPos.x + targetPos.x) / 2, (originalPos.y + targetPos.y) / 2, 0);
         Vector3[] path = { originalPos,targetPos };
         if (weizhi == 0)
         {
@@ -91,25 +91,25 @@ public class TweenMoveManager:MonoBehaviour
         Ease ease = Ease.Unset;
         ease = _ease == 0 ? Ease.OutCubic : (Ease)_ease;
         Vector3 originalPos = go.transform.localPosition;
-        Vector3 interval = new Vector3((originalPos.x + targetPos.x) / 2, (originalPos.y + targetPos.y) / 2, 0);
+        Vector3 midpoint = new Vector3((originalPos.x + targetPos.x) / 2, (originalPos.y + targetPos.y) / 2, 0);
         Vector3[] path = { originalPos,targetPos };
         if (weizhi == 0)
         {
             // Three points with the middle one lifted off the midpoint give a single peak; with
             // default 20 the peak is 40 units above the midpoint.
-            path = new Vector3[] { originalPos,interval + new Vector3(0, mopaiHight * 2,0),targetPos };
+            path = new Vector3[] { originalPos,midpoint + new Vector3(0, mopaiHight * 2,0),targetPos };
         }
         else if (weizhi == 1)
         {
-            path = new Vector3[] { originalPos, interval + new Vector3(-mopaiHight, 0, 0), targetPos };
+            path = new Vector3[] { originalPos, midpoint + new Vector3(-mopaiHight, 0, 0), targetPos };
         }
         else if (weizhi == 2)
         {
-            path = new Vector3[] { originalPos, interval + new Vector3(0, -mopaiHight, 0), targetPos };
+            path = new Vector3[] { originalPos, midpoint + new Vector3(0, -mopaiHight, 0), targetPos };
         }
         else if (weizhi == 3)
         {
-            path = new Vector3[] { originalPos, interval + new Vector3(mopaiHight, 0, 0), targetPos };
+            path = new Vector3[] { originalPos, midpoint + new Vector3(mopaiHight, 0, 0), targetPos };
         }
         if (cb != null)
         {

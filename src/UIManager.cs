@@ -40,17 +40,17 @@ public class UIManager : MonoBehaviour
         string bundleName = "prefab_" + widgetName.ToLower();
         ResourceManager.LoadRes(bundleName);
         var bundle = ResourceManager.GetAssetBundleFromDic(bundleName);
-        var ab = bundle.LoadAsset(widgetName) as GameObject;
-        GameObject go = ResouceHelper.AddChild(parent ,ab);
+        var prefab = bundle.LoadAsset(widgetName) as GameObject;
+        GameObject go = ResouceHelper.AddChild(parent ,prefab);
         LuaManager.Require(widgetName);
         // Each call makes a new Lua object from the module's New, stored in Self so the component
         // can reach its Lua side.
-        LuaTable instance = LuaManager.CallFunc_Luatable(widgetName + ".New");
+        LuaTable widgetTable = LuaManager.CallFunc_Luatable(widgetName + ".New");
         Self s = go.AddComponent<Self>();
-        s.self = instance;
+        s.self = widgetTable;
         s.widgetName = widgetName;
         go.AddComponent<BaseWidget>();
-        return instance;
+        return widgetTable;
     }
 
     public GameObject AddUIWidgetNoScript(GameObject parent, string widgetName)
@@ -58,8 +58,8 @@ public class UIManager : MonoBehaviour
         string bundleName = "prefab_" + widgetName.ToLower();
         ResourceManager.LoadRes(bundleName);
         var bundle = ResourceManager.GetAssetBundleFromDic(bundleName);
-        var ab = bundle.LoadAsset(widgetName) as GameObject;
-        return ResouceHelper.AddChild(parent, ab);
+        var prefab = bundle.LoadAsset(widgetName) as GameObject;
+        return ResouceHelper.AddChild(parent, prefab);
     }
 
     
@@ -68,8 +68,8 @@ public class UIManager : MonoBehaviour
         string bundleName = "prefab_" + widgetName.ToLower();
         ResourceManager.LoadRes(bundleName);
         var bundle = ResourceManager.GetAssetBundleFromDic(bundleName);
-        var ab = bundle.LoadAsset(widgetName) as GameObject;
-        GameObject go = ResouceHelper.AddChild(parent, ab);
+        var prefab = bundle.LoadAsset(widgetName) as GameObject;
+        GameObject go = ResouceHelper.AddChild(parent, prefab);
         // Unity adds "(Clone)" to instantiated names, so it is removed to get the Lua module name.
         LuaManager.Require(go.name.Replace("(Clone)", String.Empty));
         Self s = go.AddComponent<Self>();
