@@ -865,8 +865,7 @@ public class ResUpdateManagerTwo : MonoBehaviour
             for (int i = 0; i < copyInfos.Count; i++)
             {
                 string fileName = copyInfos[i].fileName.Substring(copyInfos[i].fileName.LastIndexOf('/') + 1);
-                string temp = fileName + "|" + copyInfos[i].md5 + "|" + copyInfos[i].length;
-                writer.WriteLine(temp);
+                writer.WriteLine(fileName + "|" + copyInfos[i].md5 + "|" + copyInfos[i].length);
             }
 
             writer.Dispose();
