@@ -26,7 +26,6 @@ public class ChupaiGridWrap
 	{
 		// Each binding returns how many values it left on the Lua stack: 0 for actions and
 		// setters, 1 for getters.
-		int result;
 		try
 		{
 			// The count includes self, so Lua must call this with a colon and four values.
@@ -38,55 +37,50 @@ public class ChupaiGridWrap
 			// The Lua number is truncated toward zero, so 3.7 becomes 3.
 			int num = (int)LuaDLL.luaL_checknumber(L, 5);
 			chupaiGrid.init(x, w, h, num);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
 			// Converts the managed exception into a Lua error, so a failing call can be caught
 			// with pcall on the Lua side.
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Reposition(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)ToLua.CheckObject(L, 1, typeof(ChupaiGrid));
 			chupaiGrid.Reposition();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object @object = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object object2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// This uses UnityEngine.Object's == overload, so a destroyed component compares equal
 			// to nil rather than only to the same reference.
-			bool b = @object == object2;
+			bool b = arg0 == arg1;
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -97,110 +91,99 @@ public class ChupaiGridWrap
 	private static int get_arrangement(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			ChupaiGrid.Arrangement arrangement = chupaiGrid.arrangement;
 			ToLua.Push(L, arrangement);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
 			// A nil self reaches here as null, so the cast passes and the member access throws;
 			// that case is reported as Lua's usual "attempt to index" text. A self of the wrong
 			// type fails the cast instead and keeps its own exception message.
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index arrangement on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index arrangement on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_cellWidth(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
-			float d = chupaiGrid.cellWidth;
-			LuaDLL.lua_pushnumber(L, d);
-			result = 1;
+			float cellWidth = chupaiGrid.cellWidth;
+			LuaDLL.lua_pushnumber(L, cellWidth);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellWidth on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellWidth on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_cellHeight(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
-			float d = chupaiGrid.cellHeight;
-			LuaDLL.lua_pushnumber(L, d);
-			result = 1;
+			float cellHeight = chupaiGrid.cellHeight;
+			LuaDLL.lua_pushnumber(L, cellHeight);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellHeight on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellHeight on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_maxNum(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			int maxNum = chupaiGrid.maxNum;
 			LuaDLL.lua_pushinteger(L, maxNum);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index maxNum on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index maxNum on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_startOneLine(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			bool startOneLine = chupaiGrid.startOneLine;
 			LuaDLL.lua_pushboolean(L, startOneLine);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index startOneLine on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index startOneLine on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_arrangement(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
@@ -208,60 +191,54 @@ public class ChupaiGridWrap
 			// The enum value arrives from Lua as a boxed enum.
 			ChupaiGrid.Arrangement arrangement = (ChupaiGrid.Arrangement)ToLua.CheckObject(L, 2, typeof(ChupaiGrid.Arrangement));
 			chupaiGrid.arrangement = arrangement;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index arrangement on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index arrangement on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_cellWidth(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			float cellWidth = (float)LuaDLL.luaL_checknumber(L, 2);
 			chupaiGrid.cellWidth = cellWidth;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellWidth on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellWidth on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_cellHeight(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			float cellHeight = (float)LuaDLL.luaL_checknumber(L, 2);
 			chupaiGrid.cellHeight = cellHeight;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellHeight on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index cellHeight on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_maxNum(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
@@ -269,32 +246,29 @@ public class ChupaiGridWrap
 			// Truncates toward zero like init, so 4.9 becomes 4.
 			int maxNum = (int)LuaDLL.luaL_checknumber(L, 2);
 			chupaiGrid.maxNum = maxNum;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index maxNum on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index maxNum on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_startOneLine(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
 			ChupaiGrid chupaiGrid = (ChupaiGrid)o;
 			bool startOneLine = LuaDLL.luaL_checkboolean(L, 2);
 			chupaiGrid.startOneLine = startOneLine;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index startOneLine on a nil value" : e.Message);
+			return LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index startOneLine on a nil value" : e.Message);
 		}
-		return result;
 	}
 }

@@ -15,33 +15,30 @@ public class CustomSDKManagerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int _CreateCustomSDKManager(IntPtr L)
 	{
-		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// New takes no arguments; any argument raises a Lua error.
-			if (num == 0)
+			if (count == 0)
 			{
 				CustomSDKManager customSDKManager = new CustomSDKManager();
 				ToLua.PushObject(L, customSDKManager);
-				result = 1;
+				return 1;
 			}
 			else
 			{
-				result = LuaDLL.luaL_throw(L, "invalid arguments to ctor method: CustomSDKManager.New");
+				return LuaDLL.luaL_throw(L, "invalid arguments to ctor method: CustomSDKManager.New");
 			}
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int GetLocationInfoByTencentLBS(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The method is static, so Lua must call it with a dot; a colon call passes self and
@@ -49,12 +46,11 @@ public class CustomSDKManagerWrap
 			ToLua.CheckArgsCount(L, 0);
 			CustomSDKManager.GetLocationInfoByTencentLBS();
 			// Nothing is pushed, so Lua gets no location back from this call.
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

@@ -34,7 +34,6 @@ public class HttpManagerWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SendHttpLoginMessage(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Four slots: the HttpManager itself (call with colon syntax), the message id, the
@@ -43,7 +42,7 @@ public class HttpManagerWrap
 			HttpManager httpManager = (HttpManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(HttpManager));
 			// Lua numbers arrive as doubles and the cast drops the fraction, e.g. 12.9 becomes 12.
 			// Ids should be whole numbers within short range.
-			short wM_ID = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
+			short msgId = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
 			LuaInterface.LuaByteBuffer msg = new LuaInterface.LuaByteBuffer(LuaInterface.ToLua.CheckByteBuffer(L, 3));
 			DeelMessage func = null;
 			LuaInterface.LuaTypes luaTypes = LuaInterface.LuaDLL.lua_type(L, 4);
@@ -55,31 +54,29 @@ public class HttpManagerWrap
 			}
 			else
 			{
-				LuaInterface.LuaFunction func2 = LuaInterface.ToLua.ToLuaFunction(L, 4);
-				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func2) as DeelMessage);
+				LuaInterface.LuaFunction luaFunc = LuaInterface.ToLua.ToLuaFunction(L, 4);
+				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), luaFunc) as DeelMessage);
 			}
-			httpManager.SendHttpLoginMessage(wM_ID, msg, func);
+			httpManager.SendHttpLoginMessage(msgId, msg, func);
 			// No return values are pushed to Lua.
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
 			// Converts the C# exception into a Lua error so it does not cross the native boundary.
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SendHttpLobbyMessage(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Same four-slot contract as SendHttpLoginMessage: self, id, buffer, callback.
 			LuaInterface.ToLua.CheckArgsCount(L, 4);
 			HttpManager httpManager = (HttpManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(HttpManager));
 			// Fraction is dropped, e.g. 5.5 becomes 5.
-			short wM_ID = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
+			short msgId = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
 			LuaInterface.LuaByteBuffer msg = new LuaInterface.LuaByteBuffer(LuaInterface.ToLua.CheckByteBuffer(L, 3));
 			DeelMessage func = null;
 			LuaInterface.LuaTypes luaTypes = LuaInterface.LuaDLL.lua_type(L, 4);
@@ -89,28 +86,26 @@ public class HttpManagerWrap
 			}
 			else
 			{
-				LuaInterface.LuaFunction func2 = LuaInterface.ToLua.ToLuaFunction(L, 4);
-				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func2) as DeelMessage);
+				LuaInterface.LuaFunction luaFunc = LuaInterface.ToLua.ToLuaFunction(L, 4);
+				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), luaFunc) as DeelMessage);
 			}
-			httpManager.SendHttpLobbyMessage(wM_ID, msg, func);
-			result = 0;
+			httpManager.SendHttpLobbyMessage(msgId, msg, func);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SendHttpChatMessage(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Same four-slot contract as SendHttpLoginMessage: self, id, buffer, callback.
 			LuaInterface.ToLua.CheckArgsCount(L, 4);
 			HttpManager httpManager = (HttpManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(HttpManager));
-			short wM_ID = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
+			short msgId = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
 			LuaInterface.LuaByteBuffer msg = new LuaInterface.LuaByteBuffer(LuaInterface.ToLua.CheckByteBuffer(L, 3));
 			DeelMessage func = null;
 			LuaInterface.LuaTypes luaTypes = LuaInterface.LuaDLL.lua_type(L, 4);
@@ -120,28 +115,26 @@ public class HttpManagerWrap
 			}
 			else
 			{
-				LuaInterface.LuaFunction func2 = LuaInterface.ToLua.ToLuaFunction(L, 4);
-				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func2) as DeelMessage);
+				LuaInterface.LuaFunction luaFunc = LuaInterface.ToLua.ToLuaFunction(L, 4);
+				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), luaFunc) as DeelMessage);
 			}
-			httpManager.SendHttpChatMessage(wM_ID, msg, func);
-			result = 0;
+			httpManager.SendHttpChatMessage(msgId, msg, func);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SendHttpLogMessage(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Same four-slot contract as SendHttpLoginMessage: self, id, buffer, callback.
 			LuaInterface.ToLua.CheckArgsCount(L, 4);
 			HttpManager httpManager = (HttpManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(HttpManager));
-			short wM_ID = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
+			short msgId = (short)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
 			LuaInterface.LuaByteBuffer msg = new LuaInterface.LuaByteBuffer(LuaInterface.ToLua.CheckByteBuffer(L, 3));
 			DeelMessage func = null;
 			LuaInterface.LuaTypes luaTypes = LuaInterface.LuaDLL.lua_type(L, 4);
@@ -151,40 +144,36 @@ public class HttpManagerWrap
 			}
 			else
 			{
-				LuaInterface.LuaFunction func2 = LuaInterface.ToLua.ToLuaFunction(L, 4);
-				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func2) as DeelMessage);
+				LuaInterface.LuaFunction luaFunc = LuaInterface.ToLua.ToLuaFunction(L, 4);
+				func = (DelegateFactory.CreateDelegate(typeof(DeelMessage), luaFunc) as DeelMessage);
 			}
-			httpManager.SendHttpLogMessage(wM_ID, msg, func);
-			result = 0;
+			httpManager.SendHttpLogMessage(msgId, msg, func);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int LoadWanGuanPath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Only the HttpManager itself is expected, passed by colon syntax.
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			HttpManager httpManager = (HttpManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(HttpManager));
 			httpManager.LoadWanGuanPath();
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int op_Equality(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
@@ -194,46 +183,41 @@ public class HttpManagerWrap
 			// equality.
 			bool b = lhs == rhs;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_instance(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Pushes whatever HttpManager.instance holds when Lua reads the field.
 			LuaInterface.ToLua.Push(L, HttpManager.instance);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_instance(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// For a setter, slot 2 holds the assigned value and slot 1 the indexed table. The
 			// value must be an HttpManager.
 			HttpManager instance = (HttpManager)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(HttpManager));
 			HttpManager.instance = instance;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

@@ -19,7 +19,6 @@ public class IOSIAPWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int op_Equality(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
@@ -27,12 +26,11 @@ public class IOSIAPWrap
 			UnityEngine.Object rhs = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
 			bool b = lhs == rhs;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

@@ -17,7 +17,6 @@ public class IndexGridTwoWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SetLaiZiId(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Two slots: the grid itself (colon syntax) and the id.
@@ -26,18 +25,16 @@ public class IndexGridTwoWrap
 			// The Lua double is truncated toward zero, e.g. 7.8 becomes 7.
 			int laiZiId = (int)LuaInterface.LuaDLL.luaL_checknumber(L, 2);
 			indexGridTwo.SetLaiZiId(laiZiId);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int op_Equality(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
@@ -45,12 +42,11 @@ public class IndexGridTwoWrap
 			UnityEngine.Object rhs = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
 			bool b = lhs == rhs;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

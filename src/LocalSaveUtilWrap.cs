@@ -32,33 +32,30 @@ public class LocalSaveUtilWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int _CreateLocalSaveUtil(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Only a bare New() is accepted. Any argument, even an explicit nil, counts toward the
 			// stack top and raises the invalid-arguments error.
-			int num = LuaInterface.LuaDLL.lua_gettop(L);
-			if (num == 0)
+			int count = LuaInterface.LuaDLL.lua_gettop(L);
+			if (count == 0)
 			{
 				LocalSaveUtil obj = new LocalSaveUtil();
 				LuaInterface.ToLua.PushObject(L, obj);
-				result = 1;
+				return 1;
 			}
 			else
 			{
-				result = LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to ctor method: LocalSaveUtil.New");
+				return LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to ctor method: LocalSaveUtil.New");
 			}
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int WriteConfig(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The helpers are static, so call them with dot syntax and exactly one string. Colon
@@ -66,18 +63,16 @@ public class LocalSaveUtilWrap
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			string message = LuaInterface.ToLua.CheckString(L, 1);
 			LocalSaveUtil.WriteConfig(message);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int ReadConfig(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Takes no arguments. Calling with colon syntax passes an extra value and fails the
@@ -86,72 +81,64 @@ public class LocalSaveUtilWrap
 			string o = LocalSaveUtil.ReadConfig();
 			// The string is returned to Lua as the single result.
 			LuaInterface.LuaDLL.lua_pushstring(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SaveAccount(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Dot syntax, exactly one string argument.
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			string message = LuaInterface.ToLua.CheckString(L, 1);
 			LocalSaveUtil.SaveAccount(message);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int ReadAccount(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Takes no arguments; the string is the single result.
 			LuaInterface.ToLua.CheckArgsCount(L, 0);
 			string o = LocalSaveUtil.ReadAccount();
 			LuaInterface.LuaDLL.lua_pushstring(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int SaveWxInfo(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Dot syntax, exactly one string argument.
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			string content = LuaInterface.ToLua.CheckString(L, 1);
 			LocalSaveUtil.SaveWxInfo(content);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int WxInfoExit(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Takes no arguments. Despite the name, the result is a string that is pushed to Lua
@@ -159,178 +146,157 @@ public class LocalSaveUtilWrap
 			LuaInterface.ToLua.CheckArgsCount(L, 0);
 			string o = LocalSaveUtil.WxInfoExit();
 			LuaInterface.LuaDLL.lua_pushstring(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int WriteWallConfig(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Dot syntax, exactly one string argument.
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
 			string message = LuaInterface.ToLua.CheckString(L, 1);
 			LocalSaveUtil.WriteWallConfig(message);
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int ReadWallConfig(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Takes no arguments; the string is the single result.
 			LuaInterface.ToLua.CheckArgsCount(L, 0);
 			string o = LocalSaveUtil.ReadWallConfig();
 			LuaInterface.LuaDLL.lua_pushstring(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_filePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Field getters have no argument check; tolua invokes them on field reads.
 			LuaInterface.LuaDLL.lua_pushstring(L, LocalSaveUtil.filePath);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_accountSavePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.LuaDLL.lua_pushstring(L, LocalSaveUtil.accountSavePath);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_wxInfoSavePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.LuaDLL.lua_pushstring(L, LocalSaveUtil.wxInfoSavePath);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_wallConfigPath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.LuaDLL.lua_pushstring(L, LocalSaveUtil.wallConfigPath);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_filePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// For a setter, slot 2 holds the assigned value and slot 1 the class table. A
 			// non-string value raises a Lua error.
 			string filePath = LuaInterface.ToLua.CheckString(L, 2);
 			LocalSaveUtil.filePath = filePath;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_accountSavePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The value is in slot 2, as for filePath.
 			string accountSavePath = LuaInterface.ToLua.CheckString(L, 2);
 			LocalSaveUtil.accountSavePath = accountSavePath;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_wxInfoSavePath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The value is in slot 2, as for filePath.
 			string wxInfoSavePath = LuaInterface.ToLua.CheckString(L, 2);
 			LocalSaveUtil.wxInfoSavePath = wxInfoSavePath;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_wallConfigPath(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The value is in slot 2, as for filePath.
 			string wallConfigPath = LuaInterface.ToLua.CheckString(L, 2);
 			LocalSaveUtil.wallConfigPath = wallConfigPath;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

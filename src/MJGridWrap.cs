@@ -17,7 +17,6 @@ public class MJGridWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
@@ -26,12 +25,11 @@ public class MJGridWrap
 			// Unity's overloaded == is used, so a destroyed object compares equal to nil.
 			bool b = x == y;
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

@@ -19,48 +19,43 @@ public class MJUIDragDropItemWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int OnApplicationFocus(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The count includes the item itself, so a colon call item:OnApplicationFocus(true)
 			// passes 2 arguments.
 			ToLua.CheckArgsCount(L, 2);
-			MJUIDragDropItem mjuidragDropItem = (MJUIDragDropItem)ToLua.CheckObject(L, 1, typeof(MJUIDragDropItem));
+			MJUIDragDropItem item = (MJUIDragDropItem)ToLua.CheckObject(L, 1, typeof(MJUIDragDropItem));
 			bool isFocus = LuaDLL.luaL_checkboolean(L, 2);
-			mjuidragDropItem.OnApplicationFocus(isFocus);
-			result = 0;
+			item.OnApplicationFocus(isFocus);
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int ForceRelease(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			MJUIDragDropItem mjuidragDropItem = (MJUIDragDropItem)ToLua.CheckObject(L, 1, typeof(MJUIDragDropItem));
+			MJUIDragDropItem item = (MJUIDragDropItem)ToLua.CheckObject(L, 1, typeof(MJUIDragDropItem));
 			GameObject toRelease = (GameObject)ToLua.CheckUnityObject(L, 2, typeof(GameObject));
-			mjuidragDropItem.ForceRelease(toRelease);
+			item.ForceRelease(toRelease);
 			// Returning 0 tells Lua that no values were pushed back.
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
@@ -70,12 +65,11 @@ public class MJUIDragDropItemWrap
 			// object fails the cast, and that failure becomes a Lua error.
 			bool b = x == y;
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }

@@ -31,7 +31,6 @@ public class MessageCenterWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int GetInstance(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// No self argument is expected, so scripts call it with a dot:
@@ -39,19 +38,17 @@ public class MessageCenterWrap
 			ToLua.CheckArgsCount(L, 0);
 			MessageCenter messageCenter = MessageCenter.GetInstance();
 			ToLua.PushObject(L, messageCenter);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int addGameObsever(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Three arguments, counting the hub itself: mc:addGameObsever(msgType, handler).
@@ -74,19 +71,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.addGameObsever(msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int removeGameObserver(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -106,19 +101,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.removeGameObserver(msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int addEngineObsever(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -136,19 +129,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.addEngineObsever(msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int removeEngineObsever(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -166,19 +157,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.removeEngineObsever(msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int addObsever(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Four arguments: the hub, a type, the message type and the handler. Both numbers are
@@ -199,19 +188,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.addObsever(type, msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int removeObserver(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 4);
@@ -230,19 +217,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(DeelMessage), func) as DeelMessage);
 			}
 			messageCenter.removeObserver(type, msgType, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int AddEventListener(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -263,19 +248,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(EventCallbeck), func) as EventCallbeck);
 			}
 			messageCenter.AddEventListener(eventName, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int RemoveEventListener(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -293,19 +276,17 @@ public class MessageCenterWrap
 				o = (DelegateFactory.CreateDelegate(typeof(EventCallbeck), func) as EventCallbeck);
 			}
 			messageCenter.RemoveEventListener(eventName, o);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int PostEvent(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 3);
@@ -313,41 +294,37 @@ public class MessageCenterWrap
 			string eventName = ToLua.CheckString(L, 2);
 			// The payload is not type-checked. Whatever Lua value is third is converted and passed
 			// to PostEvent as object.
-			object em = ToLua.ToVarObject(L, 3);
-			messageCenter.PostEvent(eventName, em);
-			result = 0;
+			object data = ToLua.ToVarObject(L, 3);
+			messageCenter.PostEvent(eventName, data);
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UpdateMessage(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Only the hub itself is expected, so call it as mc:UpdateMessage().
 			ToLua.CheckArgsCount(L, 1);
 			MessageCenter messageCenter = (MessageCenter)ToLua.CheckObject(L, 1, typeof(MessageCenter));
 			messageCenter.UpdateMessage();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_MsgList(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			// Argument 1 is read unchecked. If it is nil, the MsgList access throws and the error
@@ -357,20 +334,18 @@ public class MessageCenterWrap
 			MessageCenter messageCenter = (MessageCenter)o;
 			System.Collections.Generic.List<SocketMessage> msgList = messageCenter.MsgList;
 			ToLua.PushObject(L, msgList);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o != null) ? e.Message : "attempt to index MsgList on a nil value");
+			return LuaDLL.toluaL_exception(L, e, (o != null) ? e.Message : "attempt to index MsgList on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_MsgList(IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = ToLua.ToObject(L, 1);
@@ -378,12 +353,11 @@ public class MessageCenterWrap
 			// The value must be a List<SocketMessage>, and it replaces the hub's list reference.
 			System.Collections.Generic.List<SocketMessage> msgList = (System.Collections.Generic.List<SocketMessage>)ToLua.CheckObject(L, 2, typeof(System.Collections.Generic.List<SocketMessage>));
 			messageCenter.MsgList = msgList;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (o != null) ? e.Message : "attempt to index MsgList on a nil value");
+			return LuaDLL.toluaL_exception(L, e, (o != null) ? e.Message : "attempt to index MsgList on a nil value");
 		}
-		return result;
 	}
 }

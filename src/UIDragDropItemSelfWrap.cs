@@ -18,12 +18,12 @@ public class UIDragDropItemSelfWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// Unity's overloaded == treats a destroyed object as equal to null, unlike plain
 			// reference comparison.
-			bool o2 = obj == o;
-			LuaDLL.lua_pushboolean(L, o2);
+			bool o = arg0 == arg1;
+			LuaDLL.lua_pushboolean(L, o);
 			return 1;
 		}
 		catch (Exception e)

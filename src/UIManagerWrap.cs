@@ -44,371 +44,335 @@ public class UIManagerWrap
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int AddUIWidget(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// The count includes the receiver at index 1. A Lua call written
 			// ui:AddUIWidget(parent, name) fills 3 slots.
 			LuaInterface.ToLua.CheckArgsCount(L, 3);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			// Raises a Lua error unless argument 2 is a GameObject.
 			UnityEngine.GameObject parent = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
 			string widgetName = LuaInterface.ToLua.CheckString(L, 3);
 			// The widget comes back as a LuaTable, while the NoScript and WithScript variants
 			// return the GameObject itself.
-			LuaInterface.LuaTable o = uIManager.AddUIWidget(parent, widgetName);
+			LuaInterface.LuaTable o = uiManager.AddUIWidget(parent, widgetName);
 			LuaInterface.ToLua.Push(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
 			// Any exception becomes a Lua error here, so it never unwinds through the native Lua
 			// call frame.
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int AddUIWidgetNoScript(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 3);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			UnityEngine.GameObject parent = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
 			string widgetName = LuaInterface.ToLua.CheckString(L, 3);
-			UnityEngine.GameObject gameObject = uIManager.AddUIWidgetNoScript(parent, widgetName);
+			UnityEngine.GameObject gameObject = uiManager.AddUIWidgetNoScript(parent, widgetName);
 			LuaInterface.ToLua.Push(L, gameObject);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int AddUIWidgetWithScript(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 3);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			UnityEngine.GameObject parent = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
 			string widgetName = LuaInterface.ToLua.CheckString(L, 3);
-			UnityEngine.GameObject gameObject = uIManager.AddUIWidgetWithScript(parent, widgetName);
+			UnityEngine.GameObject gameObject = uiManager.AddUIWidgetWithScript(parent, widgetName);
 			LuaInterface.ToLua.Push(L, gameObject);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int initDontDestroyPanels(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
-			uIManager.initDontDestroyPanels();
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			uiManager.initDontDestroyPanels();
 			// The method is void, so nothing is pushed and the result count is 0.
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int checkOutDatePanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			// Only the enumerator is handed to Lua. Nothing here advances it, so the Lua side has
 			// to drive it for its steps to run.
-			System.Collections.IEnumerator o = uIManager.checkOutDatePanel();
+			System.Collections.IEnumerator o = uiManager.checkOutDatePanel();
 			LuaInterface.ToLua.Push(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int destroyPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			// The panel must be a BasePanel object. A panel name string is rejected here.
 			BasePanel panel = (BasePanel)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(BasePanel));
 			// As with checkOutDatePanel, the returned enumerator is pushed, not advanced. Running
 			// it is the caller's job.
-			System.Collections.IEnumerator o = uIManager.destroyPanel(panel);
+			System.Collections.IEnumerator o = uiManager.destroyPanel(panel);
 			LuaInterface.ToLua.Push(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int showPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string panelName = LuaInterface.ToLua.CheckString(L, 2);
-			uIManager.showPanel(panelName);
-			result = 0;
+			uiManager.showPanel(panelName);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int initPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string panelName = LuaInterface.ToLua.CheckString(L, 2);
-			BasePanel o = uIManager.initPanel(panelName);
+			BasePanel o = uiManager.initPanel(panelName);
 			LuaInterface.ToLua.Push(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int containPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string panelName = LuaInterface.ToLua.CheckString(L, 2);
-			bool b = uIManager.containPanel(panelName);
+			bool b = uiManager.containPanel(panelName);
 			// Pushed as a Lua boolean, so Lua sees true or false rather than a wrapped object.
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int hideSkinPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string showPanelName = LuaInterface.ToLua.CheckString(L, 2);
-			uIManager.hideSkinPanel(showPanelName);
-			result = 0;
+			uiManager.hideSkinPanel(showPanelName);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int hideAllSkinPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
-			uIManager.hideAllSkinPanel();
-			result = 0;
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			uiManager.hideAllSkinPanel();
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int getPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string panelName = LuaInterface.ToLua.CheckString(L, 2);
-			BasePanel o = uIManager.getPanel(panelName);
+			BasePanel o = uiManager.getPanel(panelName);
 			LuaInterface.ToLua.Push(L, o);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int isDisplayUI(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string panelName = LuaInterface.ToLua.CheckString(L, 2);
-			bool b = uIManager.isDisplayUI(panelName);
+			bool b = uiManager.isDisplayUI(panelName);
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int DestroyChildren(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			// Takes a Transform, not a GameObject. Passing a GameObject fails the check.
-			UnityEngine.Transform Parent = (UnityEngine.Transform)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.Transform));
-			uIManager.DestroyChildren(Parent);
-			result = 0;
+			UnityEngine.Transform parent = (UnityEngine.Transform)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.Transform));
+			uiManager.DestroyChildren(parent);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int loadScence(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
 			string sceneName = LuaInterface.ToLua.CheckString(L, 2);
-			uIManager.loadScence(sceneName);
-			result = 0;
+			uiManager.loadScence(sceneName);
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int ShowExit(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
-			uIManager.ShowExit();
-			result = 0;
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			uiManager.ShowExit();
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int CloseDisPlayPanel(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 1);
-			UIManager uIManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
-			uIManager.CloseDisPlayPanel();
-			result = 0;
+			UIManager uiManager = (UIManager)LuaInterface.ToLua.CheckObject(L, 1, typeof(UIManager));
+			uiManager.CloseDisPlayPanel();
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int op_Equality(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			LuaInterface.ToLua.CheckArgsCount(L, 2);
 			// ToObject is used instead of a checked read so that nil operands reach the
 			// comparison. A value that is not a Unity object fails the cast and becomes a Lua
 			// error.
-			UnityEngine.Object obj = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
-			UnityEngine.Object obj2 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
 			// UnityEngine.Object overloads ==, so a destroyed object compares equal to nil here,
 			// unlike a plain reference comparison.
-			bool b = obj == obj2;
+			bool b = arg0 == arg1;
 			LuaInterface.LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
@@ -416,161 +380,145 @@ public class UIManagerWrap
 	{
 		// o is declared outside the try so the catch can tell a nil receiver from other failures.
 		object o = null;
-		int result;
 		try
 		{
 			// ToObject does no type check. A nil receiver yields null, the cast passes, and the
 			// member access throws, which the catch reports as "attempt to index ... on a nil
 			// value". A receiver of the wrong type throws in the cast and keeps its own message.
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
-			UnityEngine.GameObject uIRoot = uIManager.UIRoot;
-			LuaInterface.ToLua.Push(L, uIRoot);
-			result = 1;
+			UIManager uiManager = (UIManager)o;
+			UnityEngine.GameObject uiRoot = uiManager.UIRoot;
+			LuaInterface.ToLua.Push(L, uiRoot);
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index UIRoot on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index UIRoot on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_mask(System.IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
-			UnityEngine.GameObject mask = uIManager.mask;
+			UIManager uiManager = (UIManager)o;
+			UnityEngine.GameObject mask = uiManager.mask;
 			LuaInterface.ToLua.Push(L, mask);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index mask on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index mask on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_instance(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Static getter: no receiver is read, so this works with no UIManager on the stack. A
 			// null instance reaches Lua as nil.
 			LuaInterface.ToLua.Push(L, UIManager.instance);
-			result = 1;
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_NGUIHeight(System.IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
-			int nGUIHeight = uIManager.NGUIHeight;
+			UIManager uiManager = (UIManager)o;
+			int nguiHeight = uiManager.NGUIHeight;
 			// The int is pushed as a Lua integer.
-			LuaInterface.LuaDLL.lua_pushinteger(L, nGUIHeight);
-			result = 1;
+			LuaInterface.LuaDLL.lua_pushinteger(L, nguiHeight);
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index NGUIHeight on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index NGUIHeight on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int get_NGUIWidth(System.IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
-			int nGUIWidth = uIManager.NGUIWidth;
-			LuaInterface.LuaDLL.lua_pushinteger(L, nGUIWidth);
-			result = 1;
+			UIManager uiManager = (UIManager)o;
+			int nguiWidth = uiManager.NGUIWidth;
+			LuaInterface.LuaDLL.lua_pushinteger(L, nguiWidth);
+			return 1;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index NGUIWidth on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index NGUIWidth on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_UIRoot(System.IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
+			UIManager uiManager = (UIManager)o;
 			// Only the new value is type-checked. The receiver at index 1 is just cast, so a nil
 			// receiver surfaces as the nil-index message.
-			UnityEngine.GameObject uIRoot = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
-			uIManager.UIRoot = uIRoot;
-			result = 0;
+			UnityEngine.GameObject uiRoot = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
+			uiManager.UIRoot = uiRoot;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index UIRoot on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index UIRoot on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_mask(System.IntPtr L)
 	{
 		object o = null;
-		int result;
 		try
 		{
 			o = LuaInterface.ToLua.ToObject(L, 1);
-			UIManager uIManager = (UIManager)o;
+			UIManager uiManager = (UIManager)o;
 			UnityEngine.GameObject mask = (UnityEngine.GameObject)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UnityEngine.GameObject));
-			uIManager.mask = mask;
-			result = 0;
+			uiManager.mask = mask;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index mask on a nil value" : e.Message);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, (o == null) ? "attempt to index mask on a nil value" : e.Message);
 		}
-		return result;
 	}
 
 	[LuaInterface.MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
 	private static int set_instance(System.IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Static setter: the new value is taken from stack index 2. Index 1 is never read.
 			UIManager instance = (UIManager)LuaInterface.ToLua.CheckUnityObject(L, 2, typeof(UIManager));
 			UIManager.instance = instance;
-			result = 0;
+			return 0;
 		}
 		catch (System.Exception e)
 		{
-			result = LuaInterface.LuaDLL.toluaL_exception(L, e, null);
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 }
