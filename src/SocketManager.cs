@@ -288,9 +288,9 @@ public class SocketManager
    /// Returns null if fewer than 14 bytes are present, or if the body is shorter than the header
    /// length. When the length is 0, the message carries null data.
    /// </summary>
-   public SocketMessage BuffToMsg(byte[] result)
+   public SocketMessage BuffToMsg(byte[] frame)
     {
-        MemoryStream ms = new MemoryStream(result);
+        MemoryStream ms = new MemoryStream(frame);
         byte[] headBytes = new byte[Constants.newHeadSize];
         if (ms.Read(headBytes, 0, headBytes.Length) != headBytes.Length)
         {
